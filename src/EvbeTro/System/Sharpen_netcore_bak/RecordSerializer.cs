@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+
+internal sealed class RecordSerializer
+{
+	public sealed class EmptyStreamHandler : Channel2, IStreamSerializable
+	{
+		public EmptyStreamHandler()
+		{
+		}
+
+		public void Load(Stream stream)
+		{
+		}
+
+		public void Save(Stream stream)
+		{
+		}
+
+		public bool TryLoad(Stream stream)
+		{
+			return true;
+		}
+	}
+
+	public sealed class NoOpStreamHandler : BaseRecord, IStreamSerializable
+	{
+		public NoOpStreamHandler()
+		{
+		}
+
+		public void Load(Stream stream)
+		{
+		}
+
+		public void Save(Stream stream)
+		{
+		}
+
+		public bool TryLoad(Stream stream)
+		{
+			return true;
+		}
+	}
+
+	public static IClient Deserialize(byte[] data)
+	{
+		IClient client = null;
+		MemoryStream memoryStream = new MemoryStream(data);
+		try
+		{
+			new DeviceSettings().Load(memoryStream);
+		}
+		finally
+		{
+			((IDisposable)memoryStream).Dispose();
+		}
+		return client;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Sinumerik.Advanced;
+
+public class NckEntityWriteResult : NckEntityResult
+{
+    public NckEntityWriteResult(INckEntity entity, NckStatus status)
+        : base(entity, status)
+    {
+    }
+}

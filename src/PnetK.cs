@@ -1,0 +1,13 @@
+using System;
+namespace SinumerikNet.Advanced
+{
+    internal sealed class DefaultConfiguration : ExtendedRecord
+    {
+        public DefaultConfiguration()
+        {
+            ((FrameHeader)this).Kind = (ConfigItemKind)17;
+            ((FrameHeader)this).Mode = (ConfigFlag)4;
+            ((FrameHeader)this).Version = 8;
+        }
+    }
+}

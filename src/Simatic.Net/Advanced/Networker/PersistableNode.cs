@@ -1,0 +1,34 @@
+using System.IO;
+
+internal class PersistableNode<TSettings, TRecord, TChannel> : SectionedSerializer<TSettings, TRecord, TChannel>, IResponse, IClient, IStreamSerializable where TSettings : DeviceSettings, new() where TRecord : BaseRecord, new() where TChannel : Channel2, new()
+{
+    public PersistableNode()
+    {
+    }
+
+    public PersistableNode(MessageKind kind) : base(kind)
+    {
+    }
+
+    public ConfigContext GetBody2()
+    {
+        return this.context;
+    }
+
+    public void SetBody(ConfigContext context)
+    {
+        this.context = context;
+    }
+
+    public void SendSerialized(MessageTransmitter transmitter)
+    {
+        byte[] bytes = null;
+        using (var memoryStream = new MemoryStream()) {
+            WriteContent(memoryStream);
+            bytes = memoryStream.ToArray();
+        }
+        transmitter.Enqueue(bytes, null);
+    }
+
+    private ConfigContext context;
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+[Preserve]
+internal sealed class ReadOnlyItemList : ReadOnlyCollection<DataItemBase>
+{
+	public ReadOnlyItemList(IList<DataItemBase> items)
+		: base(items)
+	{
+	}
+}

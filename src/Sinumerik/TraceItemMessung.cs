@@ -1,0 +1,13 @@
+namespace Sinumerik.Advanced
+{
+    public class TraceItemMessung
+    {
+        public TraceItemMessung()
+        {
+        }
+
+        public SinumerikTrace Trace;
+        public SinumerikAxis Axis;
+        public SinumerikSignal Signal;
+    }
+}

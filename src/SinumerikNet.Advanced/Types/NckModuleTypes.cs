@@ -1,0 +1,281 @@
+using System;
+
+namespace Sinumerik.Advanced
+{
+    public static class NckModuleTypes
+    {
+        public const string SystemData = "Y";
+        public const string InstructionGroups = "YNCFL";
+        public const string SettableFrames = "FU";
+        public const string Frames = "FA";
+        public const string ToolData = "TO";
+        public const string ArithmeticParameters = "RP";
+        public const string SettingData = "SE";
+        public const string SystemGlobalUserData = "SGUD";
+        public const string LocalUserData = "LUD";
+        public const string ToolholderParameters = "TC";
+        public const string MachineData = "M";
+        public const string ExternalFrame = "FE";
+        public const string ToolDataGeneralData = "TD";
+        public const string ToolEdgeDataMonitoringData = "TS";
+        public const string ToolDataGrindingData = "TG";
+        public const string ToolDataUserData = "TU";
+        public const string ToolEdgeDataUserData = "TUE";
+        public const string ToolDataDirectory = "TV";
+        public const string MagazineDataGeneralData = "TM";
+        public const string MagazineDataLocationData = "TP";
+        public const string MagazineDataMultipleLocationData = "TPM";
+        public const string MagazineDataLocationTypes = "TT";
+        public const string MagazineDataDirectory = "TMV";
+        public const string MagazineDataConfigurationData = "TMC";
+        public const string ManufacturerGlobalUserData = "MGUD";
+        public const string SubProgramGlobalUserData = "UGUD";
+        public const string GlobalUserData4 = "GUD4";
+        public const string GlobalUserData5 = "GUD5";
+        public const string GlobalUserData6 = "GUD6";
+        public const string GlobalUserData7 = "GUD7";
+        public const string GlobalUserData8 = "GUD8";
+        public const string GlobalUserData9 = "GUD9";
+        public const string ProtectionZones = "PA";
+        public const string SystemGlobalUserDataGlobalData = "GD1";
+        public const string Nibbling = "NIB";
+        public const string TypesOfEvents = "ETP";
+        public const string ProtocollingDataListes = "ETPD";
+        public const string SynchronousChannelActions = "SYNACT";
+        public const string DiagnosticData = "DIAGN";
+        public const string SynchronousActionsVariables = "VSYN";
+        public const string ToolDataUserMonitoringData = "TUS";
+        public const string ToolDataUserMagazineData = "TUM";
+        public const string ToolDataUserMagazinePlaceData = "TUP";
+        public const string Parameterizing = "TF";
+        public const string BaseFrames = "FB";
+        public const string StateDataSpindle2 = "SSP2";
+        public const string ProgramUserData = "PUD";
+        public const string ToolEdgeRelatedTotalOffsets = "TOS";
+        public const string ToolEdgeRelatedTotalTransformedOffsets = "TOST";
+        public const string ToolEdgeRelatedSetupOffsets = "TOE";
+        public const string ToolEdgeRelatedTransformedSetupOffsets = "TOET";
+        public const string AdapterData = "AD";
+        public const string ToolEdgeDataTransformedOffsetData = "TOT";
+        public const string WorkingOffsetsDirectory = "AEV";
+        public const string InstructionGroupsFanuc = "YFAFL";
+        public const string SystemFrames = "FS";
+        public const string ServoData = "SD";
+        public const string ApplicationData = "TAD";
+        public const string ApplicationCuttingEdgeData = "TAO";
+        public const string ApplicationMonitoringData = "TAS";
+        public const string ApplicationMagazineData = "TAM";
+        public const string ApplicationMagazineLocationData = "TAP";
+        public const string AuxiliaryFunctions = "AUXFU";
+        public const string ToolDataModifications = "TDC";
+        public const string GenericCoupling = "CP";
+        public const string ProgramPointerInterruption = "SPARPI";
+        public const string StateDataGeometryAxesExtended = "SEGA";
+        public const string StateDataMachineAxesExtended = "SEMA";
+        public const string StateDataSpindle = "SSP";
+        public const string StateDataGeometryAxes = "SGA";
+        public const string StateDataMachineAxes = "SMA";
+        public const string AlarmsByRecentTime = "SALAL";
+        public const string AlarmsByPriority = "SALAP";
+        public const string AlarmsByTime = "SALA";
+        public const string SynchronousActions = "SSYNAC";
+        public const string ProgramPointersSearchStopRun = "SPARPF";
+        public const string ProgramPointerAutomaticOperation = "SPARPP";
+        public const string ActiveGFuntions = "SNCF";
+        public const string PartProgramInformation = "SPARP";
+        public const string PartProgramStatusData = "SINF";
+        public const string StateData = "S";
+
+        public static String GetString(NckModuleType value)
+        {
+            if (value == NckModuleType.SystemData) return SystemData;
+            else if (value == NckModuleType.InstructionGroups) return InstructionGroups;
+            else if (value == NckModuleType.SettableFrames) return SettableFrames;
+            else if (value == NckModuleType.Frames) return Frames;
+            else if (value == NckModuleType.ToolData) return ToolData;
+            else if (value == NckModuleType.ArithmeticParameters) return ArithmeticParameters;
+            else if (value == NckModuleType.SettingData) return SettingData;
+            else if (value == NckModuleType.ToolholderParameters) return ToolholderParameters;
+            else if (value == NckModuleType.MachineData) return MachineData;
+            else if (value == NckModuleType.ExternalFrame) return ExternalFrame;
+            else if (value == NckModuleType.ToolDataGeneralData) return ToolDataGeneralData;
+            else if (value == NckModuleType.ToolEdgeDataMonitoringData) return ToolEdgeDataMonitoringData;
+            else if (value == NckModuleType.ToolDataGrindingData) return ToolDataGrindingData;
+            else if (value == NckModuleType.ToolDataUserData) return ToolDataUserData;
+            else if (value == NckModuleType.ToolEdgeDataUserData) return ToolEdgeDataUserData;
+            else if (value == NckModuleType.ToolDataDirectory) return ToolDataDirectory;
+            else if (value == NckModuleType.MagazineDataGeneralData) return MagazineDataGeneralData;
+            else if (value == NckModuleType.MagazineDataLocationData) return MagazineDataLocationData;
+            else if (value == NckModuleType.MagazineDataMultipleLocationData) return MagazineDataMultipleLocationData;
+            else if (value == NckModuleType.MagazineDataLocationTypes) return MagazineDataLocationTypes;
+            else if (value == NckModuleType.MagazineDataDirectory) return MagazineDataDirectory;
+            else if (value == NckModuleType.MagazineDataConfigurationData) return MagazineDataConfigurationData;
+            else if (value == NckModuleType.ProtectionZones) return ProtectionZones;
+            else if (value == NckModuleType.Nibbling) return Nibbling;
+            else if (value == NckModuleType.TypesOfEvents) return TypesOfEvents;
+            else if (value == NckModuleType.ProtocollingDataLists) return ProtocollingDataListes;
+            else if (value == NckModuleType.SynchronousChannelActions) return SynchronousChannelActions;
+            else if (value == NckModuleType.DiagnosticData) return DiagnosticData;
+            else if (value == NckModuleType.SynchronousActionsVariables) return SynchronousActionsVariables;
+            else if (value == NckModuleType.ToolDataUserMonitoringData) return ToolDataUserMonitoringData;
+            else if (value == NckModuleType.ToolDataUserMagazineData) return ToolDataUserMagazineData;
+            else if (value == NckModuleType.ToolDataUserMagazinePlaceData) return ToolDataUserMagazinePlaceData;
+            else if (value == NckModuleType.Parameterizing) return Parameterizing;
+            else if (value == NckModuleType.BaseFrames) return BaseFrames;
+            else if (value == NckModuleType.StateDataSpindle2) return StateDataSpindle2;
+            else if (value == NckModuleType.ToolEdgeRelatedTotalOffsets) return ToolEdgeRelatedTotalOffsets;
+            else if (value == NckModuleType.ToolEdgeRelatedTotalTransformedOffsets) return ToolEdgeRelatedTotalTransformedOffsets;
+            else if (value == NckModuleType.ToolEdgeRelatedSetupOffsets) return ToolEdgeRelatedSetupOffsets;
+            else if (value == NckModuleType.ToolEdgeRelatedTransformedSetupOffsets) return ToolEdgeRelatedTransformedSetupOffsets;
+            else if (value == NckModuleType.AdapterData) return AdapterData;
+            else if (value == NckModuleType.ToolEdgeDataTransformedOffsetData) return ToolEdgeDataTransformedOffsetData;
+            else if (value == NckModuleType.WorkingOffsetsDirectory) return WorkingOffsetsDirectory;
+            else if (value == NckModuleType.InstructionGroupsFanuc) return InstructionGroupsFanuc;
+            else if (value == NckModuleType.SystemFrames) return SystemFrames;
+            else if (value == NckModuleType.ServoData) return ServoData;
+            else if (value == NckModuleType.ApplicationData) return ApplicationData;
+            else if (value == NckModuleType.ApplicationCuttingEdgeData) return ApplicationCuttingEdgeData;
+            else if (value == NckModuleType.ApplicationMonitoringData) return ApplicationMonitoringData;
+            else if (value == NckModuleType.ApplicationMagazineData) return ApplicationMagazineData;
+            else if (value == NckModuleType.ApplicationMagazineLocationData) return ApplicationMagazineLocationData;
+            else if (value == NckModuleType.AuxiliaryFunctions) return AuxiliaryFunctions;
+            else if (value == NckModuleType.ToolDataModifications) return ToolDataModifications;
+            else if (value == NckModuleType.GenericCoupling) return GenericCoupling;
+            else if (value == NckModuleType.ProgramPointerInterruption) return ProgramPointerInterruption;
+            else if (value == NckModuleType.StateDataGeometryAxesExtended) return StateDataGeometryAxesExtended;
+            else if (value == NckModuleType.StateDataMachineAxesExtended) return StateDataMachineAxesExtended;
+            else if (value == NckModuleType.StateDataSpindle) return StateDataSpindle;
+            else if (value == NckModuleType.StateDataGeometryAxes) return StateDataGeometryAxes;
+            else if (value == NckModuleType.StateDataMachineAxes) return StateDataMachineAxes;
+            else if (value == NckModuleType.AlarmsByRecentTime) return AlarmsByRecentTime;
+            else if (value == NckModuleType.AlarmsByPriority) return AlarmsByPriority;
+            else if (value == NckModuleType.AlarmsByTime) return AlarmsByTime;
+            else if (value == NckModuleType.SynchronousActions) return SynchronousActions;
+            else if (value == NckModuleType.ProgramPointersSearchStopRun) return ProgramPointersSearchStopRun;
+            else if (value == NckModuleType.ProgramPointerAutomaticOperation) return ProgramPointerAutomaticOperation;
+            else if (value == NckModuleType.ActiveGFuntions) return ActiveGFuntions;
+            else if (value == NckModuleType.PartProgramInformation) return PartProgramInformation;
+            else if (value == NckModuleType.PartProgramStatusData) return PartProgramStatusData;
+            else if (value == NckModuleType.StateData) return StateData;
+            else if (value == NckModuleType.SystemGlobalUserData) return SystemGlobalUserData;
+            else if (value == NckModuleType.SystemGlobalUserDataGlobalData) return SystemGlobalUserDataGlobalData;
+            else if (value == NckModuleType.ManufacturerGlobalUserData) return ManufacturerGlobalUserData;
+            else if (value == NckModuleType.SubProgramGlobalUserData) return SubProgramGlobalUserData;
+            else if (value == NckModuleType.LocalUserData) return LocalUserData;
+            else if (value == NckModuleType.ProgramUserData) return ProgramUserData;
+            else if (value == NckModuleType.GlobalUserData4) return GlobalUserData4;
+            else if (value == NckModuleType.GlobalUserData5) return GlobalUserData5;
+            else if (value == NckModuleType.GlobalUserData6) return GlobalUserData6;
+            else if (value == NckModuleType.GlobalUserData7) return GlobalUserData7;
+            else if (value == NckModuleType.GlobalUserData8) return GlobalUserData8;
+            else if (value == NckModuleType.GlobalUserData9) return GlobalUserData9;
+            else return ((Byte)value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static NckModuleType GetType(String value)
+        {
+            Guard.a(value, "value");
+
+            value = value.ToUpperInvariant();
+
+            NckModuleType? type;
+            if (TryGetType(value, out type))
+                return type.Value;
+
+            throw new ArgumentException();
+        }
+
+        public static Boolean TryGetType(String value, out NckModuleType? type)
+        {
+            Guard.a(value, "value");
+
+            type = null;
+
+            value = value.ToUpperInvariant();
+
+            if (value == SystemData) type = NckModuleType.SystemData;
+            else if (value == InstructionGroups) type = NckModuleType.InstructionGroups;
+            else if (value == SettableFrames) type = NckModuleType.SettableFrames;
+            else if (value == Frames) type = NckModuleType.Frames;
+            else if (value == ToolData) type = NckModuleType.ToolData;
+            else if (value == ArithmeticParameters) type = NckModuleType.ArithmeticParameters;
+            else if (value == SettingData) type = NckModuleType.SettingData;
+            else if (value == ToolholderParameters) type = NckModuleType.ToolholderParameters;
+            else if (value == MachineData) type = NckModuleType.MachineData;
+            else if (value == ExternalFrame) type = NckModuleType.ExternalFrame;
+            else if (value == ToolDataGeneralData) type = NckModuleType.ToolDataGeneralData;
+            else if (value == ToolEdgeDataMonitoringData) type = NckModuleType.ToolEdgeDataMonitoringData;
+            else if (value == ToolDataGrindingData) type = NckModuleType.ToolDataGrindingData;
+            else if (value == ToolDataUserData) type = NckModuleType.ToolDataUserData;
+            else if (value == ToolEdgeDataUserData) type = NckModuleType.ToolEdgeDataUserData;
+            else if (value == ToolDataDirectory) type = NckModuleType.ToolDataDirectory;
+            else if (value == MagazineDataGeneralData) type = NckModuleType.MagazineDataGeneralData;
+            else if (value == MagazineDataLocationData) type = NckModuleType.MagazineDataLocationData;
+            else if (value == MagazineDataMultipleLocationData) type = NckModuleType.MagazineDataMultipleLocationData;
+            else if (value == MagazineDataLocationTypes) type = NckModuleType.MagazineDataLocationTypes;
+            else if (value == MagazineDataDirectory) type = NckModuleType.MagazineDataDirectory;
+            else if (value == MagazineDataConfigurationData) type = NckModuleType.MagazineDataConfigurationData;
+            else if (value == ProtectionZones) type = NckModuleType.ProtectionZones;
+            else if (value == Nibbling) type = NckModuleType.Nibbling;
+            else if (value == TypesOfEvents) type = NckModuleType.TypesOfEvents;
+            else if (value == ProtocollingDataListes) type = NckModuleType.ProtocollingDataLists;
+            else if (value == SynchronousChannelActions) type = NckModuleType.SynchronousChannelActions;
+            else if (value == DiagnosticData) type = NckModuleType.DiagnosticData;
+            else if (value == SynchronousActionsVariables) type = NckModuleType.SynchronousActionsVariables;
+            else if (value == ToolDataUserMonitoringData) type = NckModuleType.ToolDataUserMonitoringData;
+            else if (value == ToolDataUserMagazineData) type = NckModuleType.ToolDataUserMagazineData;
+            else if (value == ToolDataUserMagazinePlaceData) type = NckModuleType.ToolDataUserMagazinePlaceData;
+            else if (value == Parameterizing) type = NckModuleType.Parameterizing;
+            else if (value == BaseFrames) type = NckModuleType.BaseFrames;
+            else if (value == StateDataSpindle2) type = NckModuleType.StateDataSpindle2;
+            else if (value == ToolEdgeRelatedTotalOffsets) type = NckModuleType.ToolEdgeRelatedTotalOffsets;
+            else if (value == ToolEdgeRelatedTotalTransformedOffsets) type = NckModuleType.ToolEdgeRelatedTotalTransformedOffsets;
+            else if (value == ToolEdgeRelatedSetupOffsets) type = NckModuleType.ToolEdgeRelatedSetupOffsets;
+            else if (value == ToolEdgeRelatedTransformedSetupOffsets) type = NckModuleType.ToolEdgeRelatedTransformedSetupOffsets;
+            else if (value == AdapterData) type = NckModuleType.AdapterData;
+            else if (value == ToolEdgeDataTransformedOffsetData) type = NckModuleType.ToolEdgeDataTransformedOffsetData;
+            else if (value == WorkingOffsetsDirectory) type = NckModuleType.WorkingOffsetsDirectory;
+            else if (value == InstructionGroupsFanuc) type = NckModuleType.InstructionGroupsFanuc;
+            else if (value == SystemFrames) type = NckModuleType.SystemFrames;
+            else if (value == ServoData) type = NckModuleType.ServoData;
+            else if (value == ApplicationData) type = NckModuleType.ApplicationData;
+            else if (value == ApplicationCuttingEdgeData) type = NckModuleType.ApplicationCuttingEdgeData;
+            else if (value == ApplicationMonitoringData) type = NckModuleType.ApplicationMonitoringData;
+            else if (value == ApplicationMagazineData) type = NckModuleType.ApplicationMagazineData;
+            else if (value == ApplicationMagazineLocationData) type = NckModuleType.ApplicationMagazineLocationData;
+            else if (value == AuxiliaryFunctions) type = NckModuleType.AuxiliaryFunctions;
+            else if (value == ToolDataModifications) type = NckModuleType.ToolDataModifications;
+            else if (value == GenericCoupling) type = NckModuleType.GenericCoupling;
+            else if (value == ProgramPointerInterruption) type = NckModuleType.ProgramPointerInterruption;
+            else if (value == StateDataGeometryAxesExtended) type = NckModuleType.StateDataGeometryAxesExtended;
+            else if (value == StateDataMachineAxesExtended) type = NckModuleType.StateDataMachineAxesExtended;
+            else if (value == StateDataSpindle) type = NckModuleType.StateDataSpindle;
+            else if (value == StateDataGeometryAxes) type = NckModuleType.StateDataGeometryAxes;
+            else if (value == StateDataMachineAxes) type = NckModuleType.StateDataMachineAxes;
+            else if (value == AlarmsByRecentTime) type = NckModuleType.AlarmsByRecentTime;
+            else if (value == AlarmsByPriority) type = NckModuleType.AlarmsByPriority;
+            else if (value == AlarmsByTime) type = NckModuleType.AlarmsByTime;
+            else if (value == SynchronousActions) type = NckModuleType.SynchronousActions;
+            else if (value == ProgramPointersSearchStopRun) type = NckModuleType.ProgramPointersSearchStopRun;
+            else if (value == ProgramPointerAutomaticOperation) type = NckModuleType.ProgramPointerAutomaticOperation;
+            else if (value == ActiveGFuntions) type = NckModuleType.ActiveGFuntions;
+            else if (value == PartProgramInformation) type = NckModuleType.PartProgramInformation;
+            else if (value == PartProgramStatusData) type = NckModuleType.PartProgramStatusData;
+            else if (value == StateData) type = NckModuleType.StateData;
+            else if (value == SystemGlobalUserData) type = NckModuleType.SystemGlobalUserData;
+            else if (value == SystemGlobalUserDataGlobalData) type = NckModuleType.SystemGlobalUserDataGlobalData;
+            else if (value == ManufacturerGlobalUserData) type = NckModuleType.ManufacturerGlobalUserData;
+            else if (value == SubProgramGlobalUserData) type = NckModuleType.SubProgramGlobalUserData;
+            else if (value == LocalUserData) type = NckModuleType.LocalUserData;
+            else if (value == ProgramUserData) type = NckModuleType.ProgramUserData;
+            else if (value == GlobalUserData4) type = NckModuleType.GlobalUserData4;
+            else if (value == GlobalUserData5) type = NckModuleType.GlobalUserData5;
+            else if (value == GlobalUserData6) type = NckModuleType.GlobalUserData6;
+            else if (value == GlobalUserData7) type = NckModuleType.GlobalUserData7;
+            else if (value == GlobalUserData8) type = NckModuleType.GlobalUserData8;
+            else if (value == GlobalUserData9) type = NckModuleType.GlobalUserData9;
+
+            return type != null;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+/// <summary>
+/// This class is not intended to be used directly from your code.
+/// </summary>
+internal sealed class PlcMemberDataNode : Simatic.Advanced.PlcObjectMemberNode, IPlcItemsProvider, Simatic.Advanced.IPlcStatusProvider, ISupportInitialize
+{
+	public PlcMemberDataNode(Simatic.Advanced.PlcObject plcObject, Simatic.Advanced.PlcMember member)
+		: base(plcObject, member)
+	{
+	}
+
+	public void ApplyDaItems(IEnumerable<PlcValueReader> items)
+	{
+		PlcItemBinder.a(this, items);
+	}
+
+	public void ApplyDaItems(IEnumerable<PlcValueBase> items)
+	{
+		PlcItemBinder.a(this, items);
+	}
+
+	public IEnumerable<PlcValueReader> GetDaItems()
+	{
+		return PlcValueReader.a(Type);
+	}
+
+	public IEnumerable<PlcValueBase> GetLaItems()
+	{
+		return PlcValueBase.a(Type, Value);
+	}
+
+	protected override Simatic.Advanced.PlcDataNode CreateNode(Simatic.Advanced.PlcObject plcObject, Simatic.Advanced.PlcMember member)
+	{
+		ArgumentGuard.a(plcObject, StringTable.GetString(-305632514), false);
+		ArgumentGuard.a(member, StringTable.GetString(-305634004), false);
+		return new PlcMemberDataNode(plcObject, member);
+	}
+}

@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+
+internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSerializable where THeader : DeviceSettings, new() where TBody : BaseRecord, new() where TFooter : Channel2, new()
+{
+	private THeader header;
+
+	private TBody body;
+
+	private TFooter footer;
+
+	public SectionedSerializer()
+	{
+		this.SetHeader(new THeader());
+		this.SetBody(new TBody());
+		this.SetFooter(new TFooter());
+	}
+
+	public SectionedSerializer(MessageKind kind)
+		: this()
+	{
+		this.GetHeader().scAvq9a(kind);
+	}
+
+	public SectionedSerializer(MessageKind kind, ushort value)
+		: this(kind)
+	{
+		this.GetHeader().scAvq9b(value);
+	}
+
+	public THeader GetHeader()
+	{
+		return header;
+	}
+
+	private void SetHeader(THeader value)
+	{
+		header = value;
+	}
+
+	HeaderSection IClient.ncAvq9a()
+	{
+		return GetHeader();
+	}
+
+	public TBody GetBody()
+	{
+		return body;
+	}
+
+	private void SetBody(TBody value)
+	{
+		body = value;
+	}
+
+	BaseRecord IClient.ncAvq9b()
+	{
+		return GetBody();
+	}
+
+	public TFooter GetFooter()
+	{
+		return footer;
+	}
+
+	private void SetFooter(TFooter value)
+	{
+		footer = value;
+	}
+
+	Channel2 IClient.ncAvq9c()
+	{
+		return GetFooter();
+	}
+
+	/// <summary>
+	/// Reads an object of type <typeparamref name="T" /> from the specified byte segment.
+	/// </summary>
+	/// <returns><see langword="true" /> if the value was successfully read, or otherwise <see langword="false" />.</returns>
+	public static bool TryDeserializeBytes<T>(ArraySegment<byte> segment, out T result) where T : IClient, new()
+	{
+		using (MemoryStream stream = new MemoryStream(segment.Array, segment.Offset, segment.Count))
+		{
+			return SectionedSerializer<THeader, TBody, TFooter>.TryDeserializeStream<T>(stream, out result);
+		}
+	}
+
+	/// <summary>
+	/// Reads an object of type <typeparamref name="T" /> from the specified stream.
+	/// </summary>
+	/// <returns><see langword="true" /> if the value was successfully read, or otherwise <see langword="false" />.</returns>
+	public static bool TryDeserializeStream<T>(Stream stream, out T result) where T : IClient, new()
+	{
+		result = default(T);
+		T val = new T();
+		SectionedSerializer<THeader, TBody, TFooter> serializer = val as SectionedSerializer<THeader, TBody, TFooter>;
+		if (serializer != null && serializer.ValidateContent(stream))
+		{
+			result = val;
+		}
+		return !object.Equals(result, default(T));
+	}
+
+	/// <summary>
+	/// Reads the fields of this packable object from the specified <see cref="T:System.IO.Stream" />.
+	/// </summary>
+	public void ReadContent(Stream stream)
+	{
+		GetHeader().xbAvq9a(stream);
+		byte[] array = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().scAvq9d(), null);
+		if (array.Length != 0)
+		{
+			using (MemoryStream bodyStream = new MemoryStream(array))
+			{
+				ReadBodySection(bodyStream);
+			}
+		}
+		byte[] array2 = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().scAvq9e(), null);
+		if (array2.Length == 0)
+		{
+			return;
+		}
+		using (MemoryStream footerStream = new MemoryStream(array2, 0, array2.Length, writable: false, publiclyVisible: true))
+		{
+			ReadFooterSection(footerStream);
+		}
+	}
+
+	/// <summary>
+	/// Writes the fields of this packable object to the specified <see cref="T:System.IO.Stream" />.
+	/// </summary>
+	public void WriteContent(Stream stream)
+	{
+		using MemoryStream memoryStream = new MemoryStream();
+		using MemoryStream memoryStream2 = new MemoryStream();
+		WriteBodySection(memoryStream);
+		WriteFooterSection(memoryStream2);
+		GetHeader().scAvq9c((ushort)memoryStream.Length);
+		GetHeader().scAvq9d((ushort)memoryStream2.Length);
+		GetHeader().xbAvq9b(stream);
+		memoryStream.Seek(0L, SeekOrigin.Begin);
+		memoryStream.CopyTo(stream);
+		memoryStream2.Seek(0L, SeekOrigin.Begin);
+		memoryStream2.CopyTo(stream);
+	}
+
+	/// <summary>
+	/// Reads the fields of this packable object from the specified <see cref="T:System.IO.Stream" />.
+	/// </summary>
+	/// <returns><see langword="true" /> if the operation succeeds, and otherwise <see langword="false" />.</returns>
+	public virtual bool ValidateContent(Stream stream)
+	{
+		if (!GetHeader().xbAvq9c(stream))
+		{
+			return false;
+		}
+		byte[] array;
+		if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().scAvq9d(), out array))
+		{
+			if (array.Length != 0)
+			{
+				using MemoryStream bodyStream = new MemoryStream(array);
+				if (!ValidateBodySection(bodyStream))
+				{
+					return false;
+				}
+			}
+			byte[] array2;
+			if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().scAvq9e(), out array2))
+			{
+				if (array2.Length != 0)
+				{
+					using MemoryStream footerStream = new MemoryStream(array2);
+					if (!ValidateFooterSection(footerStream))
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+			return false;
+		}
+		return false;
+	}
+
+	protected virtual void ReadFooterSection(Stream stream)
+	{
+		GetFooter().xbAvq9a(stream);
+	}
+
+	protected virtual void ReadBodySection(Stream stream)
+	{
+		GetBody().xbAvq9a(stream);
+	}
+
+	protected virtual void WriteFooterSection(Stream stream)
+	{
+		GetFooter().xbAvq9b(stream);
+	}
+
+	protected virtual void WriteBodySection(Stream stream)
+	{
+		GetBody().xbAvq9b(stream);
+	}
+
+	protected virtual bool ValidateFooterSection(Stream stream)
+	{
+		return GetFooter().xbAvq9c(stream);
+	}
+
+	protected virtual bool ValidateBodySection(Stream stream)
+	{
+		return GetBody().xbAvq9c(stream);
+	}
+}

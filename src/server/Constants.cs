@@ -1,0 +1,4 @@
+internal sealed class Constants
+{
+	public static readonly int One = 1;
+}
