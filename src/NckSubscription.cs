@@ -81,7 +81,7 @@ public abstract class NckSubscription : IDisposable, INckStatusProvider
         this.status = new();
         this.id = -1;
         this.handle = new();
-        NckTrace.Exit<NckSubscription>(Array.Empty<object>());
+        NckTrace.VerboseCall<NckSubscription>(Array.Empty<object>());
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ namespace Simatic.Advanced
 
             syncRoot = new object();
 
-            PlcTrace.TraceConstructed<PlcDeviceConnectionChannel>();
+            PlcTrace.WriteParams<PlcDeviceConnectionChannel>();
         }
 
         #endregion

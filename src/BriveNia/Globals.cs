@@ -85,7 +85,7 @@ namespace Simatic.Advanced
             Write(PlcTraceLevel.Error, text);
         }
 
-        internal static void WriteErrorFormat(string format, object?[] args)
+        internal static void WriteErrorFormat(string format, params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Error) == PlcTraceLevel.Error)
             {
@@ -98,7 +98,7 @@ namespace Simatic.Advanced
             Write(PlcTraceLevel.Information, text);
         }
 
-        internal static void WriteInformationFormat(string format, object?[] args)
+        internal static void WriteInformationFormat(string format, params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Information) == PlcTraceLevel.Information)
             {
@@ -111,7 +111,7 @@ namespace Simatic.Advanced
             Write(PlcTraceLevel.Verbose, text);
         }
 
-        internal static void WriteVerboseFormat(string format, object?[] args)
+        internal static void WriteVerboseFormat(string format, params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Verbose) == PlcTraceLevel.Verbose)
             {
@@ -124,7 +124,7 @@ namespace Simatic.Advanced
             Write(PlcTraceLevel.Warning, text);
         }
 
-        internal static void WriteWarningFormat(string format, object?[] args)
+        internal static void WriteWarningFormat(string format, params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Warning) == PlcTraceLevel.Warning)
             {
@@ -145,7 +145,7 @@ namespace Simatic.Advanced
             }
         }
 
-        internal static void WriteParams<T>(object?[] args)
+        internal static void WriteParams<T>(params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Verbose) == PlcTraceLevel.Verbose)
             {
@@ -185,7 +185,7 @@ namespace Simatic.Advanced
             }
         }
 
-        internal static void WriteVerboseMessage<T>(string format, object?[] args)
+        internal static void WriteVerboseMessage<T>(string format, params object?[] args)
         {
             if (s_enabled && (s_level & PlcTraceLevel.Verbose) == PlcTraceLevel.Verbose)
             {

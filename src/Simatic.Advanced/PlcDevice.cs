@@ -66,7 +66,7 @@ namespace Simatic.Advanced
             this.types = new PlcTypeCollection();
             this.values = new PlcValueCollection();
 
-            PlcTrace.WriteConstructor<PlcDevice>(new object[0]);
+            PlcTrace.WriteParams<PlcDevice>(new object[0]);
         }
 
         protected PlcDevice(PlcDeviceEndPoint endPoint)
@@ -76,7 +76,7 @@ namespace Simatic.Advanced
             this.endPoint = endPoint;
 
             this.endPoint.AddChangedHandler(new EventHandler(this.HandleEndPointChanged));
-            PlcTrace.WriteConstructor<PlcDevice>(new object[] {
+            PlcTrace.WriteParams<PlcDevice>(new object[] {
                 endPoint});
         }
 

@@ -8,7 +8,7 @@ public abstract class PlcEventSubscription : PlcSubscription
 	private protected PlcEventSubscription(PacketClient info)
 		: base(info)
 	{
-		PlcTrace.WriteConstructor<PlcEventSubscription>(Array.Empty<object>());
+		PlcTrace.WriteParams<PlcEventSubscription>(Array.Empty<object>());
 	}
 
 	protected virtual void OnEventReceived(PlcEventReceivedEventArgs e)

@@ -10,7 +10,7 @@ namespace Sinumerik.Advanced
             this.m_Type = SinumerikDeviceType.SolutionLine;
             this.m_ThisLock = new object();
 
-            NckTrace.Write<SinumerikDevice>(Array.Empty<object>());
+            NckTrace.VerboseCall<SinumerikDevice>(Array.Empty<object>());
         }
 
         public SinumerikDevice(string addressOrHostName)
@@ -27,14 +27,14 @@ namespace Sinumerik.Advanced
                 this.Endpoint = new DnsDeviceEndpoint(addressOrHostName);
             }
 
-            NckTrace.Write<SinumerikDevice>(new object[] { addressOrHostName });
+            NckTrace.VerboseCall<SinumerikDevice>(new object[] { addressOrHostName });
         }
 
         public SinumerikDevice(string addressOrHostName, SinumerikDeviceType type)
             : this(addressOrHostName)
         {
             this.m_Type = type;
-            NckTrace.Write<SinumerikDevice>(new object[] { type });
+            NckTrace.VerboseCall<SinumerikDevice>(new object[] { type });
         }
 
         public SinumerikDevice(NckDeviceEndpoint endPoint)
@@ -43,14 +43,14 @@ namespace Sinumerik.Advanced
             endPoint.ThrowIfNull(StringTable.GetString(-305629018), false);
 
             this.Endpoint = endPoint;
-            NckTrace.Write<SinumerikDevice>(new object[] { endPoint });
+            NckTrace.VerboseCall<SinumerikDevice>(new object[] { endPoint });
         }
 
         public SinumerikDevice(NckDeviceEndpoint endPoint, SinumerikDeviceType type)
             : this(endPoint)
         {
             this.m_Type = type;
-            NckTrace.Write<SinumerikDevice>(new object[] { endPoint, type });
+            NckTrace.VerboseCall<SinumerikDevice>(new object[] { endPoint, type });
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

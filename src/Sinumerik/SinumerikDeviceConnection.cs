@@ -9,7 +9,7 @@ namespace Sinumerik.Advanced
         public SinumerikDeviceConnection(SinumerikDevice device)
             : base(device)
         {
-            NckTrace.Write<SinumerikDeviceConnection>(Array.Empty<object>());
+            NckTrace.VerboseCall<SinumerikDeviceConnection>(Array.Empty<object>());
         }
 
         protected override NckDeviceConnectionChannel CreateChannel()

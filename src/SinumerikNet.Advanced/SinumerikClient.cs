@@ -168,7 +168,7 @@ namespace Sinumerik.Advanced
             this.configuration = new SinumerikClientConfiguration();
             this.EnsureLicensed();
 
-            NckTrace.a<SinumerikClient>();
+            NckTrace.VerboseCall<SinumerikClient>();
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Sinumerik.Advanced
             Guard.a(serverAddress, "serverAddress");
             this.serverAddress = new Uri(serverAddress);
 
-            NckTrace.a<SinumerikClient>(serverAddress);
+            NckTrace.VerboseCall<SinumerikClient>(serverAddress);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace Sinumerik.Advanced
             Guard.a((object)serverAddress, "serverAddress", false);
             this.serverAddress = serverAddress;
 
-            NckTrace.a<SinumerikClient>(serverAddress);
+            NckTrace.VerboseCall<SinumerikClient>(serverAddress);
         }
 
         /// <summary>

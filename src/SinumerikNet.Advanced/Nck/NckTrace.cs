@@ -44,7 +44,7 @@ public static class NckTrace {
     get => level;
     set {
       level = value;
-      DebugLog.IsEnabled = DebugLog.IsEnabled | (level & NckTraceLevel.Verbose) == NckTraceLevel.Verbose;
+      DebugLog.IsEnabled(DebugLog.IsEnabled() | (level & NckTraceLevel.Verbose) == NckTraceLevel.Verbose);
     }
   }
 
@@ -58,7 +58,7 @@ public static class NckTrace {
     NckTrace.Write(NckTraceLevel.Error, message);
   }
 
-  internal static void ErrorFormat(string format, object[] args) {
+  internal static void ErrorFormat(string format, params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Error) != NckTraceLevel.Error)
       return;
     NckTrace.Error(string.Format(culture, format, args));
@@ -68,7 +68,7 @@ public static class NckTrace {
     NckTrace.Write(NckTraceLevel.Information, message);
   }
 
-  internal static void InformationFormat(string format, object[] args) {
+  internal static void InformationFormat(string format, params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Information) != NckTraceLevel.Information)
       return;
     NckTrace.Information(string.Format(culture, format, args));
@@ -78,7 +78,7 @@ public static class NckTrace {
     NckTrace.Write(NckTraceLevel.Verbose, message);
   }
 
-  internal static void VerboseFormat(string format, object[] args) {
+  internal static void VerboseFormat(string format, params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Verbose) != NckTraceLevel.Verbose)
       return;
     NckTrace.Verbose(string.Format(culture, format, args));
@@ -88,7 +88,7 @@ public static class NckTrace {
     NckTrace.Write(NckTraceLevel.Warning, message);
   }
 
-  internal static void VerboseCallWithMessage(string format, object[] args) {
+  internal static void VerboseCallWithMessage(string format, params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Warning) != NckTraceLevel.Warning)
       return;
     NckTrace.Warning(string.Format(culture, format, args));
@@ -112,7 +112,7 @@ public static class NckTrace {
     }
   }
 
-  internal static void VerboseCall<T>(object[] args) {
+  internal static void VerboseCall<T>(params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Verbose) != NckTraceLevel.Verbose)
       return;
     if (args.Length == 0) {
@@ -136,7 +136,7 @@ public static class NckTrace {
       NckTrace.ReportError<Exception>(exception.InnerException);
   }
 
-  internal static void VerboseCallWithMessage<T>(string memberName, object[] args) {
+  internal static void VerboseCallWithMessage<T>(string memberName, params object[] args) {
     if (!isEnabled || (level & NckTraceLevel.Verbose) != NckTraceLevel.Verbose)
       return;
     if (args.Length == 0) {

@@ -25,7 +25,7 @@ internal sealed class SimaticConnectionChannel : PlcDeviceConnectionChannel
             this.simaticInterfaceType = simaticDevice.ChannelType;
         }
 
-        PlcTrace.TraceConstructor<SimaticConnectionChannel>();
+        PlcTrace.WriteParams<SimaticConnectionChannel>();
     }
 
     #region Properties and methods

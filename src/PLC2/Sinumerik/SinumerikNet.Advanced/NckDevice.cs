@@ -29,7 +29,7 @@ namespace Sinumerik.Advanced
             this.typesValue = new NckTypeCollection();
             this.valuesValue = new NckValueCollection();
 
-            NckTrace.Write<NckDevice>();
+            NckTrace.VerboseCall<NckDevice>();
 
             // Charger les variables de base définit par défaut.
             LoadVariables(NskFile.Default);
@@ -43,7 +43,7 @@ namespace Sinumerik.Advanced
             endpointValue = endPoint;
             this.endpointValue.AddChangedHandler(this.Device_EndpointChanged);
 
-            NckTrace.Write<NckDevice>(endPoint);
+            NckTrace.VerboseCall<NckDevice>(endPoint);
         }
 
         /// <summary>Gets or sets the endpoint used to communicate with the device.</summary>

@@ -48,7 +48,7 @@ namespace Simatic.Advanced
 			_status = new PlcStatus();
 			_jobId = -1;
 			_syncRoot = new Object();
-			PlcTrace.Debug<PlcSubscription>();
+			PlcTrace.WriteParams<PlcSubscription>();
 		}
 		/// <summary>
 		/// Gets the timespan between each request.

@@ -37,7 +37,7 @@ namespace Sinumerik.Advanced {
 			_plcSubscriptions = new List<PlcSubscription>();
 			_ncSubscriptions = new List<NckSubscription>();
 			_syncRoot = new object();
-			NckTrace.a<NcuSubscription>(mode);
+			NckTrace.VerboseCall<NcuSubscription>(mode);
 		}
 
 		#region Properties
