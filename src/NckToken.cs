@@ -352,10 +352,10 @@ public class NckToken : NckAddress, IEquatable<NckToken>, IComparable<NckToken>
     /// <exception cref="ArgumentNullException">
     /// <paramref name="module" /> is <c>null</c>.
     /// </exception>
-    protected internal override NckIdentity Relocate(NckModule? module, NckRange? range)
+    protected internal override NckIdentity Relocate(NckModule module, NckRange range)
     {
         Guard.NotNull(module, StringTable.GetString(-305642472), false);
-        return new NckToken(module!, Range.Merge(range!));
+        return new NckToken(module!, Range.Merge(range));
     }
 
     /// <summary>

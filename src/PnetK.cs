@@ -5,9 +5,9 @@ namespace SinumerikNet.Advanced
     {
         public DefaultConfiguration()
         {
-            ((FrameHeader)this).Kind = (ConfigItemKind)17;
-            ((FrameHeader)this).Mode = (ConfigFlag)4;
-            ((FrameHeader)this).Version = 8;
+            ((FrameHeader)this).Kind((ConfigItemKind)17);
+            ((FrameHeader)this).Mode((ConfigFlag)4);
+            ((FrameHeader)this).Length(8);
         }
     }
 }

@@ -3,6 +3,12 @@ using System.IO;
 
 internal sealed class DataPacket : IStreamSerializable
 {
+    void IStreamSerializable.ReadFrom(System.IO.Stream stream) => Deserialize(stream);
+
+    void IStreamSerializable.WriteTo(System.IO.Stream stream) => Serialize(stream);
+
+    bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryDeserialize(stream);
+
     private ResultCode kind;
     private DataType flags;
     private ushort length;

@@ -53,4 +53,23 @@ public class NckDoubleMatrixType : NckMatrixType
     {
         return (NckDoubleMatrixType)NckType.Of(NckTypeCode.Double, endianness, typeof(double), identity, name, dimensions);
     }
+
+    /// <summary>Returns the current type: a matrix type is an entity of its own, not a value.</summary>
+    /// <returns>The current type.</returns>
+    public override INckEntity CreateEntity()
+    {
+        return this;
+    }
+
+    /// <inheritdoc/>
+    public override byte[] GetData(object value)
+    {
+        return this.GetMatrixData<double>(value, sizeof(double));
+    }
+
+    /// <inheritdoc/>
+    public override object GetValue(byte[] data)
+    {
+        return this.GetMatrixValue<double>(data, sizeof(double));
+    }
 }

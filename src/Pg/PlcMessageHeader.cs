@@ -11,8 +11,8 @@ internal sealed class PlcMessageHeader : IRecordItem
 
     public PlcMessageHeader()
     {
-        base.b((byte)10);
-        base.a(DataFormat.S7Any);
+        base.HeaderLength = 10;
+        base.Kind = DataFormat.S7Any;
         SetAddressBytes(new byte[3]);
     }
 
@@ -69,16 +69,15 @@ internal sealed class PlcMessageHeader : IRecordItem
     public uint GetAddressValue()
     {
         byte[] address = GetAddressBytes();
-        byte[] buffer = new byte[4];
-        Array.Copy(address, 0, buffer, 1, Math.Min(address.Length, buffer.Length));
-        return BitConverter.ToUInt32(buffer, 0);
+        return (uint)(address[0] << 16 | address[1] << 8 | address[2]);
     }
 
     public void SetAddressValue(uint value)
     {
         byte[] address = GetAddressBytes();
-        byte[] buffer = BitConverter.GetBytes(value);
-        Array.Copy(buffer, 1, address, 0, Math.Min(address.Length, buffer.Length));
+        address[0] = (byte)(value >> 16);
+        address[1] = (byte)(value >> 8);
+        address[2] = (byte)value;
     }
 
     public ushort GetWordIndex()
@@ -101,10 +100,10 @@ internal sealed class PlcMessageHeader : IRecordItem
         SetAddressValue((uint)GetWordIndex() << 3 | value & 7u);
     }
 
-    public override void Deserialize(Stream stream)
+    public override void ReadFrom(Stream stream)
     {
-        base.Deserialize(stream);
-        if (base.b() == 10)
+        base.ReadFrom(stream);
+        if (base.HeaderLength == 10)
         {
             SetFlags(StreamExtensions2.ReadRequiredByte(stream));
             SetLength(StreamExtensions2.ReadUInt16(stream));
@@ -114,9 +113,9 @@ internal sealed class PlcMessageHeader : IRecordItem
         }
     }
 
-    public override void Serialize(Stream stream)
+    public override void WriteTo(Stream stream)
     {
-        base.Serialize(stream);
+        base.WriteTo(stream);
         stream.WriteByte(GetFlags());
         StreamExtensions2.WriteUInt16(stream, GetLength());
         StreamExtensions2.WriteUInt16(stream, GetSequence());
@@ -127,14 +126,14 @@ internal sealed class PlcMessageHeader : IRecordItem
         stream.Write(padded, 0, padded.Length);
     }
 
-    public override bool TryDeserialize(Stream stream)
+    public override bool TryReadFrom(Stream stream)
     {
-        if (!base.TryDeserialize(stream))
+        if (!base.TryReadFrom(stream))
         {
             return false;
         }
 
-        if (base.b() == 10)
+        if (base.HeaderLength == 10)
         {
             if (StreamExtensions2.TryReadByte(stream, out byte flags))
             {

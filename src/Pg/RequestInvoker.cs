@@ -35,7 +35,7 @@ internal class RequestInvoker<TSettings, TRecord, TChannel, TResponse> : Section
     public virtual TResponse CreateTypedResponse(ConfigContext context)
     {
         TResponse response = new TResponse();
-        response.vcAvq9a(context);
+        response.ReadResponse(context);
         return response;
     }
 
@@ -51,6 +51,6 @@ internal class RequestInvoker<TSettings, TRecord, TChannel, TResponse> : Section
 
     public Task<TResponse> ExecuteAsyncWithRequest(Command command, ConfigContext context, Action<Exception> exceptionHandler = null, CancellationToken cancellationToken = default)
     {
-        return command.vaAvq9a<RequestInvoker<TSettings, TRecord, TChannel, TResponse>, TResponse>(this, context, exceptionHandler, cancellationToken);
+        return command.SendAsync<RequestInvoker<TSettings, TRecord, TChannel, TResponse>, TResponse>(this, context, exceptionHandler, cancellationToken);
     }
 }

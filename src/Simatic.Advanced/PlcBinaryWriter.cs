@@ -180,7 +180,6 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 
 		int index = byteOffset + this.bitIndex / 8;
 		byte current = this.buffer[index];
-		this.bitIndex++;
 		int mask = 1 << (this.bitIndex % 8);
 		if (value)
 			current = (byte)(current | mask);
@@ -188,6 +187,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 			current = (byte)(current & ~mask);
 
 		this.buffer[index] = current;
+		this.bitIndex++;
 	}
 
 	public void WriteBits(bool[] values)

@@ -38,8 +38,9 @@ namespace Simatic.Advanced
                 if (value == "M") return PlcOperandType.Flag;
                 if (value == "I") return PlcOperandType.Input;
                 if (value == "Q") return PlcOperandType.Output;
-                if (value == "PEI") return PlcOperandType.PeripheryInput;
-                if (value == "PEQ") return PlcOperandType.PeripheryOutput;
+                if (value == "PEI" || value == "PI") return PlcOperandType.PeripheryInput;
+                if (value == "PEQ" || value == "PQ") return PlcOperandType.PeripheryOutput;
+                if (value == "F") return PlcOperandType.Flag;
                 if (value == "T") return PlcOperandType.Timer;
                 if (value == "UDT") return PlcOperandType.UserDefinedType;
             }

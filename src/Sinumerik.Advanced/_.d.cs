@@ -263,7 +263,7 @@ internal sealed class NckVariableInfo
 			ArgumentGuard.a<int>(dimensions.Length, StringTable.GetString(-305646663), 0, 2);
 			for (int i = 0; i < dimensions.Length; i++)
 			{
-				IComparable<int> comparable = dimensions[i];
+				int comparable = dimensions[i];
 				DefaultInterpolatedStringHandler defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(12, 1);
 				defaultInterpolatedStringHandler.AppendLiteral(StringTable.GetString(-305646712));
 				defaultInterpolatedStringHandler.AppendFormatted<int>(i);

@@ -65,7 +65,7 @@ public static class Licenser
 		LicenseExtensions.ShowAllDialogs(license);
 	}
 
-	internal static void AttachFailureHandler<T>(T target, LicenseStatusResolver[] modifiers)
+	internal static void AttachFailureHandler<T>(T target, params LicenseStatusResolver[] modifiers)
 	{
 		LicenseFailureFactory<T> factory = new LicenseFailureFactory<T>();
 		factory.target = target;

@@ -174,7 +174,7 @@ namespace Sinumerik.Advanced
         /// </returns>
         public override INckEntity CreateEntity()
         {
-            throw new NotImplementedException();
+            return this;
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace Sinumerik.Advanced
         /// </exception>
         public override byte[] GetData(object value)
         {
-            throw new NotImplementedException();
+            return this.GetMatrixData<int>(value, sizeof(int));
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Sinumerik.Advanced
         /// </exception>
         public override object GetValue(byte[] data)
         {
-            throw new NotImplementedException();
+            return this.GetMatrixValue<int>(data, sizeof(int));
         }
 
         #endregion Methods 

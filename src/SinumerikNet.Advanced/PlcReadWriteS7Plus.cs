@@ -100,7 +100,7 @@ internal sealed class ItemListResponse : IStreamSerializable
     #endregion
 
     #region IStreamSerializable
-    public void Read(Stream Stream)
+    public void ReadFrom(Stream Stream)
     {
         SetHeaderByte(StreamExtensions2.ReadRequiredByte(Stream));
         SetItemCount(StreamExtensions2.ReadRequiredByte(Stream));
@@ -125,7 +125,7 @@ internal sealed class ItemListResponse : IStreamSerializable
         }
     }
 
-    public void Write(Stream Stream)
+    public void WriteTo(Stream Stream)
     {
         Stream.WriteByte(GetHeaderByte());
         Stream.WriteByte(GetItemCount());
@@ -139,7 +139,7 @@ internal sealed class ItemListResponse : IStreamSerializable
         }
     }
 
-    public bool TryRead(Stream Stream)
+    public bool TryReadFrom(Stream Stream)
     {
         if (StreamExtensions2.TryReadByte(Stream, out byte HeaderByte))
         {
@@ -241,7 +241,7 @@ internal sealed class RecordList : Channel2, IStreamSerializable
     #endregion
 
     #region IStreamSerializable
-    public void Read(Stream Stream)
+    public void ReadFrom(Stream Stream)
     {
         var Records = GetRecords();
         var Count = this.Count;
@@ -258,7 +258,7 @@ internal sealed class RecordList : Channel2, IStreamSerializable
         }
     }
 
-    public void Write(Stream Stream)
+    public void WriteTo(Stream Stream)
     {
         var Records = GetRecords();
         for (int i = 0; i < Records.Count; i++)
@@ -267,7 +267,7 @@ internal sealed class RecordList : Channel2, IStreamSerializable
         }
     }
 
-    public bool TryRead(Stream Stream)
+    public bool TryReadFrom(Stream Stream)
     {
         var Records = GetRecords();
         var Count = this.Count;

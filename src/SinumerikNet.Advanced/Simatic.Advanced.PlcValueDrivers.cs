@@ -10,7 +10,7 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
     private T0[] m_rawValues;
     public PlcArrayValue(PlcType plcType, T1[] values) : base(plcType, values)
     {
-        switch (this.DataType.TypeCode)
+        switch (this.DataType().TypeCode)
         {
             case PlcTypeCode.Bool:
             {
@@ -85,7 +85,7 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
 
     public override void SetValue(object values)
     {
-        switch (this.DataType.TypeCode)
+        switch (this.DataType().TypeCode)
         {
             case PlcTypeCode.Bool:
             {
@@ -172,7 +172,7 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
 
     private void Write<TRawData>(WriteHandler<TRawData> writeCore, TRawData[] values)
     {
-        PlcAddress address = this.DataType.Address;
+        PlcAddress address = this.DataType().Address;
         TRawData[] rawValues = values;
         var result = writeCore(
             PlcOperandTypes.GetChar(address.OperandType),
@@ -190,7 +190,7 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
 
     private void Write<TRawData>(BitWriteHandler<TRawData> writeCore, TRawData[] values)
     {
-        PlcAddress address = this.DataType.Address;
+        PlcAddress address = this.DataType().Address;
         TRawData[] rawValues = values;
         var result = writeCore(
             PlcOperandTypes.GetChar(address.OperandType),
@@ -207,8 +207,8 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
     {
         // Read PLC-Data
 
-        PlcAddress address = this.DataType.Address;
-        TRawData[] rawValues = new TRawData[this.ElementCount];
+        PlcAddress address = this.DataType().Address;
+        TRawData[] rawValues = new TRawData[this.ElementCount()];
         int result = readCore(
             PlcOperandTypes.GetChar(address.OperandType),
             address.OperandNumber == -1 ? 0 : address.OperandNumber,
@@ -224,8 +224,8 @@ internal sealed class PlcArrayValue<T0, T1> : TypedPlcValue<T0[], T1[]>
     {
         // Read PLC-Data
 
-        PlcAddress address = this.DataType.Address;
-        TRawData[] rawValues = new TRawData[this.ElementCount];
+        PlcAddress address = this.DataType().Address;
+        TRawData[] rawValues = new TRawData[this.ElementCount()];
         int result = readCore(
             PlcOperandTypes.GetChar(address.OperandType),
             address.OperandNumber == -1 ? 0 : address.OperandNumber,

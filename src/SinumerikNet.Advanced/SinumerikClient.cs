@@ -26,22 +26,22 @@ namespace Sinumerik.Advanced
         /// <summary>
         /// Gets the static <see cref="NckAddress"/> to describe the ping operation.
         /// </summary>
-        private static readonly NckAddress PingAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.Xspline), new NckRange(1, 2, 1, 1));
+        private static readonly NckAddress PingAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.MyMachineData), new NckRange(1, 2, 1, 1));
 
         /// <summary>
         /// Gets the static <see cref="NckAddress"/> to describe the connect operation of the NCU events.
         /// </summary>
-        private static readonly NckAddress EventLoadAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.Editor), new NckRange(1, 0, 1, 1));
+        private static readonly NckAddress EventLoadAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.System), new NckRange(1, 0, 1, 1));
 
         /// <summary>
         /// Gets the static <see cref="NckAddress"/> to describe the disconnect operation of the NCU events.
         /// </summary>
-        private static readonly NckAddress EventUnloadAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.Chan), new NckRange(1, 0, 1, 1));
+        private static readonly NckAddress EventUnloadAddress = new NckAddress(NckAreas.Nck.Module(NckModuleType.NcuLink), new NckRange(1, 0, 1, 1));
 
         /// <summary>
         /// Gets the static <see cref="NckAddress"/> to describe an event bit to synchronize remote subscriptions with the <see cref="SinumerikClient"/> instance.
         /// </summary>
-        private static readonly NckAddress EventBitAddress = new NckAddress(NckAreas.Channel.Module(NckModuleType.EmaParams), new NckRange(1, 1, 1, 1));
+        private static readonly NckAddress EventBitAddress = new NckAddress(NckAreas.Channel.Module(NckModuleType.MachineManualData), new NckRange(1, 1, 1, 1));
 
         /// <summary>
         /// The sync root for protecting the <see cref="SinumerikClientState"/> access.
@@ -2510,7 +2510,7 @@ namespace Sinumerik.Advanced
 
                 try
                 {
-                    this.plcSession.ReadMany2(plcValues);
+                    this.plcSession.ReadMany2((IEnumerable<IPlcValue>)plcValues);
                 }
                 catch (Exception ex)
                 {

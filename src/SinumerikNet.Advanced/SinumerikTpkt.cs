@@ -16,21 +16,21 @@ internal sealed class MessageHeader
    public ErrorDetail GetFlags() => this._errorDetail;
    public void SetFlags( ErrorDetail value ) => this._errorDetail = value;
 
-   public override void Read( Stream stream )
+   public override void ReadFrom( Stream stream )
    {
-      base.Read( stream );
+      base.ReadFrom( stream );
       this.SetVersion( (ErrorClass) StreamExtensions2.ReadRequiredByte( stream ) );
       this.SetFlags( (ErrorDetail) StreamExtensions2.ReadRequiredByte( stream ) );
    }
-   public override void Write( Stream stream )
+   public override void WriteTo( Stream stream )
    {
-      base.Write( stream );
+      base.WriteTo( stream );
       stream.WriteByte( (byte) this.GetVersion() );
       stream.WriteByte( (byte) this.GetFlags() );
    }
-   public override bool TryRead( Stream stream )
+   public override bool TryReadFrom( Stream stream )
    {
-      if( !base.TryRead( stream ) )
+      if( !base.TryReadFrom( stream ) )
          return false;
       if( StreamExtensions2.TryReadByte( stream, out byte errorClass ) )
          this.SetVersion( (ErrorClass) errorClass );

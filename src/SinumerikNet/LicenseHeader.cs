@@ -3,6 +3,12 @@ using Lorvirix;
 
 internal abstract class LicenseHeader : IStreamSerializable
 {
+	void IStreamSerializable.ReadFrom(System.IO.Stream stream) => ReadHeader(stream);
+
+	void IStreamSerializable.WriteTo(System.IO.Stream stream) => WriteHeader(stream);
+
+	bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryReadHeader(stream);
+
 	private byte versionMajor;
 
 	private DataFormat kind;

@@ -281,6 +281,8 @@ namespace Sinumerik.Advanced
                     valueModified = false;
                     initializing = false;
                 }
+
+                FlushPendingChanges();
             }
         }
 
@@ -514,7 +516,11 @@ namespace Sinumerik.Advanced
         {
             ArgumentGuard.NotNull(connection, nameof(connection), false);
             ValidateValue(value);
-            throw new NotSupportedException("The instance can be read only.");
+            if (typeValue is NckValueType valueType)
+                connection.WriteValue<T>(valueType, value);
+            else
+                connection.WriteValue<T>(typeValue.Address, value);
+            Value = value;
         }
 
         private T ReadGuarded(NckDeviceConnection connection)

@@ -60,7 +60,7 @@ internal sealed class MetadataPacket : ShortValueSerializer
 		if (length != 0)
 		{
 			using MemoryStream metadataStream = new MemoryStream(buffer);
-			this.GetMetadata().xbAvq9a(metadataStream);
+			this.GetMetadata().ReadContent(metadataStream);
 		}
 		SetLabel(StreamExtensions2.ReadString(stream, null));
 	}
@@ -74,7 +74,7 @@ internal sealed class MetadataPacket : ShortValueSerializer
 		base.Save(stream);
 		stream.Write(this.GetValue());
 		using MemoryStream memoryStream = new MemoryStream();
-		this.GetMetadata().xbAvq9b(memoryStream);
+		this.GetMetadata().WriteContent(memoryStream);
 		StreamExtensions2.WriteUInt16(stream, (ushort)memoryStream.Length);
 		stream.Write(memoryStream.ToArray());
 		StreamExtensions2.WriteString(stream, GetLabel(), null, true);
@@ -112,7 +112,7 @@ internal sealed class MetadataPacket : ShortValueSerializer
 		}
 		using (MemoryStream metadataStream = new MemoryStream(array2))
 		{
-			this.GetMetadata().xbAvq9a(metadataStream);
+			this.GetMetadata().ReadContent(metadataStream);
 			string value;
 			if (StreamExtensions2.TryReadString(stream, out value))
 			{

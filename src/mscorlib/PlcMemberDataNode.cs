@@ -11,24 +11,24 @@ internal sealed class PlcMemberDataNode : Simatic.Advanced.PlcObjectMemberNode, 
 	{
 	}
 
-	public void ApplyDaItems(IEnumerable<PlcValueReader> items)
+	public void OnProcessReadResponse(IEnumerable<PlcValueReader> items)
 	{
 		PlcItemBinder.a(this, items);
 	}
 
-	public void ApplyDaItems(IEnumerable<PlcValueBase> items)
+	public void OnProcessReadResponse(IEnumerable<PlcValueBase> items)
 	{
 		PlcItemBinder.a(this, items);
 	}
 
-	public IEnumerable<PlcValueReader> GetDaItems()
+	public IEnumerable<PlcValueReader> CreateReadRequests()
 	{
-		return PlcValueReader.a(Type);
+		return PlcValueReader.CreateReaders(Type);
 	}
 
-	public IEnumerable<PlcValueBase> GetLaItems()
+	public IEnumerable<PlcValueBase> CreateWriteRequests()
 	{
-		return PlcValueBase.a(Type, Value);
+		return PlcValueBase.Of(Type, Value);
 	}
 
 	protected override Simatic.Advanced.PlcDataNode CreateNode(Simatic.Advanced.PlcObject plcObject, Simatic.Advanced.PlcMember member)

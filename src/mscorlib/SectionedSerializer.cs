@@ -19,13 +19,13 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 	public SectionedSerializer(MessageKind kind)
 		: this()
 	{
-		this.GetHeader().scAvq9a(kind);
+		this.GetHeader().SetKind(kind);
 	}
 
 	public SectionedSerializer(MessageKind kind, ushort value)
 		: this(kind)
 	{
-		this.GetHeader().scAvq9b(value);
+		this.GetHeader().SetIdentifier(value);
 	}
 
 	public THeader GetHeader()
@@ -106,8 +106,8 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 	/// </summary>
 	public void ReadContent(Stream stream)
 	{
-		GetHeader().xbAvq9a(stream);
-		byte[] array = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().scAvq9d(), null);
+		GetHeader().ReadFrom(stream);
+		byte[] array = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().GetParameterLength(), null);
 		if (array.Length != 0)
 		{
 			using (MemoryStream bodyStream = new MemoryStream(array))
@@ -115,7 +115,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 				ReadBodySection(bodyStream);
 			}
 		}
-		byte[] array2 = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().scAvq9e(), null);
+		byte[] array2 = StreamExtensions2.ReadExactBytes(stream, (int)GetHeader().GetDataLength(), null);
 		if (array2.Length == 0)
 		{
 			return;
@@ -135,9 +135,9 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		using MemoryStream memoryStream2 = new MemoryStream();
 		WriteBodySection(memoryStream);
 		WriteFooterSection(memoryStream2);
-		GetHeader().scAvq9c((ushort)memoryStream.Length);
-		GetHeader().scAvq9d((ushort)memoryStream2.Length);
-		GetHeader().xbAvq9b(stream);
+		GetHeader().SetParameterLength((ushort)memoryStream.Length);
+		GetHeader().SetDataLength((ushort)memoryStream2.Length);
+		GetHeader().WriteTo(stream);
 		memoryStream.Seek(0L, SeekOrigin.Begin);
 		memoryStream.CopyTo(stream);
 		memoryStream2.Seek(0L, SeekOrigin.Begin);
@@ -150,12 +150,12 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 	/// <returns><see langword="true" /> if the operation succeeds, and otherwise <see langword="false" />.</returns>
 	public virtual bool ValidateContent(Stream stream)
 	{
-		if (!GetHeader().xbAvq9c(stream))
+		if (!GetHeader().TryReadFrom(stream))
 		{
 			return false;
 		}
 		byte[] array;
-		if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().scAvq9d(), out array))
+		if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().GetParameterLength(), out array))
 		{
 			if (array.Length != 0)
 			{
@@ -166,7 +166,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 				}
 			}
 			byte[] array2;
-			if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().scAvq9e(), out array2))
+			if (StreamExtensions2.TryReadBytesWithinLength(stream, (int)GetHeader().GetDataLength(), out array2))
 			{
 				if (array2.Length != 0)
 				{
@@ -183,33 +183,39 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		return false;
 	}
 
+	void IStreamSerializable.ReadFrom(Stream stream) => ReadContent(stream);
+
+	void IStreamSerializable.WriteTo(Stream stream) => WriteContent(stream);
+
+	bool IStreamSerializable.TryReadFrom(Stream stream) => ValidateContent(stream);
+
 	protected virtual void ReadFooterSection(Stream stream)
 	{
-		GetFooter().xbAvq9a(stream);
+		((IStreamSerializable)GetFooter()).ReadFrom(stream);
 	}
 
 	protected virtual void ReadBodySection(Stream stream)
 	{
-		GetBody().xbAvq9a(stream);
+		((IStreamSerializable)GetBody()).ReadFrom(stream);
 	}
 
 	protected virtual void WriteFooterSection(Stream stream)
 	{
-		GetFooter().xbAvq9b(stream);
+		((IStreamSerializable)GetFooter()).WriteTo(stream);
 	}
 
 	protected virtual void WriteBodySection(Stream stream)
 	{
-		GetBody().xbAvq9b(stream);
+		((IStreamSerializable)GetBody()).WriteTo(stream);
 	}
 
 	protected virtual bool ValidateFooterSection(Stream stream)
 	{
-		return GetFooter().xbAvq9c(stream);
+		return ((IStreamSerializable)GetFooter()).TryReadFrom(stream);
 	}
 
 	protected virtual bool ValidateBodySection(Stream stream)
 	{
-		return GetBody().xbAvq9c(stream);
+		return ((IStreamSerializable)GetBody()).TryReadFrom(stream);
 	}
 }

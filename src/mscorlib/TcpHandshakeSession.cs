@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
@@ -56,6 +57,57 @@ internal sealed class TcpHandshakeSession : MessageTransmitter
 	public void SetTransportFactory(StreamWrapper factory)
 	{
 		this.transportFactory = factory;
+	}
+
+	private protected override async ValueTask<FrameStreamBase> ConnectAsync(CancellationToken token)
+	{
+		SharedHandshakeState shared = new SharedHandshakeState { owner = this, syncRoot = new object(), cancellation = CancellationTokenSource.CreateLinkedTokenSource(token) };
+		TcpListener listener = new TcpListener(IPAddress.Any, this.port);
+		listener.Start();
+		try
+		{
+			while (!shared.cancellation.IsCancellationRequested)
+			{
+				TcpClient accepted;
+				try
+				{
+					accepted = await listener.AcceptTcpClientAsync(shared.cancellation.Token).ConfigureAwait(false);
+				}
+				catch (OperationCanceledException)
+				{
+					break;
+				}
+				lock (shared.syncRoot)
+				{
+					shared.pendingOperations++;
+				}
+				_ = new HandshakeRunner { acceptedClient = accepted, shared = shared }.RunHandshakeAsync();
+			}
+		}
+		finally
+		{
+			listener.Stop();
+		}
+		SemaphoreSlim gate = null;
+		lock (shared.syncRoot)
+		{
+			if (shared.pendingOperations > 0)
+			{
+				gate = shared.gate = new SemaphoreSlim(0, 1);
+			}
+		}
+		if (gate != null)
+		{
+			await gate.WaitAsync().ConfigureAwait(false);
+		}
+		shared.cancellation.Dispose();
+		if (shared.framedStream == null)
+		{
+			token.ThrowIfCancellationRequested();
+			throw new OperationCanceledException();
+		}
+		this.client = shared.client;
+		return shared.framedStream;
 	}
 
 	private protected override ValueTask OnErrorAsync(Exception error)

@@ -282,9 +282,9 @@ internal sealed class ConfigurationRegistry : ProtocolHandlerBase<ConfigurationR
 {
   public ConfigurationRegistry()
   {
-    this.Settings().Set(ConfigFlag.Persistent);
-    this.Settings().Set(BodySection.Configuration);
-    this.Settings().Set(AddressKind.Registry);
+    this.GetHeader().Mode(ConfigFlag.Persistent);
+    this.GetHeader().Level(BodySection.Configuration);
+    this.GetHeader().Code(AddressKind.Registry);
   }
 }
 

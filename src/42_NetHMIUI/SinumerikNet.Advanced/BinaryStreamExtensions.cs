@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using SinumerikNet.Advanced;
 
 #nullable enable
 
@@ -341,7 +342,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(2, null);
 
-        return EndianConverter.ToInt16(buffer);
+        return BigEndianCodec.ReadInt16(buffer, 0);
     }
 
     public static ushort ReadUInt16(this Stream s)
@@ -373,7 +374,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(2, null);
 
-        return EndianConverter.ToUInt16(buffer);
+        return BigEndianCodec.ReadUInt16(buffer, 0);
     }
 
     public static int ReadInt32(this Stream s)
@@ -405,7 +406,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(4, null);
 
-        return EndianConverter.ToInt32(buffer);
+        return BigEndianCodec.ReadInt32(buffer, 0);
     }
 
     public static uint ReadUInt32(this Stream s)
@@ -437,7 +438,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(4, null);
 
-        return EndianConverter.ToUInt32(buffer);
+        return BigEndianCodec.ReadUInt32(buffer, 0);
     }
 
     public static long ReadInt64(this Stream s)
@@ -469,7 +470,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(8, null);
 
-        return EndianConverter.ToInt64(buffer);
+        return BigEndianCodec.ReadInt64(buffer, 0);
     }
 
     public static ulong ReadUInt64(this Stream s)
@@ -501,7 +502,7 @@ internal static class StreamExtensions2
     {
         byte[] buffer = await s.ReadExactBytesAsync(8, null);
 
-        return EndianConverter.ToUInt64(buffer);
+        return BigEndianCodec.ReadUInt64(buffer, 0);
     }
 
     public static string ReadString(this Stream s, Encoding? encoding)
@@ -624,7 +625,7 @@ internal static class StreamExtensions2
 
     public static async Task WriteInt16Async(this Stream s, short value)
     {
-        await s.WriteAsync(EndianConverter.GetBytes(value));
+        await s.WriteAsync(BigEndianCodec.GetBytes(value));
     }
 
     public static void WriteUInt16(this Stream s, ushort value)
@@ -638,7 +639,7 @@ internal static class StreamExtensions2
 
     public static async Task WriteUInt16Async(this Stream s, ushort value)
     {
-        await s.WriteAsync(EndianConverter.GetBytes(value));
+        await s.WriteAsync(BigEndianCodec.GetBytes(value));
     }
 
     public static void WriteInt32(this Stream s, int value)
@@ -652,7 +653,7 @@ internal static class StreamExtensions2
 
     public static async Task WriteInt32Async(this Stream s, int value)
     {
-        await s.WriteAsync(EndianConverter.GetBytes(value));
+        await s.WriteAsync(BigEndianCodec.GetBytes(value));
     }
 
     public static void WriteUInt32(this Stream s, uint value)
@@ -666,7 +667,7 @@ internal static class StreamExtensions2
 
     public static async Task WriteUInt32Async(this Stream s, uint value)
     {
-        await s.WriteAsync(EndianConverter.GetBytes(value));
+        await s.WriteAsync(BigEndianCodec.GetBytes(value));
     }
 
     public static void WriteInt64(this Stream s, long value)
@@ -680,7 +681,7 @@ internal static class StreamExtensions2
 
     public static async Task WriteInt64Async(this Stream s, long value)
     {
-        await s.WriteAsync(EndianConverter.GetBytes(value));
+        await s.WriteAsync(BigEndianCodec.GetBytes(value));
     }
 
     public static void WriteUInt64(this Stream s, ulong value)

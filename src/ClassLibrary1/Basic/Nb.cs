@@ -37,7 +37,7 @@ internal class LicenseStatusResolver
         ArgumentGuard.VerifyNotNull(license, StringTable.GetString(-305498801), false);
         LicenseState licenseState
         = LicenseState.Valid;
-        if (license.IsSupportExpired)
+        if (license.IsSupportExpired())
         {
             licenseState = LicenseState.SupportExpired;
         }

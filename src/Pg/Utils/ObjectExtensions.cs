@@ -27,4 +27,8 @@ internal static class ObjectExtensions
 
         return Convert.ToString(obj, System.Globalization.CultureInfo.CurrentCulture);
     }
+
+    /// <summary>Throws an <see cref="ArgumentNullException"/> where <paramref name="obj"/> is <c>null</c>; see <see cref="Guard.NotNull"/>.</summary>
+    [System.Diagnostics.DebuggerStepThrough]
+    public static void ThrowIfNull(this object obj, string parameterName, bool checkItems = false) => Guard.NotNull(obj, parameterName, checkItems);
 }

@@ -32,9 +32,9 @@ internal static class PropertyAccessors
             Func<T> getInvoker = null;
             Action<T> setInvoker = null;
             if (method != (MethodInfo)null)
-                  getInvoker = DelegateBinder.e<Func<T>>(instance, method);
+                  getInvoker = DelegateBinder.CreateIDelegate<Func<T>>(instance, method);
             if (setMethod != (MethodInfo)null)
-                  setInvoker = DelegateBinder.e<Action<T>>(instance, setMethod);
+                  setInvoker = DelegateBinder.CreateIDelegate<Action<T>>(instance, setMethod);
             return new ValueAccessor<T>(getInvoker, setInvoker);
       }
 

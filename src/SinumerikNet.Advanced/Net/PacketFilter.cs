@@ -27,7 +27,7 @@ internal sealed class PacketFilter : MemorySegmentSink
                         this.expectedSignature = new int?((int)signature);
                   bool flag1 = (int)signature == 0;
                   bool flag2 = node.GetBody().Version();
-                  bool flag3 = node.GetFooter().GetLength() == node.GetFooter().GetPayload().Length && this.BackingStream().Length == 0L;
+                  bool flag3 = node.GetFooter().GetLength() == node.GetFooter().GetPayload().Length && this.BackingStream.Length == 0L;
                   isComplete = !flag1 | flag2 | flag3;
                   if (!flag3 && (flag2 || node.GetFooter().GetLength() > node.GetFooter().GetPayload().Length))
                         return new ArraySegment<byte>(node.GetFooter().GetPayload());

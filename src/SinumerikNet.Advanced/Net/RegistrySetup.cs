@@ -2,8 +2,8 @@ internal sealed class RegistrySetup : ProtocolHandlerBase<CommandPacket, CodecVa
       {
             public RegistrySetup()
             {
-                  this.d().Mode((ConfigFlag)7);
-                  this.d().Level((BodySection)15);
-                  this.d().Code((AddressKind)6);
+                  this.GetHeader().Mode((ConfigFlag)7);
+                  this.GetHeader().Level((BodySection)15);
+                  this.GetHeader().Code((AddressKind)6);
             }
       }

@@ -60,7 +60,7 @@ internal static class Guard
 	}
 
 	/// <summary>Throws where <paramref name="value"/> is <c>null</c>; see <see cref="NotNull"/>.</summary>
-	public static void ThrowIfNull(this object value, string parameterName, bool checkItems = false) => NotNull(value, parameterName, checkItems);
+	public static void ThrowIfNull(object value, string parameterName, bool checkItems = false) => NotNull(value, parameterName, checkItems);
 
 	/// <summary>Throws where <paramref name="value"/> is <c>null</c>; see <see cref="NotNull"/>.</summary>
 	public static void IfNull(object value, string parameterName = null) => NotNull(value, parameterName);

@@ -1,4 +1,10 @@
 internal sealed class SegmentPacket : IStreamSerializable {
+    void IStreamSerializable.ReadFrom(System.IO.Stream stream) => Read(stream);
+
+    void IStreamSerializable.WriteTo(System.IO.Stream stream) => Write(stream);
+
+    bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryRead(stream);
+
     private ushort flags;
 
     private System.ArraySegment<byte> segment;

@@ -9,24 +9,24 @@ internal sealed class PlcMemberNode : PlcTypeMemberNode, IPlcItemsProvider, IPlc
 	{
 	}
 
-	public void AttachChildren(IEnumerable<PlcValueReader> source)
+	public void OnProcessReadResponse(IEnumerable<PlcValueReader> source)
 	{
 		PlcItemBinder.a(this, source);
 	}
 
-	public void AttachChildren(IEnumerable<PlcValueBase> source)
+	public void OnProcessReadResponse(IEnumerable<PlcValueBase> source)
 	{
 		PlcItemBinder.a(this, source);
 	}
 
-	public IEnumerable<PlcValueReader> GetDaItems()
+	public IEnumerable<PlcValueReader> CreateReadRequests()
 	{
-		return PlcValueReader.a(base.Type);
+		return PlcValueReader.CreateReaders(base.Type);
 	}
 
-	public IEnumerable<PlcValueBase> GetLaItems()
+	public IEnumerable<PlcValueBase> CreateWriteRequests()
 	{
-		return PlcValueBase.a(base.Type, this.Value);
+		return PlcValueBase.Of(base.Type, this.Value);
 	}
 
 	protected override PlcDataNode CreateNode(IPlcMemberInfo info)

@@ -74,5 +74,24 @@ namespace Sinumerik.Advanced
             return (NckBooleanMatrixType)NckType.Of(NckTypeCode.Boolean,
                 endianness, typeof(bool), identity, name, dimensions);
         }
+
+        /// <summary>Returns the current type: a matrix type is an entity of its own, not a value.</summary>
+        /// <returns>The current type.</returns>
+        public override INckEntity CreateEntity()
+        {
+            return this;
+        }
+
+        /// <inheritdoc/>
+        public override byte[] GetData(object value)
+        {
+            return this.GetMatrixData<bool>(value, sizeof(bool));
+        }
+
+        /// <inheritdoc/>
+        public override object GetValue(byte[] data)
+        {
+            return this.GetMatrixValue<bool>(data, sizeof(bool));
+        }
     }
 }

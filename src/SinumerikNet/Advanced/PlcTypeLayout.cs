@@ -52,7 +52,7 @@ namespace Simatic.Advanced
 
             if (a.RawType != rawType)
             {
-                if (rawType == PlcRawType.Nothing)
+                if (rawType == PlcRawType.Bit)
                     return new PlcBitAddress(a.Operand, a.ByteNumber, 0);
                 if (rawType == PlcRawType.Byte)
                     return new PlcByteAddress(a.Operand, a.ByteNumber);

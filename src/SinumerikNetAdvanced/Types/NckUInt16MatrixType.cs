@@ -195,5 +195,24 @@ namespace Sinumerik.Advanced
                 name,
                 (IEnumerable<int>)dimensions);
         }
+
+        /// <summary>Returns the current type: a matrix type is an entity of its own, not a value.</summary>
+        /// <returns>The current type.</returns>
+        public override INckEntity CreateEntity()
+        {
+            return this;
+        }
+
+        /// <inheritdoc/>
+        public override byte[] GetData(object value)
+        {
+            return this.GetMatrixData<ushort>(value, sizeof(ushort));
+        }
+
+        /// <inheritdoc/>
+        public override object GetValue(byte[] data)
+        {
+            return this.GetMatrixValue<ushort>(data, sizeof(ushort));
+        }
     }
 }

@@ -8,6 +8,12 @@ using System.IO;
 internal abstract class ListBlockBase<T> : IStreamSerializable
    where T : LicenseHeader, new()
 {
+   void IStreamSerializable.ReadFrom(Stream stream) => ReadItems(stream);
+
+   void IStreamSerializable.WriteTo(Stream stream) => WriteItems(stream);
+
+   bool IStreamSerializable.TryReadFrom(Stream stream) => TryReadItems(stream);
+
    private readonly List<T> items;
    private ushort itemCount;
 

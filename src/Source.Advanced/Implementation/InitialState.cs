@@ -2,7 +2,7 @@ internal sealed class ConfiguredComponent : FrameHeader
 {
     public ConfiguredComponent()
     {
-        Kind = (ConfigItemKind)17;
-        Mode = (ConfigFlag)4;
+        Kind((ConfigItemKind)17);
+        Mode((ConfigFlag)4);
     }
 }

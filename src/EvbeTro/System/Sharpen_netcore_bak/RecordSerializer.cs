@@ -49,7 +49,7 @@ internal sealed class RecordSerializer
 		MemoryStream memoryStream = new MemoryStream(data);
 		try
 		{
-			new DeviceSettings().Load(memoryStream);
+			new DeviceSettings().ReadFrom(memoryStream);
 		}
 		finally
 		{

@@ -23,6 +23,12 @@ internal class ShortValueSerializer : BaseRecord, IStreamSerializable
 		m_kind = kind;
 	}
 
+	public override void ReadFrom(Stream stream) => Load(stream);
+
+	public override void WriteTo(Stream stream) => Save(stream);
+
+	public override bool TryReadFrom(Stream stream) => TryLoad(stream);
+
 	public virtual void Load(Stream stream)
 	{
 		SetValue((RecordKind)(short)StreamExtensions2.ReadRequiredByte(stream));

@@ -99,5 +99,24 @@ namespace Sinumerik.Advanced
         }
 
         #endregion
+
+        /// <summary>Returns the current type: a matrix type is an entity of its own, not a value.</summary>
+        /// <returns>The current type.</returns>
+        public override INckEntity CreateEntity()
+        {
+            return this;
+        }
+
+        /// <inheritdoc/>
+        public override byte[] GetData(object value)
+        {
+            return this.GetMatrixData<char>(value, sizeof(char));
+        }
+
+        /// <inheritdoc/>
+        public override object GetValue(byte[] data)
+        {
+            return this.GetMatrixValue<char>(data, sizeof(char));
+        }
     }
 }

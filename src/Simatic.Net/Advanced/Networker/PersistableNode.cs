@@ -30,5 +30,14 @@ internal class PersistableNode<TSettings, TRecord, TChannel> : SectionedSerializ
         transmitter.Enqueue(bytes, null);
     }
 
+    public void ReadResponse(ConfigContext context)
+    {
+        SetBody(context);
+        if (context is MemorySegmentSink sink) {
+            sink.BackingStream.Seek(0L, SeekOrigin.Begin);
+            ReadContent(sink.BackingStream);
+        }
+    }
+
     private ConfigContext context;
 }

@@ -9,24 +9,24 @@ internal sealed class PlcValueNode2 : PlcObjectNode, IPlcItemsProvider, IPlcStat
     {
     }
 
-    public void ApplyReaders(IEnumerable<PlcValueReader> readers)
+    public void OnProcessReadResponse(IEnumerable<PlcValueReader> readers)
     {
         PlcItemBinder.a(this, readers);
     }
 
-    public void ApplyReaders(IEnumerable<PlcValueBase> values)
+    public void OnProcessReadResponse(IEnumerable<PlcValueBase> values)
     {
         PlcItemBinder.a(this, values);
     }
 
-    public IEnumerable<PlcValueReader> GetReaders()
+    public IEnumerable<PlcValueReader> CreateReadRequests()
     {
         return PlcValueReader.CreateReaders(Type);
     }
 
-    public IEnumerable<PlcValueBase> GetWriters()
+    public IEnumerable<PlcValueBase> CreateWriteRequests()
     {
-        return PlcValueBase.a(Type, Value);
+        return PlcValueBase.Of(Type, Value);
     }
 
     protected override PlcDataNode CreateNode(PlcObject instance, PlcMember member)

@@ -2,6 +2,12 @@ using System.IO;
 
 internal sealed class TextRecord : IStreamSerializable
 {
+    void IStreamSerializable.ReadFrom(System.IO.Stream stream) => ReadContent(stream);
+
+    void IStreamSerializable.WriteTo(System.IO.Stream stream) => WriteContent(stream);
+
+    bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => ValidateContent(stream);
+
     public TextRecord()
     {
     }

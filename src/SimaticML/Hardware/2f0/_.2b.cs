@@ -3,9 +3,9 @@ internal sealed class BytePacket : ProtocolHandlerBase<BytePairMessage, RecordSe
 	public BytePacket(ushort opInt, byte memAreaInt)
 		: base(opInt)
 	{
-		this.d().a((ConfigFlag)0);
-		this.d().a((BodySection)2);
-		this.d().a((AddressKind)4);
-		this.g().a().SecondValue(memAreaInt);
+		this.GetHeader().Mode((ConfigFlag)0);
+		this.GetHeader().Level((BodySection)2);
+		this.GetHeader().Code((AddressKind)4);
+		this.GetRequest().SecondValue(memAreaInt);
 	}
 }

@@ -2,7 +2,7 @@ internal sealed class WordPacket : KeyedPairHolder<WordTripleMessage, RecordSeri
 {
 	public WordPacket(ushort cpuCycTime, ushort ethMemAddr, ushort ethMemBlk)
 	{
-		WordTripleMessage message = this.d();
+		WordTripleMessage message = this.GetBody();
 		message.FirstValue(cpuCycTime);
 		message.SecondValue(ethMemAddr);
 		message.ThirdValue(ethMemBlk);

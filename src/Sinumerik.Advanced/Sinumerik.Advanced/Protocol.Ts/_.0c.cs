@@ -2,6 +2,12 @@ using System.IO;
 
 internal sealed class BytePairMessage : IStreamSerializable
 {
+	void IStreamSerializable.ReadFrom(System.IO.Stream stream) => Read(stream);
+
+	void IStreamSerializable.WriteTo(System.IO.Stream stream) => Write(stream);
+
+	bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryRead(stream);
+
 	public BytePairMessage()
 	{
 		this.FirstValue(1);

@@ -576,16 +576,24 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
         if (rawType == PlcRawType.Bit)
         {
             if (operand.Type == PlcOperandType.DataBlock)
-                format_ = "{0}.{1}.{2}.X{3}.{4}";
+                format_ = "{0}{1}.{0}X{3}.{4}";
             else
-                format_ = "{0}.{2}.X{3}.{4}";
+                format_ = "{0}{3}.{4}";
+        }
+        else if (operand.Type == PlcOperandType.DataBlock)
+        {
+            format_ = "{0}{1}.{0}{2}{3}";
+        }
+        else if (operand.Type == PlcOperandType.Timer || operand.Type == PlcOperandType.Counter)
+        {
+            format_ = "{0}{3}";
         }
         else
         {
-            format_ = "{0}.{2}.{3}";
+            format_ = "{0}{2}{3}";
         }
         if (this.operand.Type == PlcOperandType.DataBlock && format == PlcAddressFormat.Short)
-            format_ = "D" + format_;
+            format_ = format_.Substring("{0}{1}.".Length);
 
         int operandNumber = operand.Number == -1 ? 1 : operand.Number;
         int bitNumber = this.bitNumber == -1 ? 0 : this.bitNumber;

@@ -3,6 +3,12 @@
 /// </summary>
 internal abstract class LengthPrefixedRecord : IStreamSerializable
 {
+    void IStreamSerializable.ReadFrom(System.IO.Stream stream) => ReadHeader(stream);
+
+    void IStreamSerializable.WriteTo(System.IO.Stream stream) => WriteHeader(stream);
+
+    bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryReadHeader(stream);
+
     private byte[] payload;
 
     public LengthPrefixedRecord() { }

@@ -722,7 +722,7 @@ internal sealed class LicenseManager : DataItemBase
       cachedFlags = value;
       if (!oldValue.HasValue || oldValue.Value != value)
       {
-         OnStatusChanged(EventArgs.Empty);
+         OnValueChanged(EventArgs.Empty);
       }
       return value;
    }

@@ -1,3 +1,4 @@
+using SinumerikNet.Advanced;
 internal class KeyedPairHolder<TRequest, TChannel, TKeyRecord, TKeyChannel> : RequestInvoker<DeviceSettings, TRequest, TChannel, StateSerializer<TKeyRecord, TKeyChannel>>
     where TRequest : BaseRecord, new()
     where TChannel : Channel2, new()

@@ -653,6 +653,10 @@ public abstract class PlcType : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcType>
         return 96;
       }
     }
+    else if (typeCode == PlcTypeCode.LInt || typeCode == PlcTypeCode.LWord || typeCode == PlcTypeCode.LReal || typeCode == PlcTypeCode.Double)
+    {
+      return inBytes ? 8 : 64;
+    }
     else
     {
       return GetSize(GetRawType(typeCode), inBytes);

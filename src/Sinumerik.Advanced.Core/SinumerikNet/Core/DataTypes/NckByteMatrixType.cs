@@ -42,5 +42,24 @@ namespace Sinumerik.Advanced
             params int[] dimensions) =>
             (NckByteMatrixType) Of(
                 NckTypeCode.Byte, endianness, typeof(sbyte), identity, name, dimensions);
+
+        /// <summary>Returns the current type: a matrix type is an entity of its own, not a value.</summary>
+        /// <returns>The current type.</returns>
+        public override INckEntity CreateEntity()
+        {
+            return this;
+        }
+
+        /// <inheritdoc/>
+        public override byte[] GetData(object value)
+        {
+            return this.GetMatrixData<sbyte>(value, sizeof(sbyte));
+        }
+
+        /// <inheritdoc/>
+        public override object GetValue(byte[] data)
+        {
+            return this.GetMatrixValue<sbyte>(data, sizeof(sbyte));
+        }
     }
 }

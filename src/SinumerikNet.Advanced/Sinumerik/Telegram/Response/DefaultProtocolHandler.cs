@@ -7,13 +7,13 @@ internal sealed class DefaultProtocolHandler : ProtocolHandlerBase<InboundMessag
     /// Constructor
     /// </summary>
     public DefaultProtocolHandler() {
-        var header = base.d();
-        header.a(BodySection.ReadVariable);
-        header.a(AddressKind.NckAddress);
+        var header = base.GetHeader();
+        header.Level(BodySection.ReadVariable);
+        header.Code(AddressKind.NckAddress);
 
-        var request = base.g();
-        request.a(ResultCode.ObjectDoesNotExist);
-        request.a(DataType.Null);
-        request.a((ushort)0);
+        var request = base.GetRequest();
+        request.SetResultCode(ResultCode.ObjectDoesNotExist);
+        request.SetDataType(DataType.Null);
+        request.SetLength((ushort)0);
     }
 }

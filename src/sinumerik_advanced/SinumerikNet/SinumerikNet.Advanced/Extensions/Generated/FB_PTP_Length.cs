@@ -2,21 +2,21 @@ internal sealed class SessionConfig : ProtocolHandlerBase<BlockEntry, RecordHead
 {
     public SessionConfig(byte level, EntryKind kind)
     {
-        ConfiguredComponent body = this.GetBody();
-        body.SetSection(BodySection.Request);
-        body.SetAddressKind(AddressKind.Session);
-        BlockEntry entry = this.GetFooter().GetEntry();
+        ConfiguredComponent body = base.GetHeader();
+        body.Level(BodySection.Request);
+        body.Code(AddressKind.Session);
+        BlockEntry entry = this.GetRequest();
         entry.SetLevel(level);
         entry.SetKind(kind);
     }
 
     public string GetHeader()
     {
-        return this.GetFooter().GetEntry().Name();
+        return this.GetRequest().Name();
     }
 
     public void SetName(string name)
     {
-        this.GetFooter().GetEntry().SetName(name);
+        this.GetRequest().SetName(name);
     }
 }

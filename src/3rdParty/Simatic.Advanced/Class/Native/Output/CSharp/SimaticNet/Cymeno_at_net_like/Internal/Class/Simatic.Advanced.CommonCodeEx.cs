@@ -15,6 +15,12 @@ internal sealed class ReadSession<request, respond> : LicenseGroup<ResultPacket<
 
 internal sealed class Header : IStreamSerializable
 {
+    void IStreamSerializable.ReadFrom(System.IO.Stream stream) => Deserialize(stream);
+
+    void IStreamSerializable.WriteTo(System.IO.Stream stream) => Serialize(stream);
+
+    bool IStreamSerializable.TryReadFrom(System.IO.Stream stream) => TryDeserialize(stream);
+
     private byte protocol;
     private DataFormat function;
     private byte kind;
@@ -174,21 +180,21 @@ internal sealed class PlcTagNode : Simatic.Advanced.PlcValueNode, IPlcItemsProvi
     {
     }
 
-    public void AddTypeTags(IEnumerable<PlcValueReader> readers)
+    public void OnProcessReadResponse(IEnumerable<PlcValueReader> readers)
     {
         PlcItemBinder.a((IPlcItemsProvider)this, readers);
     }
-    public void AddTypeTags(IEnumerable<PlcValueBase> values)
+    public void OnProcessReadResponse(IEnumerable<PlcValueBase> values)
     {
         PlcItemBinder.a((IPlcItemsProvider)this, values);
     }
-    public IEnumerable<PlcValueReader> GetTypeTags()
+    public IEnumerable<PlcValueReader> CreateReadRequests()
     {
-        return PlcValueReader.a(this.Type);
+        return PlcValueReader.CreateReaders(this.Type);
     }
-    public IEnumerable<PlcValueBase> GetValues()
+    public IEnumerable<PlcValueBase> CreateWriteRequests()
     {
-        return PlcValueBase.a(this.Type, this.Value);
+        return PlcValueBase.Of(this.Type, this.Value);
     }
 
 }
@@ -258,7 +264,7 @@ internal sealed class ItemCollectionPacket : KeyedPairHolder<ItemListRecord, Ite
 {
     public ItemCollectionPacket(IEnumerable<Header> headers, IEnumerable<DataPacket> packets)
     {
-        this.d().b().AddRange(headers);
-        this.g().a().AddRange(packets);
+        this.GetBody().Items().AddRange(headers);
+        this.GetFooter().Items().AddRange(packets);
     }
 }

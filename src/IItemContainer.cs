@@ -1,0 +1,15 @@
+/// <summary>
+/// A parameter part that carries the number of items of its data part.
+/// </summary>
+internal interface IItemContainer
+{
+	/// <summary>
+	/// Gets the number of items.
+	/// </summary>
+	byte ucAvq9a();
+
+	/// <summary>
+	/// Sets the number of items.
+	/// </summary>
+	void ucAvq9a(byte count);
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Specifies the access flags byte of a <see cref="HeaderRecord"/> (kept as read from the stream).
+/// </summary>
+internal enum AccessMode2 : byte
+{
+    /// <summary>No flag set.</summary>
+    None = 0,
+}

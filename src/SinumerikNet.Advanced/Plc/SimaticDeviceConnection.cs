@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Simatic.Advanced
+{
+    /// <summary>
+    /// A connection to a <see cref="SimaticDevice"/>: nodes are read and written through the S7 driver in multi-item requests.
+    /// </summary>
+    public class SimaticDeviceConnection : PlcDeviceConnection
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SimaticDeviceConnection"/> class.
+        /// </summary>
+        /// <param name="device">The device to connect to.</param>
+        public SimaticDeviceConnection(SimaticDevice device)
+            : base(device)
+        {
+        }
+
+        /// <summary>Gets the device of the connection.</summary>
+        public new SimaticDevice Device => (SimaticDevice)base.Device;
+
+        internal SimaticConnectionChannel GetChannel()
+        {
+            return (SimaticConnectionChannel)this.Channel;
+        }
+
+        /// <summary>Creates the channel over the S7 driver.</summary>
+        protected override PlcDeviceConnectionChannel CreateChannel()
+        {
+            return new SimaticConnectionChannel(this);
+        }
+
+        /// <summary>Creates a node that splits itself into driver items.</summary>
+        protected override PlcDataNode CreateNode(PlcType type)
+        {
+            ArgumentGuard.NotNull(type, nameof(type), false);
+            return new IdentityDataNode(type);
+        }
+
+        /// <summary>Creates a node that splits the value object into driver items.</summary>
+        protected override PlcDataNode CreateNode(PlcType type, IPlcValue value)
+        {
+            ArgumentGuard.NotNull(type, nameof(type), false);
+            ArgumentGuard.NotNull(value, nameof(value), false);
+            return new PlcTagNode(type, value);
+        }
+
+        /// <summary>Creates a node that splits the structure's members into driver items.</summary>
+        protected override PlcDataNode CreateNode(PlcObject instance)
+        {
+            ArgumentGuard.NotNull(instance, nameof(instance), false);
+            return new PlcValueNode2(instance);
+        }
+
+        /// <summary>Reads the nodes in one multi-item request.</summary>
+        protected override IEnumerable<object> ReadNodesCore(IEnumerable<PlcDataNode> nodes)
+        {
+            PlcDataNode[] items = nodes.ToArray();
+            this.Status.CopyFrom(this.GetChannel().ReadNodes(items));
+            return items.Select(item => item.Value).ToArray();
+        }
+
+        /// <summary>Writes the nodes in one multi-item request.</summary>
+        protected override void WriteNodesCore(IEnumerable<PlcDataNode> nodes)
+        {
+            this.Status.CopyFrom(this.GetChannel().WriteNodes(nodes.ToArray()));
+        }
+    }
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// A telegram made of an S7 header, a parameter part and a data part.
+/// </summary>
+internal interface IClient
+{
+	/// <summary>
+	/// Gets the header of the telegram.
+	/// </summary>
+	HeaderSection ncAvq9a();
+
+	/// <summary>
+	/// Gets the parameter part of the telegram.
+	/// </summary>
+	BaseRecord ncAvq9b();
+
+	/// <summary>
+	/// Gets the data part of the telegram.
+	/// </summary>
+	Channel2 ncAvq9c();
+}
