@@ -124,6 +124,8 @@ namespace Sinumerik.Advanced
                 {
                     this.ReadBatch(batch);
                 }
+
+                ThrowFirstNodeError(nodes);
             });
         }
 
@@ -146,6 +148,8 @@ namespace Sinumerik.Advanced
                 {
                     this.WriteBatch(batch);
                 }
+
+                ThrowFirstNodeError(nodes);
             });
         }
 
@@ -491,6 +495,7 @@ namespace Sinumerik.Advanced
                     else if (ex is NckException nckException)
                     {
                         status.SetCode(nckException.Code);
+                        status.SetType(nckException.Type);
                     }
                     else if (ex is NotSupportedException)
                     {
@@ -501,7 +506,7 @@ namespace Sinumerik.Advanced
                         status.SetCode(NckStatusCode.General);
                     }
 
-                    status.SetInnerException(ex);
+                    status.SetInnerException(ex is NckException stated ? stated.InnerException : ex);
                 }
             }
 
@@ -646,6 +651,22 @@ namespace Sinumerik.Advanced
             {
                 byte returnCode = i < data.Length ? data[i] : (byte)0x0A;
                 SetNodeStatus(nodes[i], returnCode == ItemSuccess ? NckStatusCode.NoError : FromReturnCode(returnCode));
+            }
+        }
+
+        /// <summary>
+        /// States the first node the device refused as the outcome of the whole operation, so
+        /// that the connection's status carries it.
+        /// </summary>
+        private static void ThrowFirstNodeError(NckDataNode[] nodes)
+        {
+            foreach (NckDataNode node in nodes)
+            {
+                NckStatusCode code = node.Status.ResolveCode();
+                if (code != NckStatusCode.NoError)
+                {
+                    throw new NckException(code, 0, null, node.Type);
+                }
             }
         }
 

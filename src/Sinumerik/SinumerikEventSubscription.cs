@@ -228,11 +228,22 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>
-        /// Reads <paramref name="count"/> bytes (NC type BYTE) at the address.
+        /// Reads <paramref name="count"/> bytes (NC type BYTE) at the address; a line the device
+        /// does not hold (no data, address out of range) reads as no record.
         /// </summary>
+        /// <returns>The bytes, or <see langword="null"/> if the device holds no data at the address.</returns>
         private static byte[] ReadBytes(NckDeviceConnection connection, NckAddress address, int count)
         {
-            sbyte[] values = connection.ReadValues<sbyte>(address, count);
+            sbyte[] values;
+            try
+            {
+                values = connection.ReadValues<sbyte>(address, count);
+            }
+            catch (NckException ex) when (ex.Code == NckStatusCode.NoData || ex.Code == NckStatusCode.AddressOutOfRange)
+            {
+                return null;
+            }
+
             return values == null ? null : Array.ConvertAll(values, value => unchecked((byte)value));
         }
 

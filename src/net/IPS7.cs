@@ -678,11 +678,12 @@ namespace Simatic
                 {
                     return result;
                 }
-                if (data.Length < 33)
+                // block info reply: the length of the MC7 code (of a DB: its data) is at offset 40
+                if (data.Length < 42)
                 {
                     return (int)PlcStatusCode.BlockNotFound;
                 }
-                return BinaryPrimitives.ReadUInt16BigEndian(data.AsSpan(31));
+                return BinaryPrimitives.ReadUInt16BigEndian(data.AsSpan(40));
             }
         }
 

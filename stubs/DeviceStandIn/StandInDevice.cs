@@ -16,7 +16,7 @@ namespace DeviceStandIn
     /// <summary>
     /// A stand-in for a SINUMERIK NCU with its SIMATIC S7 PLC, answering on ISO-on-TCP.
     /// </summary>
-    public sealed class StandInDevice : IDisposable
+    public sealed partial class StandInDevice : IDisposable
     {
         private const byte ReturnOk = 0xFF;
         private const byte ReturnAddressOutOfRange = 0x05;
@@ -26,7 +26,6 @@ namespace DeviceStandIn
 
         private readonly object sync = new object();
         private readonly Dictionary<(byte Area, int Number), byte[]> plcAreas = new Dictionary<(byte, int), byte[]>();
-        private readonly Dictionary<(int Area, int Unit, int Column, int Module, int Line), byte[]> ncVariables = new Dictionary<(int, int, int, int, int), byte[]>();
         private readonly List<TcpClient> clients = new List<TcpClient>();
         private readonly TcpListener listener;
         private TimeSpan clockOffset;
@@ -245,8 +244,8 @@ namespace DeviceStandIn
                 case 0x05:
                     return AckData(request, new byte[] { 0x05, parameter[1] }, this.WriteItems(parameter, data), 0, 0);
                 default:
-                    // Function not implemented by the stand-in: error class 0x84 (error on the function), code 0x01.
-                    return AckData(request, new byte[] { parameter[0] }, Array.Empty<byte>(), 0x84, 0x01);
+                    // Functions of the NC (files, PI services), else not implemented: error class 0x84, code 0x01.
+                    return this.AnswerNcJob(request, parameter, data) ?? AckData(request, new byte[] { parameter[0] }, Array.Empty<byte>(), 0x84, 0x01);
             }
         }
 
@@ -432,49 +431,6 @@ namespace DeviceStandIn
             return memory;
         }
 
-        // NCK item (syntax 0x82): area << 5 | unit, column, line, module, line count; each line keeps its own value.
-        private byte ReadNck(byte[] item, out byte[] value)
-        {
-            value = null;
-            int area = item[3] >> 5;
-            int unit = item[3] & 0x1F;
-            int column = BigEndian(item, 4);
-            int line = BigEndian(item, 6);
-            int module = item[8];
-            int lines = Math.Max((int)item[9], 1);
-            MemoryStream output = new MemoryStream();
-            for (int i = 0; i < lines; i++)
-            {
-                if (!this.ncVariables.TryGetValue((area, unit, column, module, line + i), out byte[] lineValue))
-                {
-                    return ReturnObjectDoesNotExist;
-                }
-                output.Write(lineValue, 0, lineValue.Length);
-            }
-            value = output.ToArray();
-            return ReturnOk;
-        }
-
-        private byte WriteNck(byte[] item, byte[] value)
-        {
-            int area = item[3] >> 5;
-            int unit = item[3] & 0x1F;
-            int column = BigEndian(item, 4);
-            int line = BigEndian(item, 6);
-            int module = item[8];
-            int lines = Math.Max((int)item[9], 1);
-            if (value.Length % lines != 0)
-            {
-                return ReturnAddressOutOfRange;
-            }
-            int size = value.Length / lines;
-            for (int i = 0; i < lines; i++)
-            {
-                this.ncVariables[(area, unit, column, module, line + i)] = Slice(value, i * size, size);
-            }
-            return ReturnOk;
-        }
-
         // Userdata (ROSCTR 7): block functions (group 3: block info), CPU functions (group 4: read SZL) and time functions (group 7: read and set the clock).
         private byte[] AnswerUserData(byte[] request, byte[] parameter, byte[] data)
         {
@@ -525,7 +481,10 @@ namespace DeviceStandIn
             return response;
         }
 
-        // Block info of a data block, asked for as "0A" + five digits + "A"; the reply carries the data length at offset 31.
+        // Block info of a data block, asked for as "0A" + five digits + "A". The reply in the public layout (78 bytes):
+        // constant 0x01, block type, info length, "pp", flags, language (0x05: DB) at 10, sub block type (0x0A: DB) at 11,
+        // number at 12, load memory length, security, code and interface time stamps, SSB, ADD and local data lengths,
+        // the MC7 code length (of a DB: its data length) at 40, author, family, name, version, checksum; unknown fields stay 0.
         private byte[] BlockInfo(string block)
         {
             if (!block.StartsWith("0A", StringComparison.Ordinal) || !int.TryParse(block.Substring(2, 5), out int number))
@@ -538,9 +497,16 @@ namespace DeviceStandIn
                 {
                     return null;
                 }
-                byte[] answer = new byte[40];
-                answer[31] = (byte)(memory.Length >> 8);
-                answer[32] = (byte)memory.Length;
+                byte[] answer = new byte[78];
+                answer[0] = 0x01;
+                answer[6] = (byte)'p';
+                answer[7] = (byte)'p';
+                answer[10] = 0x05;
+                answer[11] = 0x0A;
+                answer[12] = (byte)(number >> 8);
+                answer[13] = (byte)number;
+                answer[40] = (byte)(memory.Length >> 8);
+                answer[41] = (byte)memory.Length;
                 return answer;
             }
         }

@@ -58,6 +58,7 @@ namespace Simatic.Advanced
         {
             PlcDataNode[] items = nodes.ToArray();
             this.Status.CopyFrom(this.GetChannel().ReadNodes(items));
+            this.DetectLinkLoss();
             return items.Select(item => item.Value).ToArray();
         }
 
@@ -65,6 +66,16 @@ namespace Simatic.Advanced
         protected override void WriteNodesCore(IEnumerable<PlcDataNode> nodes)
         {
             this.Status.CopyFrom(this.GetChannel().WriteNodes(nodes.ToArray()));
+            this.DetectLinkLoss();
+        }
+
+        // A connected connection whose link to the device is gone becomes disconnected, so that Connect links it again.
+        private void DetectLinkLoss()
+        {
+            if (this.State == PlcDeviceConnectionState.Connected && !this.GetChannel().IsConnected)
+            {
+                this.State = PlcDeviceConnectionState.Disconnected;
+            }
         }
     }
 }

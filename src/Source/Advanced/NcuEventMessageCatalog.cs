@@ -14,8 +14,9 @@ namespace Sinumerik.Advanced
     /// <remarks>
     /// A message file is a UTF-8 text with one event a line: the event identifier, blanks, and the
     /// text (optionally in double quotes). Blank lines and lines starting with <c>#</c> or
-    /// <c>;</c> are skipped. A text may carry the placeholders <c>{0}</c>..<c>{3}</c> for the
-    /// event parameters. After the text, a line may state the event's reactions after a <c>|</c>:
+    /// <c>;</c> are skipped. A text may carry the placeholders <c>%1</c>..<c>%4</c> (or
+    /// <c>{0}</c>..<c>{3}</c>) for the event parameters, and <c>%K</c>, <c>%A</c>, <c>%N</c> for
+    /// the channel, signal group and signal number of the event identifier. After the text, a line may state the event's reactions after a <c>|</c>:
     /// <c>actions=...; stopmodes=...; clearance=...; infeed=...; servo=...; vector=...</c>, each
     /// with the member names of <see cref="NcuEventActions"/>, <see cref="NcuEventStopModes"/>,
     /// <see cref="NcuEventClearance"/> and <see cref="SinamicsEventActions"/> (comma separated).
