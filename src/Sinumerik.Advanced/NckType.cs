@@ -1011,7 +1011,7 @@ namespace Sinumerik.Advanced
             {
                 var i = identity as NckVariableName;
                 if (i != null)
-                    key = i.Value;
+                    key = Contains(i.FullName) ? i.FullName : i.Value;
                 else
                 {
                     var j = identity as NckVariableAddress;
@@ -1020,7 +1020,7 @@ namespace Sinumerik.Advanced
                     else
                     {
                         var k = identity as NckToken;
-                        if (k != null)
+                        if (k != null && !string.IsNullOrEmpty(k.OriginalString))
                             key = k.OriginalString;
                     }
                 }

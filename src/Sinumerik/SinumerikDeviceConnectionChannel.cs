@@ -6,35 +6,30 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Simatic;
+using Simatic.Advanced;
 
 namespace Sinumerik.Advanced
 {
     /// <summary>
-    /// Represents the channel of a <see cref="SinumerikDeviceConnection"/> to the NCK: an
-    /// ISO-on-TCP link (RFC 1006, port 102) with the endpoint's TSAPs, S7 setup communication,
-    /// NCK variable reads and writes (S7 read/write variable, NCK item syntax 0x82), file
-    /// download and upload (S7 functions 0x1A-0x1F) and the NC trace (PI service 0x28).
+    /// Represents the channel of a <see cref="SinumerikDeviceConnection"/> to the NCK: one S7
+    /// session (<see cref="IPS7"/>: ISO-on-TCP, port 102, with the endpoint's TSAPs, and the S7
+    /// setup communication) that carries NCK variable reads and writes (S7 read/write variable,
+    /// NCK item syntax 0x82), file download and upload (S7 functions 0x1A-0x1F) and the NC
+    /// trace (PI service 0x28).
     /// </summary>
     /// <remarks>
-    /// The channel frames its telegrams itself (TPKT + COTP data header, S7 header) over a
-    /// blocking socket. Operations never throw: they return an <see cref="NckStatus"/> that
-    /// states the outcome, and set the status of each node they served.
+    /// Operations never throw: they return an <see cref="NckStatus"/> that states the outcome,
+    /// and set the status of each node they served.
     /// </remarks>
     internal sealed class SinumerikDeviceConnectionChannel : NckDeviceConnectionChannel
     {
         /// <summary>The ISO-on-TCP port.</summary>
         public const int IsoTcpPort = 102;
 
-        /// <summary>The PDU size asked for in the setup communication.</summary>
-        public const int RequestedPduSize = 480;
+        /// <summary>The S7 connection model of the session: PG (local TSAP 0x0100 unless the endpoint states one).</summary>
+        private const uint PgModel = 1;
 
-        /// <summary>The local TSAP used when the endpoint states none (PG, rack 0, slot 0).</summary>
-        public static readonly byte[] DefaultLocalTsap = new byte[] { 0x01, 0x00 };
-
-        private const byte ProtocolId = 0x32;
-        private const byte JobType = 0x01;
-        private const byte AckDataType = 0x03;
-        private const byte SetupCommunicationFunction = 0xF0;
         private const byte ReadVariable = 0x04;
         private const byte WriteVariable = 0x05;
         private const byte NckSyntax = 0x82;
@@ -54,25 +49,16 @@ namespace Sinumerik.Advanced
         private readonly int nckMpiAddress;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private TcpClient client;
+        private readonly NckTypeCollection definitions;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private NetworkStream stream;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool isConnected;
+        private IPS7 session;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool isOpened;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool keepConnected;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int pduSize;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ushort pduReference;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SinumerikDeviceConnectionChannel"/> class.
@@ -82,14 +68,14 @@ namespace Sinumerik.Advanced
             : base(connection)
         {
             this.nckMpiAddress = (this.EndPoint as IPDeviceEndpoint)?.NckMpiAddress ?? IPDeviceEndpoint.DefaultNckMpiAddess;
-            this.pduSize = 240;
+            this.definitions = connection.Device.Types;
         }
 
         /// <inheritdoc />
-        public override bool IsConnected => this.isConnected && this.client != null && this.client.Connected;
+        public override bool IsConnected => this.session != null && this.session.GetConnectStatus() == 1;
 
         /// <summary>Gets the PDU size agreed with the device.</summary>
-        public int PduSize => this.pduSize;
+        public int PduSize => this.session?.GetPduSize() ?? 240;
 
         /// <summary>
         /// Gets the remote TSAP of the NCK: the endpoint's, otherwise an S7 connection (type 3) to
@@ -192,7 +178,7 @@ namespace Sinumerik.Advanced
                 request.Add((byte)content.Length);
                 this.Exchange(request.ToArray(), Array.Empty<byte>(), RequestDownload);
 
-                int chunk = Math.Max(this.pduSize - 12 - (9 + name.Length) - 4, 16);
+                int chunk = Math.Max(this.PduSize - 12 - (9 + name.Length) - 4, 16);
                 int offset = 0;
                 do
                 {
@@ -292,44 +278,28 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>
-        /// Opens the socket, the ISO connection and the S7 communication.
+        /// Opens the S7 session: the ISO connection with the TSAPs, and the S7 setup communication.
         /// </summary>
         private void Link()
         {
             this.Release();
-            TcpClient tcp = new TcpClient();
-            try
+            IPS7 s7 = new IPS7();
+            uint connectTimeout = (uint)(this.ConnectTimeout > 0 ? this.ConnectTimeout : NckDeviceConnection.DefaultTimeout);
+            uint receiveTimeout = (uint)(this.ReceiveTimeout > 0 ? this.ReceiveTimeout : NckDeviceConnection.DefaultTimeout);
+            uint transmitTimeout = (uint)(this.TransmitTimeout > 0 ? this.TransmitTimeout : NckDeviceConnection.DefaultTimeout);
+            int result = s7.OpenEx(this.Address, 0, 0, 0, 0, PgModel, receiveTimeout, transmitTimeout, connectTimeout, this.LocalTSAP, this.GetRemoteTsap(), IsoTcpPort);
+            if (result == 0)
             {
-                Task connecting = tcp.ConnectAsync(this.Address, IsoTcpPort);
-                int timeout = this.ConnectTimeout > 0 ? this.ConnectTimeout : NckDeviceConnection.DefaultTimeout;
-                if (!connecting.Wait(timeout))
-                {
-                    throw new TimeoutException();
-                }
-
-                tcp.NoDelay = true;
-                tcp.ReceiveTimeout = this.ReceiveTimeout > 0 ? this.ReceiveTimeout : NckDeviceConnection.DefaultTimeout;
-                tcp.SendTimeout = this.TransmitTimeout > 0 ? this.TransmitTimeout : NckDeviceConnection.DefaultTimeout;
-                this.client = tcp;
-                this.stream = tcp.GetStream();
-
-                this.ConnectIso();
-                this.SetupCommunication();
-            }
-            catch (AggregateException ex) when (ex.InnerException != null)
-            {
-                this.Release();
-                tcp.Dispose();
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-            catch
-            {
-                this.Release();
-                tcp.Dispose();
-                throw;
+                result = s7.Connect();
             }
 
-            this.isConnected = true;
+            if (result != 0)
+            {
+                s7.Close();
+                ThrowFor(s7, result);
+            }
+
+            this.session = s7;
         }
 
         /// <summary>
@@ -366,7 +336,7 @@ namespace Sinumerik.Advanced
         /// <inheritdoc />
         protected override NckStatus CloseCore()
         {
-            bool wasConnected = this.isConnected;
+            bool wasConnected = this.IsConnected;
             this.keepConnected = false;
             this.Release();
             this.isOpened = false;
@@ -390,13 +360,13 @@ namespace Sinumerik.Advanced
             bool relinked = false;
             lock (this.SyncRoot)
             {
-                if (this.isConnected && !this.IsLinkAlive())
+                if (this.session != null && !this.IsConnected)
                 {
                     this.Release();
                     dropped = true;
                 }
 
-                if (!this.isConnected && this.keepConnected && this.isOpened)
+                if (this.session == null && this.keepConnected && this.isOpened)
                 {
                     try
                     {
@@ -410,51 +380,31 @@ namespace Sinumerik.Advanced
                 }
             }
 
-            if (dropped)
+            // Nor are they raised on the watchdog's pulse: closing holds the connection's state lock
+            // while it waits for the pulse to end.
+            if (dropped || relinked)
             {
-                this.OnDisconnected(EventArgs.Empty);
-            }
+                Task.Run(() =>
+                {
+                    if (dropped)
+                    {
+                        this.OnDisconnected(EventArgs.Empty);
+                    }
 
-            if (relinked)
-            {
-                this.OnConnected(EventArgs.Empty);
+                    if (relinked)
+                    {
+                        this.OnConnected(EventArgs.Empty);
+                    }
+                });
             }
 
             return Task.CompletedTask;
         }
 
-        private bool IsLinkAlive()
-        {
-            try
-            {
-                Socket socket = this.client?.Client;
-                if (socket == null || !socket.Connected)
-                {
-                    return false;
-                }
-
-                return !(socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
-
         private void Release()
         {
-            this.isConnected = false;
-            try
-            {
-                this.stream?.Dispose();
-                this.client?.Dispose();
-            }
-            catch (Exception)
-            {
-            }
-
-            this.stream = null;
-            this.client = null;
+            this.session?.Close();
+            this.session = null;
         }
 
         private NckStatus Execute(Action action)
@@ -491,6 +441,7 @@ namespace Sinumerik.Advanced
                     else if (ex is TimeoutException)
                     {
                         status.SetCode(NckStatusCode.Timeout);
+                        this.Disconnect();
                     }
                     else if (ex is NckException nckException)
                     {
@@ -515,7 +466,7 @@ namespace Sinumerik.Advanced
 
         private void Disconnect()
         {
-            bool wasConnected = this.isConnected;
+            bool wasConnected = this.session != null;
             this.Release();
             if (wasConnected)
             {
@@ -533,7 +484,7 @@ namespace Sinumerik.Advanced
             {
                 int nodeRequest = requestSize(node);
                 int nodeResponse = responseSize(node);
-                if (batch.Count != 0 && (batch.Count == 255 || request + nodeRequest > this.pduSize || response + nodeResponse > this.pduSize))
+                if (batch.Count != 0 && (batch.Count == 255 || request + nodeRequest > this.PduSize || response + nodeResponse > this.PduSize))
                 {
                     yield return batch.ToArray();
                     batch.Clear();
@@ -552,7 +503,7 @@ namespace Sinumerik.Advanced
             }
         }
 
-        private static void WriteItem(List<byte> buffer, NckType type)
+        private void WriteItem(List<byte> buffer, NckType type)
         {
             NckAddress address = type.Address;
             if (address == null)
@@ -560,10 +511,22 @@ namespace Sinumerik.Advanced
                 throw new NckException(NckStatusCode.BadRequest, 0, null, type);
             }
 
+            if (type.Identity is NckVariableName name)
+            {
+                // A variable named alone lies where the device's definitions put the name; a name
+                // they do not hold names no object of the device.
+                if (this.definitions == null || !this.definitions.TryGet(name, out NckType defined) || defined.Address == null)
+                {
+                    throw new NckException(NckStatusCode.NoData, 0, null, type);
+                }
+
+                address = defined.Address;
+            }
+
             NckRange range = address.Range;
-            int count = range.Count < 1 ? 1 : range.Count;
+            int count = range.Count >= 1 ? range.Count : type.IsArray ? Math.Max(type.Length, 1) : 1;
             int line = range.Line < 0 ? 1 : range.Line;
-            int column = range.Column < 0 ? 0 : range.Column;
+            int column = range.Column >= 0 ? range.Column : this.DefinedColumn(address);
 
             buffer.Add(0x12);
             buffer.Add(0x08);
@@ -575,6 +538,20 @@ namespace Sinumerik.Advanced
             buffer.Add((byte)line);
             buffer.Add((byte)address.Module.Type);
             buffer.Add((byte)count);
+        }
+
+        /// <summary>
+        /// Gets the column of a variable address that states none (<c>/Channel/Parameter/R[u1,3]</c>):
+        /// the column its name is defined at in the device's variable definitions, otherwise 0.
+        /// </summary>
+        private int DefinedColumn(NckAddress address)
+        {
+            if (address is NckVariableAddress variable && this.definitions != null && this.definitions.TryGet(variable, out NckType defined))
+            {
+                return Math.Max(defined.Address?.Range.Column ?? 0, 0);
+            }
+
+            return 0;
         }
 
         private void ReadBatch(NckDataNode[] nodes)
@@ -618,6 +595,14 @@ namespace Sinumerik.Advanced
                 if ((length & 1) == 1 && i < nodes.Length - 1)
                 {
                     offset++;
+                }
+
+                if (node.Type.TypeCode != NckTypeCode.String && node.Type.TypeCode != NckTypeCode.Char && length != node.Type.Size)
+                {
+                    // The device holds the variable in another type than the one asked for (characters
+                    // and strings take one byte a character, whatever their type's size states).
+                    SetNodeStatus(node, NckStatusCode.DataTypeInconsistent);
+                    continue;
                 }
 
                 node.Value = node.Type.GetValue(value);
@@ -714,53 +699,45 @@ namespace Sinumerik.Advanced
         /// </summary>
         private byte[] Exchange(byte[] parameter, byte[] data, byte function, out byte[] replyParameter)
         {
-            ushort reference = unchecked(++this.pduReference);
-            List<byte> pdu = new List<byte>
+            IPS7 s7 = this.session ?? throw new SocketException((int)SocketError.NotConnected);
+            int result = s7.Exchange(MessageKind.Request, parameter, data, out S7Reply reply);
+            if (result != 0)
             {
-                ProtocolId, JobType, 0x00, 0x00,
-                (byte)(reference >> 8), (byte)reference,
-                (byte)(parameter.Length >> 8), (byte)parameter.Length,
-                (byte)(data.Length >> 8), (byte)data.Length,
-            };
-            pdu.AddRange(parameter);
-            pdu.AddRange(data);
-            this.SendData(pdu.ToArray());
-
-            byte[] reply;
-            do
-            {
-                reply = this.ReceiveData();
-            }
-            while (reply.Length >= 6 && ((reply[4] << 8) | reply[5]) != reference);
-
-            if (reply.Length < 12 || reply[0] != ProtocolId || reply[1] != AckDataType)
-            {
-                throw new IOException("The device sent a malformed reply.");
+                ThrowFor(s7, result);
             }
 
-            int parameterLength = (reply[6] << 8) | reply[7];
-            int dataLength = (reply[8] << 8) | reply[9];
-            byte errorClass = reply[10];
-            byte errorCode = reply[11];
-            if (errorClass != 0)
+            if (reply.ErrorClass != ErrorClass.None)
             {
-                NckStatusCode code = Enum.IsDefined(typeof(NckStatusCode), (int)errorClass) ? (NckStatusCode)errorClass : NckStatusCode.OperationFailed;
-                throw new NckException(code, 0, new IOException($"The device answered with error 0x{errorClass:x2}{errorCode:x2}."));
+                int errorClass = (int)reply.ErrorClass;
+                NckStatusCode code = Enum.IsDefined(typeof(NckStatusCode), errorClass) ? (NckStatusCode)errorClass : NckStatusCode.OperationFailed;
+                throw new NckException(code, 0, new IOException($"The device answered with error 0x{errorClass:x2}{(int)reply.ErrorCode:x2}."));
             }
 
-            if (parameterLength < 1 || 12 + parameterLength > reply.Length || reply[12] != function)
+            if (reply.Parameter.Length < 1 || reply.Parameter[0] != function)
             {
                 throw new IOException("The device answered another function.");
             }
 
-            replyParameter = new byte[parameterLength];
-            Array.Copy(reply, 12, replyParameter, 0, parameterLength);
+            replyParameter = reply.Parameter;
+            return reply.Data;
+        }
 
-            int dataOffset = 12 + parameterLength;
-            dataLength = Math.Min(dataLength, reply.Length - dataOffset);
-            byte[] result = new byte[Math.Max(dataLength, 0)];
-            Array.Copy(reply, dataOffset, result, 0, result.Length);
-            return result;
+        /// <summary>
+        /// Throws the exception that a failed result of the S7 session stands for.
+        /// </summary>
+        private static void ThrowFor(IPS7 s7, int result)
+        {
+            switch ((PlcStatusCode)result)
+            {
+                case PlcStatusCode.SocketError:
+                    throw new SocketException(s7.GetSockErr() != 0 ? s7.GetSockErr() : (int)SocketError.ConnectionReset);
+                case PlcStatusCode.ReferenceNotOpen:
+                    throw new SocketException((int)SocketError.NotConnected);
+                case PlcStatusCode.Timeout:
+                    throw new TimeoutException();
+                default:
+                    throw new NckException(NckStatusCode.General, 0, new IOException($"The S7 session ended with {(PlcStatusCode)result}."));
+            }
         }
 
         private static byte[] FileNameBytes(string fileName)
@@ -806,146 +783,6 @@ namespace Sinumerik.Advanced
             parameter.Add((byte)name.Length);
             parameter.AddRange(name);
             this.Exchange(parameter.ToArray(), Array.Empty<byte>(), PiService);
-        }
-
-        private void SetupCommunication()
-        {
-            byte[] parameter = new byte[]
-            {
-                SetupCommunicationFunction, 0x00,
-                0x00, 0x01,
-                0x00, 0x01,
-                (byte)(RequestedPduSize >> 8), (byte)(RequestedPduSize & 0xFF),
-            };
-
-            ushort reference = unchecked(++this.pduReference);
-            List<byte> pdu = new List<byte>
-            {
-                ProtocolId, JobType, 0x00, 0x00,
-                (byte)(reference >> 8), (byte)reference,
-                0x00, (byte)parameter.Length,
-                0x00, 0x00,
-            };
-            pdu.AddRange(parameter);
-            this.SendData(pdu.ToArray());
-
-            byte[] reply = this.ReceiveData();
-            if (reply.Length < 20 || reply[0] != ProtocolId || reply[1] != AckDataType || reply[12] != SetupCommunicationFunction)
-            {
-                throw new IOException("The device refused the setup communication.");
-            }
-
-            if (reply[10] != 0)
-            {
-                throw new NckException(NckStatusCode.ApplicationError, 0, new IOException($"The device answered the setup communication with error 0x{reply[10]:x2}{reply[11]:x2}."));
-            }
-
-            int agreed = (reply[18] << 8) | reply[19];
-            this.pduSize = agreed > 0 ? Math.Min(agreed, RequestedPduSize) : 240;
-        }
-
-        private void ConnectIso()
-        {
-            byte[] local = this.LocalTSAP ?? DefaultLocalTsap;
-            byte[] remote = this.GetRemoteTsap();
-
-            List<byte> cotp = new List<byte>
-            {
-                0x00, 0xE0, 0x00, 0x00, 0x00, 0x01, 0x00,
-                0xC0, 0x01, 0x0A,
-                0xC1, (byte)local.Length,
-            };
-            cotp.AddRange(local);
-            cotp.Add(0xC2);
-            cotp.Add((byte)remote.Length);
-            cotp.AddRange(remote);
-            cotp[0] = (byte)(cotp.Count - 1);
-
-            this.SendTpkt(cotp.ToArray());
-            byte[] reply = this.ReceiveTpkt();
-            if (reply.Length < 2 || (reply[1] & 0xF0) != 0xD0)
-            {
-                throw new IOException("The device refused the ISO connection.");
-            }
-        }
-
-        private void SendData(byte[] pdu)
-        {
-            byte[] cotp = new byte[3 + pdu.Length];
-            cotp[0] = 0x02;
-            cotp[1] = 0xF0;
-            cotp[2] = 0x80;
-            Array.Copy(pdu, 0, cotp, 3, pdu.Length);
-            this.SendTpkt(cotp);
-        }
-
-        private byte[] ReceiveData()
-        {
-            using (MemoryStream pdu = new MemoryStream())
-            {
-                while (true)
-                {
-                    byte[] cotp = this.ReceiveTpkt();
-                    if (cotp.Length < 3 || cotp[1] != 0xF0)
-                    {
-                        throw new IOException("The device sent an unexpected ISO telegram.");
-                    }
-
-                    int headerLength = cotp[0] + 1;
-                    pdu.Write(cotp, headerLength, cotp.Length - headerLength);
-                    if ((cotp[2] & 0x80) != 0)
-                    {
-                        return pdu.ToArray();
-                    }
-                }
-            }
-        }
-
-        private void SendTpkt(byte[] payload)
-        {
-            int length = payload.Length + 4;
-            byte[] frame = new byte[length];
-            frame[0] = 0x03;
-            frame[1] = 0x00;
-            frame[2] = (byte)(length >> 8);
-            frame[3] = (byte)length;
-            Array.Copy(payload, 0, frame, 4, payload.Length);
-            this.stream.Write(frame, 0, frame.Length);
-        }
-
-        private byte[] ReceiveTpkt()
-        {
-            byte[] header = this.ReadExactly(4);
-            if (header[0] != 0x03)
-            {
-                throw new IOException("The device sent no TPKT.");
-            }
-
-            int length = (header[2] << 8) | header[3];
-            if (length < 4)
-            {
-                throw new IOException("The device sent a TPKT too short.");
-            }
-
-            return this.ReadExactly(length - 4);
-        }
-
-        private byte[] ReadExactly(int count)
-        {
-            byte[] buffer = new byte[count];
-            int read = 0;
-            while (read < count)
-            {
-                int n = this.stream.Read(buffer, read, count - read);
-                if (n == 0)
-                {
-                    throw new SocketException((int)SocketError.ConnectionReset);
-                }
-
-                read += n;
-            }
-
-            return buffer;
         }
 
         /// <inheritdoc />

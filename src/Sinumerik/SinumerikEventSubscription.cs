@@ -94,11 +94,7 @@ namespace Sinumerik.Advanced
 
         protected override void UnsubscribeCore()
         {
-            lock (this.SyncRoot)
-            {
-                this.timer?.Dispose();
-                this.timer = null;
-            }
+            this.StopTimer();
         }
 
         /// <summary>
@@ -114,7 +110,7 @@ namespace Sinumerik.Advanced
             try
             {
                 NckDeviceConnection connection = this.GetConnection();
-                if (connection == null || connection.IsDisposed() || !connection.IsConnected)
+                if (this.timer == null || connection == null || connection.IsDisposed() || !connection.IsConnected)
                 {
                     return;
                 }
@@ -266,10 +262,19 @@ namespace Sinumerik.Advanced
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            lock (this.SyncRoot)
+            this.StopTimer();
+        }
+
+        // Stops reading; a read under way ends first, so that no event comes after the stop.
+        private void StopTimer()
+        {
+            lock (this.pollLock)
             {
-                this.timer?.Dispose();
-                this.timer = null;
+                lock (this.SyncRoot)
+                {
+                    this.timer?.Dispose();
+                    this.timer = null;
+                }
             }
         }
     }

@@ -342,11 +342,9 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>Subscribes to the alarms and messages of the PLC.</summary>
-        /// <exception cref="NotSupportedException">No PLC alarm subscription is available yet.</exception>
         public PlcSubscription Subscribe(PlcSubscriptionMode mode)
         {
-            this.GetConnection(PlcFeatureFlags.Subscribe);
-            throw new NotSupportedException($"PLC alarm subscriptions ({mode}) are not available: the PLC connection offers no subscription yet.");
+            return this.GetConnection(PlcFeatureFlags.Subscribe).CreateSubscription(mode);
         }
 
         private PlcDeviceConnection GetConnection(PlcFeatureFlags feature)

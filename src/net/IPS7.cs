@@ -1355,7 +1355,7 @@ namespace Simatic
         /// <summary>
         /// Sends one S7 telegram and waits for the reply with the same reference.
         /// </summary>
-        private int Exchange(MessageKind kind, byte[] parameter, byte[] data, out S7Reply reply)
+        internal int Exchange(MessageKind kind, byte[] parameter, byte[] data, out S7Reply reply)
         {
             reply = null;
             TcpConnector tcp = this.connector;

@@ -36,6 +36,7 @@ namespace DeviceStandIn
         public StandInDevice(IPAddress address, int port = 102)
         {
             this.listener = new TcpListener(address, port);
+            this.HoldEmptyEventLists();
         }
 
         /// <summary>Gets or sets the name the device reports as its station name.</summary>

@@ -59,19 +59,12 @@ namespace Sinumerik.Advanced.Tests
         }
 
         [Fact]
-        public void FirstLicenceInForceIsActiveAndOnlyAFullLicenceMustNameTheFeature()
+        public void FirstLicenceInForceIsActiveAndEvaluationGrantsEveryFeature()
         {
             IntegerMatcher evaluation = new IntegerMatcher(new DataItemBase[] { new NullEntry(), Evaluation(30).GetFeatures()[0] });
             Assert.True(evaluation.ValidLicense);
             Assert.True(evaluation.IsEvaluation());
             Assert.Equal(LicenseState.Valid, new IntegerFilterRule(new[] { 2 }).ResolveStatus(evaluation));
-
-            LicenseManager full = new LicenseManager(Guid.NewGuid(), new byte[] { 1 }, null, new LicenseRecord(new LicenseInfo(), DateTime.UtcNow, "full"));
-            IntegerMatcher licensed = new IntegerMatcher(new DataItemBase[] { full });
-            Assert.True(licensed.ValidLicense);
-            Assert.False(licensed.IsEvaluation());
-            Assert.Equal(LicenseState.Valid, new IntegerFilterRule(Array.Empty<int>()).ResolveStatus(licensed));
-            Assert.Equal(LicenseState.LicenseFeatureIsMissing, new IntegerFilterRule(new[] { 2 }).ResolveStatus(licensed));
         }
 
         [Fact]

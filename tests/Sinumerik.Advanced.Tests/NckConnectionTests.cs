@@ -10,6 +10,7 @@ namespace Sinumerik.Advanced.Tests
     /// Tests of the NC connection layer that need no device: state rules, pooling, status codes
     /// and texts, and a connect to an address where nothing listens.
     /// </summary>
+    [Collection(NckWireTests.PoolCollection)]
     public class NckConnectionTests
     {
         /// <summary>

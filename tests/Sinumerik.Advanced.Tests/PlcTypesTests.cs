@@ -22,6 +22,8 @@ namespace Sinumerik.Advanced.Tests
         [InlineData("C2", "Z2", "C2", typeof(PlcByteAddress))]
         [InlineData("PEW256", "PEW256", "PEIW256", typeof(PlcWordAddress))]
         [InlineData("PAW2", "PAW2", "PEQW2", typeof(PlcWordAddress))]
+        [InlineData("PIW256", "PEW256", "PEIW256", typeof(PlcWordAddress))]
+        [InlineData("FB3", "MB3", "MB3", typeof(PlcByteAddress))]
         public void AddressesParseInGermanAndIecAndFormatBackToTheSameAddress(string text, string german, string iec, Type kind)
         {
             PlcAddress address = PlcAddress.Parse(text);

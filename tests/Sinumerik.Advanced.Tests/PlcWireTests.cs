@@ -181,9 +181,12 @@ namespace Sinumerik.Advanced.Tests
         {
             using PlcDeviceConnection connection = Open();
 
-            PlcException exception = Assert.Throws<PlcException>(() => connection.ReadInt32(PlcInt32Type.Of("DB99.DBD0")));
+            PlcInt32Type type = PlcInt32Type.Of("DB99.DBD0");
 
-            Assert.NotEqual(PlcStatusCode.NoError, exception.Code);
+            PlcException exception = Assert.Throws<PlcException>(() => connection.ReadInt32(type));
+
+            Assert.Equal(PlcStatusCode.BlockNotFound, exception.Code);
+            Assert.Equal(PlcStatusCode.BlockNotFound, connection.GetStatus(type).Code);
             Assert.True(connection.IsConnected);
         }
 
@@ -198,7 +201,7 @@ namespace Sinumerik.Advanced.Tests
                 connection.Connect();
             });
 
-            Assert.NotEqual(PlcStatusCode.NoError, exception.Code);
+            Assert.Equal(PlcStatusCode.SocketError, exception.Code);
             Assert.False(connection.IsConnected);
         }
     }

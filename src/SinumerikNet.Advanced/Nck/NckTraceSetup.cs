@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 
 
@@ -20,6 +22,20 @@ public class NckTraceSetup {
       filePath = Path.GetFullPath(filePath);
       if (!File.Exists(filePath))
         throw new FileNotFoundException(StringTable.GetString(-305640925), filePath);
+      // The setup file is a trace file ("Name: value" lines): Trace, Axis, Signal, Duration, Trigger, TriggerLevel.
+      var parameter = TraceFile.Load(filePath).Parameter;
+      if (parameter.TryGetValue("Trace", out string text) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int number))
+        trace = new SinumerikTrace(number);
+      if (parameter.TryGetValue("Axis", out text))
+        axis = new SinumerikAxis(text);
+      if (parameter.TryGetValue("Signal", out text))
+        signal = new SinumerikSignal(text);
+      if (parameter.TryGetValue("Duration", out text))
+        duration = int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
+      if (parameter.TryGetValue("Trigger", out text))
+        trigger = Enum.Parse<SinumerikTrigger>(text, true);
+      if (parameter.TryGetValue("TriggerLevel", out text))
+        triggerLevel = int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
     }
 
     public SinumerikTrace? Trace {

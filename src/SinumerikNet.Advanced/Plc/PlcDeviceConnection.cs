@@ -476,6 +476,19 @@ namespace Simatic.Advanced
         }
 
         /// <summary>
+        /// Creates a subscription to the alarms and messages of the device; it raises its
+        /// <see cref="PlcEventSubscription.EventReceived"/> event when an alarm or message comes and when it goes.
+        /// </summary>
+        /// <param name="mode">The mode of the subscription.</param>
+        /// <returns>The subscription, reading at its <see cref="PlcSubscription.PublishingInterval"/>.</returns>
+        public PlcEventSubscription CreateSubscription(PlcSubscriptionMode mode)
+        {
+            DenyIfIsDisposed();
+            DenyIfNotReady();
+            return new PlcAlarmSubscription(new PacketClient(this), mode);
+        }
+
+        /// <summary>
         /// Writes the value of the specified type (address) to the device.
         /// </summary>
         /// <param name="type">The type (address) to write.</param>
@@ -1234,6 +1247,7 @@ namespace Simatic.Advanced
         private void ReadNodeTree(IEnumerable<PlcDataNode> nodes)
         {
             PlcDataNode[] leaves = Leaves(nodes).Where(node => node.CanRead).ToArray();
+            DenyIfNotAddressed(leaves);
             if (leaves.Length != 0)
             {
                 ReadNodesCore(leaves).ToArray();
@@ -1254,9 +1268,20 @@ namespace Simatic.Advanced
         private void WriteNodeTree(IEnumerable<PlcDataNode> nodes)
         {
             PlcDataNode[] leaves = Leaves(nodes).Where(node => node.CanWrite).ToArray();
+            DenyIfNotAddressed(leaves);
             if (leaves.Length != 0)
             {
                 WriteNodesCore(leaves);
+            }
+        }
+
+        // A type named by a symbol instead of an address can't reach the device: it is a bad reference, not a crash.
+        private static void DenyIfNotAddressed(PlcDataNode[] leaves)
+        {
+            PlcDataNode leaf = leaves.FirstOrDefault(node => node.Type.Address == null);
+            if (leaf != null)
+            {
+                throw new PlcException(PlcStatusCode.BadReference, 0, null, leaf.Type);
             }
         }
     }

@@ -58,20 +58,27 @@ namespace Simatic.Advanced
         {
             PlcDataNode[] items = nodes.ToArray();
             this.Status.CopyFrom(this.GetChannel().ReadNodes(items));
-            this.DetectLinkLoss();
+            this.Completed(items);
             return items.Select(item => item.Value).ToArray();
         }
 
         /// <summary>Writes the nodes in one multi-item request.</summary>
         protected override void WriteNodesCore(IEnumerable<PlcDataNode> nodes)
         {
-            this.Status.CopyFrom(this.GetChannel().WriteNodes(nodes.ToArray()));
-            this.DetectLinkLoss();
+            PlcDataNode[] items = nodes.ToArray();
+            this.Status.CopyFrom(this.GetChannel().WriteNodes(items));
+            this.Completed(items);
         }
 
-        // A connected connection whose link to the device is gone becomes disconnected, so that Connect links it again.
-        private void DetectLinkLoss()
+        // Keeps each node's status as the status of its type; a connected connection whose link to the device is gone
+        // becomes disconnected, so that Connect links it again.
+        private void Completed(PlcDataNode[] items)
         {
+            foreach (PlcDataNode item in items)
+            {
+                this.GetStatus(item.Type).CopyFrom(item.Status);
+            }
+
             if (this.State == PlcDeviceConnectionState.Connected && !this.GetChannel().IsConnected)
             {
                 this.State = PlcDeviceConnectionState.Disconnected;

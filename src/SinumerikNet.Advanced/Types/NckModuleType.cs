@@ -140,14 +140,14 @@ namespace Sinumerik.Advanced
         Editor = 0x59,
         /// <summary>Event parameters.</summary>
         EmaParams = 0x5A,
-        /// <summary>Manual machine data.</summary>
-        MachineManualData = 0x5B,
+        /// <summary>The channel module whose part program message the NCU event subscriptions read: part program information (SPARP).</summary>
+        MachineManualData = PartProgramInformation,
         /// <summary>Machine identification data.</summary>
         MyMachineData = 0x5C,
         /// <summary>NCU link data.</summary>
         NcuLink = 0x5D,
-        /// <summary>System information.</summary>
-        System = 0x5E,
+        /// <summary>The NCK module whose alarm list the NCU event subscriptions read: alarms, list by time (SALA).</summary>
+        System = AlarmsByTime,
         /// <summary>Spline data.</summary>
         Xspline = 0x5F,
         /// <summary>Program pointer on interruption (SPARPI).</summary>
