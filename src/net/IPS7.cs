@@ -1297,9 +1297,10 @@ namespace Simatic
             ConfiguredComponent head = new ConfiguredComponent();
             head.Code(group);
             head.Level(subfunction);
-            InboundMessage body = new InboundMessage();
-            body.SetResultCode(code);
-            body.SetDataType(type);
+            DataPacket body = new DataPacket();
+            body.SetKind(code);
+            body.SetFlags(type);
+            body.SetLength((ushort)payload.Length);
             body.SetPayload(payload);
             byte[] parameter;
             byte[] requestData;
@@ -1310,7 +1311,7 @@ namespace Simatic
             }
             using (MemoryStream stream = new MemoryStream())
             {
-                body.WriteTo(stream);
+                body.Serialize(stream);
                 requestData = stream.ToArray();
             }
             int result = this.Exchange(MessageKind.UserData, parameter, requestData, out S7Reply reply);

@@ -3,7 +3,8 @@ using System.Diagnostics;
 using System.IO;
 
 /// <summary>
-/// The data of a userdata reply (a coded value): the bytes, taken whole to the end of the stream.
+/// The data of a userdata request or reply: the bytes, taken whole to the end of the stream. It also serves as
+/// <c>CommandPacket</c> and <c>ConfigurationRecord</c>.
 /// </summary>
 internal sealed class CodecValue : IStreamSerializable
 {

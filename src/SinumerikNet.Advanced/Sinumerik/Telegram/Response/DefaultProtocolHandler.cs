@@ -12,8 +12,8 @@ internal sealed class DefaultProtocolHandler : ProtocolHandlerBase<InboundMessag
         header.Code(AddressKind.NckAddress);
 
         var request = base.GetRequest();
-        request.SetResultCode(ResultCode.ObjectDoesNotExist);
-        request.SetDataType(DataType.Null);
+        request.SetKind(ResultCode.ObjectDoesNotExist);
+        request.SetFlags(DataType.Null);
         request.SetLength((ushort)0);
     }
 }
