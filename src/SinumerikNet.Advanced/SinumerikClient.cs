@@ -1091,6 +1091,21 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>
+        /// Converts the items of an untyped array to an array of the <paramref name="arrayType"/> of a NC or PLC type.
+        /// </summary>
+        private static Array ToTypedArray(object[] values, Type arrayType)
+        {
+            Type elementType = arrayType.GetElementType() ?? typeof(object);
+            Array items = Array.CreateInstance(elementType, values.Length);
+            for (Int32 index = 0; index < values.Length; index++)
+            {
+                items.SetValue(elementType.IsInstanceOfType(values[index]) ? values[index] : Convert.ChangeType(values[index], elementType, System.Globalization.CultureInfo.InvariantCulture), index);
+            }
+
+            return items;
+        }
+
+        /// <summary>
         /// Handles the connected callback events of diagnostic purposes.
         /// </summary>
         private void HandleConnected(object sender, EventArgs e)
@@ -2236,7 +2251,7 @@ namespace Sinumerik.Advanced
                     this.DemandFeatures(NckFeatures.Write);
                     nckType = nckType.MakeArrayType(value.Length);
 
-                    var nckValue = new NckValue(nckType, value);
+                    var nckValue = new NckValue(nckType, ToTypedArray(value, nckType.FrameworkType));
 
                     try
                     {
@@ -2262,7 +2277,7 @@ namespace Sinumerik.Advanced
 
                         plcType = plcType.MakeArrayType(value.Length);
 
-                        var plcValue = new PlcValue(plcType, value);
+                        var plcValue = new PlcValue(plcType, ToTypedArray(value, plcType.FrameworkType));
 
                         try
                         {
