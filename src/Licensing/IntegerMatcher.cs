@@ -24,9 +24,6 @@ internal sealed class IntegerMatcher
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private readonly ReadOnlyItemList features;
 
-	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private readonly ErrorCategory reseller;
-
 	/// <summary>
 	/// Creates the feature set of a product.
 	/// </summary>
@@ -38,7 +35,6 @@ internal sealed class IntegerMatcher
 		this.edition = edition;
 		this.metadata = assembly == null ? null : new AssemblyMetadata(assembly);
 		this.features = new ReadOnlyItemList((features ?? Array.Empty<DataItemBase>()).Where(item => item != null).ToArray());
-		this.reseller = default(ErrorCategory);
 	}
 
 	/// <summary>
@@ -117,7 +113,7 @@ internal sealed class IntegerMatcher
 	/// <returns>The seller.</returns>
 	public ErrorCategory GetReseller()
 	{
-		return this.reseller;
+		return default(ErrorCategory);
 	}
 
 	/// <summary>Gets a description of the license state.</summary>

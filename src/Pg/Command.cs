@@ -24,7 +24,7 @@ internal sealed class Command : IDisposable
 	private ushort lastId;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private int timeout = 10000;
+	private readonly int timeout = 10000;
 
 	/// <summary>
 	/// Initializes a new instance of the <see cref="Command" /> class on the given transmitter.
@@ -34,22 +34,6 @@ internal sealed class Command : IDisposable
 		this.transmitter = transmitter ?? throw new ArgumentNullException(nameof(transmitter));
 		this.transmitter.MessageReceived += this.OnMessageReceived;
 		this.transmitter.Faulted += this.OnFaulted;
-	}
-
-	/// <summary>
-	/// Gets the time to wait for a reply in milliseconds.
-	/// </summary>
-	public int GetTimeout()
-	{
-		return this.timeout;
-	}
-
-	/// <summary>
-	/// Sets the time to wait for a reply in milliseconds (-1: no end).
-	/// </summary>
-	public void SetTimeout(int value)
-	{
-		this.timeout = value;
 	}
 
 	/// <summary>
@@ -128,7 +112,7 @@ internal sealed class Command : IDisposable
 		{
 			return;
 		}
-		ushort id = (ushort)((message[4] << 8) | message[5]);
+		ushort id = BigEndianCodec.ReadUInt16(message, 4);
 		(Func<ArraySegment<byte>, bool> Accept, Action<Exception> Fail) entry;
 		lock (this.syncRoot)
 		{

@@ -25,14 +25,6 @@ namespace Simatic.Advanced
             this.memberInfo = memberInfo;
         }
 
-        /// <summary>
-        /// Gets the description of the member.
-        /// </summary>
-        public IPlcMemberInfo MemberInfo
-        {
-            get { return this.memberInfo; }
-        }
-
         /// <inheritdoc/>
         public override IPlcMemberInfo MakeAbsoluteMember(PlcIdentity identity)
         {

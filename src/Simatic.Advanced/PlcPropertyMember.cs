@@ -28,14 +28,6 @@ namespace Simatic.Advanced
             }
         }
 
-        /// <summary>
-        /// Gets the property that stores the member.
-        /// </summary>
-        public PropertyInfo GetProperty()
-        {
-            return this.propertyInfo;
-        }
-
         /// <inheritdoc/>
         public override IPlcMemberInfo MakeAbsoluteMember(PlcIdentity identity)
         {

@@ -40,10 +40,7 @@ namespace Simatic.Advanced
         private readonly Dictionary<long, PlcEvent> active;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private readonly object pollLock;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private Timer timer;
+        private readonly PollingTimer poller;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PlcAlarmSubscription"/> class and starts reading.
@@ -55,7 +52,7 @@ namespace Simatic.Advanced
         {
             this.mode = mode;
             this.active = new Dictionary<long, PlcEvent>();
-            this.pollLock = new object();
+            this.poller = new PollingTimer(this.Poll);
             this.ApplyChangesCore();
             this.EnsureCreated();
         }
@@ -117,17 +114,12 @@ namespace Simatic.Advanced
         /// <summary>
         /// Reads the alarm bits once and raises the events of what changed since the last read.
         /// </summary>
-        internal void Poll()
+        private void Poll()
         {
-            if (!Monitor.TryEnter(this.pollLock))
-            {
-                return;
-            }
-
             try
             {
                 PlcDeviceConnection connection = this.GetContext().Connection;
-                if (this.timer == null || connection.IsDisposed() || !connection.IsConnected)
+                if (connection.IsDisposed() || !connection.IsConnected)
                 {
                     return;
                 }
@@ -142,10 +134,6 @@ namespace Simatic.Advanced
                 PlcException plcException = ex as PlcException;
                 this.Status.SetCode(plcException != null ? plcException.Code : PlcStatusCode.General);
                 this.Status.SetInnerException(ex);
-            }
-            finally
-            {
-                Monitor.Exit(this.pollLock);
             }
         }
 
@@ -201,7 +189,7 @@ namespace Simatic.Advanced
         /// <inheritdoc />
         internal override void ReleaseResources()
         {
-            this.StopTimer();
+            this.poller.Stop();
             lock (this.active)
             {
                 this.active.Clear();
@@ -212,74 +200,39 @@ namespace Simatic.Advanced
         protected override void ApplyChangesCore()
         {
             base.ApplyChangesCore();
-            lock (this.SyncRoot)
-            {
-                if (this.timer != null)
-                {
-                    this.StartTimer();
-                }
-            }
+            this.poller.Restart(this.CurrentPublishingInterval);
         }
 
         /// <inheritdoc />
         protected override void RefreshCore()
         {
-            this.Poll();
+            this.poller.Run();
         }
 
         /// <inheritdoc />
         protected override void RepublishCore()
         {
-            this.StartTimer();
-            this.Poll();
+            this.poller.Start(this.CurrentPublishingInterval);
+            this.poller.Run();
         }
 
         /// <inheritdoc />
         protected override void UnsubscribeCore()
         {
-            this.StopTimer();
+            this.poller.Stop();
         }
 
         /// <inheritdoc />
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            this.StopTimer();
+            this.poller.Stop();
         }
 
         private protected override Task<int> CreateCoreAsync()
         {
-            this.StartTimer();
+            this.poller.Start(this.CurrentPublishingInterval);
             return Task.FromResult(Interlocked.Increment(ref nextId));
-        }
-
-        private void StartTimer()
-        {
-            lock (this.SyncRoot)
-            {
-                int interval = Math.Max(this.CurrentPublishingInterval, 10);
-                if (this.timer == null)
-                {
-                    this.timer = new Timer(state => this.Poll(), null, 0, interval);
-                }
-                else
-                {
-                    this.timer.Change(0, interval);
-                }
-            }
-        }
-
-        // Stops reading; a read under way ends first, so that no event comes after the stop.
-        private void StopTimer()
-        {
-            lock (this.pollLock)
-            {
-                lock (this.SyncRoot)
-                {
-                    this.timer?.Dispose();
-                    this.timer = null;
-                }
-            }
         }
 
         // The groups of bits: first number, byte offset, number of bits.

@@ -32,7 +32,6 @@ namespace Sinumerik.Advanced
 
         private const byte ReadVariable = 0x04;
         private const byte WriteVariable = 0x05;
-        private const byte NckSyntax = 0x82;
         private const byte ItemSuccess = 0xFF;
         private const byte RequestDownload = 0x1A;
         private const byte DownloadBlock = 0x1B;
@@ -169,16 +168,13 @@ namespace Sinumerik.Advanced
             {
                 Guard.NotNullOrEmpty(fileName, nameof(fileName));
                 byte[] content = data ?? Array.Empty<byte>();
-                byte[] name = FileNameBytes(fileName);
 
-                List<byte> request = FileParameter(RequestDownload, 0x00, name);
-                request.Add((byte)(content.Length >> 24));
-                request.Add((byte)(content.Length >> 16));
-                request.Add((byte)(content.Length >> 8));
-                request.Add((byte)content.Length);
-                this.Exchange(request.ToArray(), Array.Empty<byte>(), RequestDownload);
+                byte[] request = FileParameter(RequestDownload, 0x00, fileName).Concat(BigEndianCodec.GetBytes(content.Length)).ToArray();
+                this.Exchange(request, Array.Empty<byte>(), RequestDownload);
 
-                int chunk = Math.Max(this.PduSize - 12 - (9 + name.Length) - 4, 16);
+                byte[] moreParameter = FileParameter(DownloadBlock, 0x01, fileName);
+                byte[] lastParameter = FileParameter(DownloadBlock, 0x00, fileName);
+                int chunk = Math.Max(this.PduSize - 12 - moreParameter.Length - 4, 16);
                 int offset = 0;
                 do
                 {
@@ -186,12 +182,12 @@ namespace Sinumerik.Advanced
                     bool last = offset + length >= content.Length;
                     List<byte> block = new List<byte> { (byte)(length >> 8), (byte)length, 0x00, 0xFB };
                     block.AddRange(new ArraySegment<byte>(content, offset, length));
-                    this.Exchange(FileParameter(DownloadBlock, last ? (byte)0x00 : (byte)0x01, name).ToArray(), block.ToArray(), DownloadBlock);
+                    this.Exchange(last ? lastParameter : moreParameter, block.ToArray(), DownloadBlock);
                     offset += length;
                 }
                 while (offset < content.Length);
 
-                this.Exchange(FileParameter(DownloadEnded, 0x00, name).ToArray(), Array.Empty<byte>(), DownloadEnded);
+                this.Exchange(FileParameter(DownloadEnded, 0x00, fileName), Array.Empty<byte>(), DownloadEnded);
             });
         }
 
@@ -205,31 +201,32 @@ namespace Sinumerik.Advanced
             NckStatus status = this.Execute(() =>
             {
                 Guard.NotNullOrEmpty(fileName, nameof(fileName));
-                byte[] name = FileNameBytes(fileName);
-
-                this.Exchange(FileParameter(StartUpload, 0x00, name).ToArray(), Array.Empty<byte>(), StartUpload, out byte[] started);
+                this.Exchange(FileParameter(StartUpload, 0x00, fileName), Array.Empty<byte>(), StartUpload, out byte[] started);
                 if (started.Length < 8)
                 {
                     throw new IOException("The device sent no upload identifier.");
                 }
 
-                byte[] uploadId = new byte[] { started[4], started[5], started[6], started[7] };
+                TripleValueRecord upload = new TripleValueRecord();
+                upload.IntValue(BigEndianCodec.ReadInt32(started, 4));
+                AltTripleValueRecord endUpload = new AltTripleValueRecord();
+                endUpload.IntValue(upload.IntValue());
                 using (MemoryStream content = new MemoryStream())
                 {
                     bool more;
                     do
                     {
-                        byte[] block = this.Exchange(UploadParameter(Upload, uploadId), Array.Empty<byte>(), Upload, out byte[] parameter);
+                        byte[] block = this.Exchange(yb.a(upload), Array.Empty<byte>(), Upload, out byte[] parameter);
                         more = parameter.Length > 1 && parameter[1] == 0x01;
                         if (block.Length >= 4)
                         {
-                            int length = Math.Min((block[0] << 8) | block[1], block.Length - 4);
+                            int length = Math.Min(BigEndianCodec.ReadUInt16(block, 0), block.Length - 4);
                             content.Write(block, 4, length);
                         }
                     }
                     while (more);
 
-                    this.Exchange(UploadParameter(EndUpload, uploadId), Array.Empty<byte>(), EndUpload);
+                    this.Exchange(yb.a(endUpload), Array.Empty<byte>(), EndUpload);
                     result = content.ToArray();
                 }
             });
@@ -503,7 +500,10 @@ namespace Sinumerik.Advanced
             }
         }
 
-        private void WriteItem(List<byte> buffer, NckType type)
+        /// <summary>
+        /// Gets the NCK variable item (syntax 0x82) of a type: area and unit, column, line, module, count.
+        /// </summary>
+        private Header ItemOf(NckType type)
         {
             NckAddress address = type.Address;
             if (address == null)
@@ -528,16 +528,16 @@ namespace Sinumerik.Advanced
             int line = range.Line < 0 ? 1 : range.Line;
             int column = range.Column >= 0 ? range.Column : this.DefinedColumn(address);
 
-            buffer.Add(0x12);
-            buffer.Add(0x08);
-            buffer.Add(NckSyntax);
-            buffer.Add((byte)((address.Module.Area.Identifier << 5) | (range.Unit & 0x1F)));
-            buffer.Add((byte)(column >> 8));
-            buffer.Add((byte)column);
-            buffer.Add((byte)(line >> 8));
-            buffer.Add((byte)line);
-            buffer.Add((byte)address.Module.Type);
-            buffer.Add((byte)count);
+            Header item = new Header();
+            item.Protocol(0x12);
+            item.Function(DataFormat.Extended);
+            item.Kind((byte)address.Module.Area.Identifier);
+            item.Index((byte)range.Unit);
+            item.Offset((ushort)column);
+            item.Length((ushort)line);
+            item.Sequence((byte)address.Module.Type);
+            item.Checksum((byte)count);
+            return item;
         }
 
         /// <summary>
@@ -556,13 +556,13 @@ namespace Sinumerik.Advanced
 
         private void ReadBatch(NckDataNode[] nodes)
         {
-            List<byte> parameter = new List<byte> { ReadVariable, (byte)nodes.Length };
+            ItemListRecord parameter = new ItemListRecord();
             foreach (NckDataNode node in nodes)
             {
-                WriteItem(parameter, node.Type);
+                parameter.Items().Add(this.ItemOf(node.Type));
             }
 
-            byte[] data = this.Exchange(parameter.ToArray(), Array.Empty<byte>(), ReadVariable);
+            byte[] data = this.Exchange(yb.a(parameter), Array.Empty<byte>(), ReadVariable);
             int offset = 0;
             for (int i = 0; i < nodes.Length; i++)
             {
@@ -575,7 +575,7 @@ namespace Sinumerik.Advanced
 
                 byte returnCode = data[offset];
                 byte transportSize = data[offset + 1];
-                int length = (data[offset + 2] << 8) | data[offset + 3];
+                int length = BigEndianCodec.ReadUInt16(data, offset + 2);
                 if (transportSize == 0x03 || transportSize == 0x04 || transportSize == 0x05)
                 {
                     length = (length + 7) / 8;
@@ -612,18 +612,18 @@ namespace Sinumerik.Advanced
 
         private void WriteBatch(NckDataNode[] nodes)
         {
-            List<byte> parameter = new List<byte> { WriteVariable, (byte)nodes.Length };
+            ItemListRecord parameter = new ItemListRecord();
+            parameter.SetValue((RecordKind)WriteVariable);
             List<byte> payload = new List<byte>();
             for (int i = 0; i < nodes.Length; i++)
             {
                 NckDataNode node = nodes[i];
-                WriteItem(parameter, node.Type);
+                parameter.Items().Add(this.ItemOf(node.Type));
 
                 byte[] value = node.Type.GetData(node.Value) ?? Array.Empty<byte>();
                 payload.Add(0x00);
                 payload.Add(0x09);
-                payload.Add((byte)(value.Length >> 8));
-                payload.Add((byte)value.Length);
+                payload.AddRange(BigEndianCodec.GetBytes((ushort)value.Length));
                 payload.AddRange(value);
                 if ((value.Length & 1) == 1 && i < nodes.Length - 1)
                 {
@@ -631,7 +631,7 @@ namespace Sinumerik.Advanced
                 }
             }
 
-            byte[] data = this.Exchange(parameter.ToArray(), payload.ToArray(), WriteVariable);
+            byte[] data = this.Exchange(yb.a(parameter), payload.ToArray(), WriteVariable);
             for (int i = 0; i < nodes.Length; i++)
             {
                 byte returnCode = i < data.Length ? data[i] : (byte)0x0A;
@@ -740,27 +740,17 @@ namespace Sinumerik.Advanced
             }
         }
 
-        private static byte[] FileNameBytes(string fileName)
+        /// <summary>
+        /// Gets the parameter of a file function: function, status, reserved word, upload
+        /// identifier 0, and the file name with its length byte.
+        /// </summary>
+        private static byte[] FileParameter(byte function, byte status, string fileName)
         {
-            byte[] name = Encoding.ASCII.GetBytes(fileName);
-            if (name.Length > 255)
-            {
-                throw new ArgumentException("The file name is longer than 255 characters.", nameof(fileName));
-            }
-
-            return name;
-        }
-
-        private static List<byte> FileParameter(byte function, byte status, byte[] name)
-        {
-            List<byte> parameter = new List<byte> { function, status, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, (byte)name.Length };
-            parameter.AddRange(name);
-            return parameter;
-        }
-
-        private static byte[] UploadParameter(byte function, byte[] uploadId)
-        {
-            return new byte[] { function, 0x00, 0x00, 0x00, uploadId[0], uploadId[1], uploadId[2], uploadId[3] };
+            RecordPacket parameter = new RecordPacket();
+            parameter.SetValue((RecordKind)function);
+            parameter.SetMode(status);
+            parameter.SetLabel(fileName);
+            return yb.a(parameter);
         }
 
         /// <summary>

@@ -36,10 +36,7 @@ namespace Sinumerik.Advanced
         private readonly Dictionary<Tuple<long, long>, TEvent> active;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private readonly object pollLock;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private Timer timer;
+        private readonly PollingTimer poller;
 
         private protected SinumerikEventSubscription(SinumerikDeviceConnection connection, NckAddress address, Func<TSource, TEvent> convert)
             : base(connection)
@@ -50,13 +47,10 @@ namespace Sinumerik.Advanced
             this.address = address;
             this.convert = convert;
             this.active = new Dictionary<Tuple<long, long>, TEvent>();
-            this.pollLock = new object();
+            this.poller = new PollingTimer(this.Poll);
             this.ApplyChangesCore();
             this.EnsureCreated();
         }
-
-        /// <summary>Gets the address whose records are read.</summary>
-        public NckAddress Address => this.address;
 
         internal override void ExecuteCreate()
         {
@@ -65,52 +59,41 @@ namespace Sinumerik.Advanced
 
         private protected override Task<int> CreateCore()
         {
-            this.StartTimer();
+            this.poller.Start(this.CurrentPublishingInterval);
             return Task.FromResult(Interlocked.Increment(ref nextId));
         }
 
         protected override void ApplyChangesCore()
         {
             base.ApplyChangesCore();
-            lock (this.SyncRoot)
-            {
-                if (this.timer != null)
-                {
-                    this.StartTimer();
-                }
-            }
+            this.poller.Restart(this.CurrentPublishingInterval);
         }
 
         protected override void RefreshCore()
         {
-            this.Poll();
+            this.poller.Run();
         }
 
         protected override void RepublishCore()
         {
-            this.StartTimer();
-            this.Poll();
+            this.poller.Start(this.CurrentPublishingInterval);
+            this.poller.Run();
         }
 
         protected override void UnsubscribeCore()
         {
-            this.StopTimer();
+            this.poller.Stop();
         }
 
         /// <summary>
         /// Reads the records once and raises the events of what changed since the last read.
         /// </summary>
-        internal void Poll()
+        private void Poll()
         {
-            if (!Monitor.TryEnter(this.pollLock))
-            {
-                return;
-            }
-
             try
             {
                 NckDeviceConnection connection = this.GetConnection();
-                if (this.timer == null || connection == null || connection.IsDisposed() || !connection.IsConnected)
+                if (connection == null || connection.IsDisposed() || !connection.IsConnected)
                 {
                     return;
                 }
@@ -126,10 +109,6 @@ namespace Sinumerik.Advanced
                 this.Status.SetCode(nckException != null ? nckException.Code : NckStatusCode.General);
                 this.Status.SetInnerException(ex);
                 NckTrace.WriteException<Exception>(NckTraceLevel.Warning, ex);
-            }
-            finally
-            {
-                Monitor.Exit(this.pollLock);
             }
         }
 
@@ -243,39 +222,10 @@ namespace Sinumerik.Advanced
             return values == null ? null : Array.ConvertAll(values, value => unchecked((byte)value));
         }
 
-        private void StartTimer()
-        {
-            lock (this.SyncRoot)
-            {
-                int interval = Math.Max(this.CurrentPublishingInterval, 10);
-                if (this.timer == null)
-                {
-                    this.timer = new Timer(state => this.Poll(), null, 0, interval);
-                }
-                else
-                {
-                    this.timer.Change(0, interval);
-                }
-            }
-        }
-
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            this.StopTimer();
-        }
-
-        // Stops reading; a read under way ends first, so that no event comes after the stop.
-        private void StopTimer()
-        {
-            lock (this.pollLock)
-            {
-                lock (this.SyncRoot)
-                {
-                    this.timer?.Dispose();
-                    this.timer = null;
-                }
-            }
+            this.poller.Stop();
         }
     }
 }

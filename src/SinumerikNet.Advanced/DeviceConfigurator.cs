@@ -41,12 +41,6 @@ internal class DeviceConfigurator<THeader, TRequest, TResponse> : IStreamSeriali
 		this.settings.SetIdentifier(identifier);
 	}
 
-	/// <summary>Gets the S7 header.</summary>
-	public DeviceSettings GetSettings()
-	{
-		return this.settings;
-	}
-
 	/// <summary>Gets the parameter head of the request.</summary>
 	public THeader GetHeader()
 	{
@@ -83,8 +77,8 @@ internal class DeviceConfigurator<THeader, TRequest, TResponse> : IStreamSeriali
 	/// <summary>Writes the request telegram.</summary>
 	public void WriteTo(Stream stream)
 	{
-		byte[] parameter = ToBytes(this.header);
-		byte[] data = ToBytes(this.request);
+		byte[] parameter = yb.a(this.header);
+		byte[] data = yb.a(this.request);
 		this.settings.SetKind(MessageKind.UserData);
 		this.settings.SetParameterLength((ushort)parameter.Length);
 		this.settings.SetDataLength((ushort)data.Length);
@@ -120,14 +114,5 @@ internal class DeviceConfigurator<THeader, TRequest, TResponse> : IStreamSeriali
 		}
 		this.response = reply;
 		return true;
-	}
-
-	private static byte[] ToBytes(IStreamSerializable part)
-	{
-		using (MemoryStream stream = new MemoryStream())
-		{
-			part.WriteTo(stream);
-			return stream.ToArray();
-		}
 	}
 }

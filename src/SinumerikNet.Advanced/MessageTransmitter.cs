@@ -38,14 +38,6 @@ internal abstract class MessageTransmitter : IAsyncDisposable, IDisposable
 	public event Action<Exception> Faulted;
 
 	/// <summary>
-	/// Gets the time in milliseconds that one send or receive may take (-1: no end).
-	/// </summary>
-	public int GetTimeout()
-	{
-		return this.timeout;
-	}
-
-	/// <summary>
 	/// Sets the time in milliseconds that one send or receive may take (-1: no end).
 	/// </summary>
 	public void SetTimeout(int value)
@@ -55,14 +47,6 @@ internal abstract class MessageTransmitter : IAsyncDisposable, IDisposable
 			throw new ArgumentOutOfRangeException(nameof(value));
 		}
 		this.timeout = value;
-	}
-
-	/// <summary>
-	/// Gets the framed stream of the open connection, or <see langword="null" />.
-	/// </summary>
-	public FrameStreamBase GetStream()
-	{
-		return this.stream;
 	}
 
 	/// <summary>

@@ -1,26 +1,2 @@
-using System;
-
-namespace Sinumerik.Advanced
-{
-    /// <summary>
-    /// Specifies the PLC features a <see cref="PlcSession"/> may use; the values match <see cref="PlcFeatures"/>.
-    /// </summary>
-    [Flags]
-    internal enum PlcFeatureFlags
-    {
-        /// <summary>No feature.</summary>
-        None = 0,
-
-        /// <summary>Reading values.</summary>
-        Read = 0x01,
-
-        /// <summary>Writing values.</summary>
-        Write = 0x02,
-
-        /// <summary>Subscribing to events.</summary>
-        Subscribe = 0x04,
-
-        /// <summary>All features.</summary>
-        All = Read | Write | Subscribe
-    }
-}
+// The PLC features a PlcSession may use are the client's PlcFeatures: the same flags under another name.
+global using PlcFeatureFlags = Sinumerik.Advanced.PlcFeatures;

@@ -58,9 +58,6 @@ namespace Sinumerik.Advanced
         private EventHandler disconnected;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private SimaticDevice device;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private PlcDeviceConnection connection;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -107,24 +104,6 @@ namespace Sinumerik.Advanced
             this.receiveTimeout = NckDeviceConnection.DefaultTimeout;
             this.watchDogInterval = NckDeviceConnection.DefaultInterval;
         }
-
-        /// <summary>Gets the host of the PLC.</summary>
-        public string Host => this.host;
-
-        /// <summary>Gets the local TSAP stated by the address, if any.</summary>
-        public byte[] LocalTsap => this.localTsap;
-
-        /// <summary>Gets the remote TSAP stated by the address, if any.</summary>
-        public byte[] RemoteTsap => this.remoteTsap;
-
-        /// <summary>Gets the CPU slot stated by the address, if any.</summary>
-        public int? Slot => this.slot;
-
-        /// <summary>Gets the rack (CPU subslot) stated by the address, if any.</summary>
-        public int? Rack => this.rack;
-
-        /// <summary>Gets a value indicating whether the session is connected.</summary>
-        public bool IsConnected => this.connection != null && this.connection.IsConnected;
 
         /// <summary>Gets the options of the session.</summary>
         public SessionOptions GetOptions() => this.options;
@@ -218,13 +197,13 @@ namespace Sinumerik.Advanced
                         endPoint.RemoteTSAP = this.remoteTsap;
                     }
 
-                    this.device = new SimaticDevice(endPoint);
+                    SimaticDevice device = new SimaticDevice(endPoint);
                     if (this.options.ChannelType.HasValue)
                     {
-                        this.device.ChannelType = this.options.ChannelType.Value;
+                        device.ChannelType = this.options.ChannelType.Value;
                     }
 
-                    this.connection = this.device.CreateConnection();
+                    this.connection = device.CreateConnection();
                     this.connection.ConnectTimeout = this.connectTimeout;
                     this.connection.ReceiveTimeout = this.receiveTimeout;
                     this.connection.TransmitTimeout = this.receiveTimeout;

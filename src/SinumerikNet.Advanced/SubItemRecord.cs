@@ -53,14 +53,6 @@ internal class SubItemRecord
 		this.data = value ?? Array.Empty<byte>();
 	}
 
-	/// <summary>
-	/// Gets a value indicating whether the length of items of the transport size counts bits.
-	/// </summary>
-	public static bool IsLengthInBits(DataType type)
-	{
-		return type == DataType.Bit || type == DataType.Byte || type == DataType.Int;
-	}
-
 	/// <summary>Reads the data item (and its fill byte, when another item may follow).</summary>
 	public void Read(Stream stream)
 	{
@@ -76,7 +68,7 @@ internal class SubItemRecord
 		stream.WriteByte((byte)this.resultCode);
 		stream.WriteByte((byte)this.dataType);
 		int count = this.data.Length;
-		int length = this.dataType == DataType.Bit ? count : IsLengthInBits(this.dataType) ? count * 8 : count;
+		int length = PeExtensions.IsTrailerKind(this.dataType) ? count * 8 : count;
 		StreamExtensions2.WriteUInt16(stream, (ushort)length);
 		stream.Write(this.data, 0, count);
 		if ((count & 1) != 0)
@@ -96,7 +88,7 @@ internal class SubItemRecord
 		}
 		this.resultCode = (ResultCode)result;
 		this.dataType = (DataType)type;
-		int count = this.dataType == DataType.Bit ? length : IsLengthInBits(this.dataType) ? (length + 7) / 8 : length;
+		int count = PeExtensions.IsTrailerKind(this.dataType) ? (length + 7) / 8 : length;
 		if (!StreamExtensions2.TryReadExactBytes(stream, count, out byte[] bytes))
 		{
 			return false;

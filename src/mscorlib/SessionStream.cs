@@ -69,41 +69,15 @@ internal sealed class SessionStream : FrameStreamBase
 					called = value.ToArray();
 				}
 			});
-			int size = Math.Min(requested, this.bufferSize);
-			int sizeCode = 7;
-			while (sizeCode < 13 && (1 << (sizeCode + 1)) <= size)
-			{
-				sizeCode++;
-			}
-			size = 1 << sizeCode;
-
-			int tpduLength = 7 + 3 + (calling.HasValue ? 2 + calling.Value.Length : 0) + (called.HasValue ? 2 + called.Value.Length : 0);
-			byte[] packet = new byte[HeaderWriter.Length + tpduLength];
-			HeaderWriter.WriteLength(packet, tpduLength);
-			int o = HeaderWriter.Length;
-			packet[o++] = (byte)(tpduLength - 1);
-			packet[o++] = Frame.ConnectConfirm;
-			packet[o++] = (byte)(sourceReference >> 8);
-			packet[o++] = (byte)sourceReference;
-			packet[o++] = 0;
-			packet[o++] = 1;
-			packet[o++] = 0;
-			packet[o++] = 0xC0;
-			packet[o++] = 1;
-			packet[o++] = (byte)sizeCode;
-			if (calling.HasValue)
-			{
-				packet[o++] = 0xC1;
-				packet[o++] = (byte)calling.Value.Length;
-				calling.Value.Span.CopyTo(packet.AsSpan(o));
-				o += calling.Value.Length;
-			}
-			if (called.HasValue)
-			{
-				packet[o++] = 0xC2;
-				packet[o++] = (byte)called.Value.Length;
-				called.Value.Span.CopyTo(packet.AsSpan(o));
-			}
+			// the confirm is the request turned round: confirm code, the request's reference as destination, source reference 1
+			byte[] tpdu = FramedStream.CreateRequest(Math.Max(128, Math.Min(requested, this.bufferSize)), calling, called, 1);
+			tpdu[1] = Frame.ConnectConfirm;
+			tpdu[2] = (byte)(sourceReference >> 8);
+			tpdu[3] = (byte)sourceReference;
+			int size = 1 << tpdu[9];
+			byte[] packet = new byte[HeaderWriter.Length + tpdu.Length];
+			HeaderWriter.WriteLength(packet, tpdu.Length);
+			tpdu.CopyTo(packet, HeaderWriter.Length);
 			await this.stream.WriteAsync(packet, cancellationToken).ConfigureAwait(false);
 			await this.stream.FlushAsync(cancellationToken).ConfigureAwait(false);
 			lock (this.syncRoot)

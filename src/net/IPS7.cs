@@ -173,12 +173,11 @@ namespace Simatic
                 tcp.SetTimeout(this.receiveTimeout);
                 this.connector = tcp;
 
-                byte[] parameter = new byte[8];
-                parameter[0] = 0xF0;
-                BinaryPrimitives.WriteUInt16BigEndian(parameter.AsSpan(2), 1);
-                BinaryPrimitives.WriteUInt16BigEndian(parameter.AsSpan(4), 1);
-                BinaryPrimitives.WriteUInt16BigEndian(parameter.AsSpan(6), RequestedPduSize);
-                int result = this.Exchange(MessageKind.Request, parameter, Array.Empty<byte>(), out S7Reply reply);
+                WordTripleMessage setup = new WordTripleMessage();
+                setup.FirstValue(1);
+                setup.SecondValue(1);
+                setup.ThirdValue(RequestedPduSize);
+                int result = this.Exchange(MessageKind.Request, yb.a(setup), Array.Empty<byte>(), out S7Reply reply);
                 if (result == 0)
                 {
                     result = reply.Status;
@@ -427,11 +426,7 @@ namespace Simatic
                     }
                     pending.Add((multi, item));
                 }
-                var items = new List<S7Item>();
-                foreach (var entry in pending)
-                {
-                    items.Add(entry.Item);
-                }
+                List<S7Item> items = pending.ConvertAll(entry => entry.Item);
                 int result = this.ReadItems(items);
                 if (result != 0)
                 {
@@ -646,11 +641,7 @@ namespace Simatic
                     item.Data = ToS7(ref rq);
                     pending.Add((multi, item));
                 }
-                var items = new List<S7Item>();
-                foreach (var entry in pending)
-                {
-                    items.Add(entry.Item);
-                }
+                List<S7Item> items = pending.ConvertAll(entry => entry.Item);
                 int result = this.WriteItems(items);
                 foreach (var entry in pending)
                 {
@@ -705,10 +696,10 @@ namespace Simatic
                 }
                 try
                 {
-                    int year = FromBcd(data[2]);
-                    year += data[1] == 0x19 || data[1] == 0x20 ? FromBcd(data[1]) * 100 : year < 90 ? 2000 : 1900;
-                    int millisecond = FromBcd(data[8]) * 10 + (data[9] >> 4);
-                    Time = new DateTime(year, FromBcd(data[3]), FromBcd(data[4]), FromBcd(data[5]), FromBcd(data[6]), FromBcd(data[7]), millisecond);
+                    int year = BcdConverter.ToInt32(data[2]);
+                    year += data[1] == 0x19 || data[1] == 0x20 ? BcdConverter.ToInt32(data[1]) * 100 : year < 90 ? 2000 : 1900;
+                    int millisecond = BcdConverter.ToInt32(data[8]) * 10 + (data[9] >> 4);
+                    Time = new DateTime(year, BcdConverter.ToInt32(data[3]), BcdConverter.ToInt32(data[4]), BcdConverter.ToInt32(data[5]), BcdConverter.ToInt32(data[6]), BcdConverter.ToInt32(data[7]), millisecond);
                 }
                 catch (ArgumentOutOfRangeException)
                 {
@@ -832,11 +823,11 @@ namespace Simatic
                 for (int i = 0; i < items.Count; i++)
                 {
                     S7Item item = items[i];
-                    stream.WriteByte(0x00);
-                    stream.WriteByte((byte)(item.IsBit ? DataType.Bit : item.IsTimerOrCounter ? DataType.OctetString : DataType.Byte));
-                    int length = item.IsBit || item.IsTimerOrCounter ? item.Data.Length : item.Data.Length * 8;
-                    StreamExtensions2.WriteUInt16(stream, (ushort)length);
-                    stream.Write(item.Data, 0, item.Data.Length);
+                    DataPacket packet = new DataPacket();
+                    packet.SetFlags(item.IsBit ? DataType.Bit : item.IsTimerOrCounter ? DataType.OctetString : DataType.Byte);
+                    packet.SetLength((ushort)(item.IsBit || item.IsTimerOrCounter ? item.Data.Length : item.Data.Length * 8));
+                    packet.SetPayload(item.Data);
+                    packet.Serialize(stream);
                     if ((item.Data.Length & 1) != 0 && i < items.Count - 1)
                     {
                         stream.WriteByte(0);
@@ -1302,19 +1293,7 @@ namespace Simatic
             body.SetFlags(type);
             body.SetLength((ushort)payload.Length);
             body.SetPayload(payload);
-            byte[] parameter;
-            byte[] requestData;
-            using (MemoryStream stream = new MemoryStream())
-            {
-                head.WriteTo(stream);
-                parameter = stream.ToArray();
-            }
-            using (MemoryStream stream = new MemoryStream())
-            {
-                body.Serialize(stream);
-                requestData = stream.ToArray();
-            }
-            int result = this.Exchange(MessageKind.UserData, parameter, requestData, out S7Reply reply);
+            int result = this.Exchange(MessageKind.UserData, yb.a(head), yb.a(body), out S7Reply reply);
             if (result != 0)
             {
                 return result;
@@ -1464,11 +1443,6 @@ namespace Simatic
                 {
                 }
             }
-        }
-
-        private static int FromBcd(byte value)
-        {
-            return (value >> 4) * 10 + (value & 0x0F);
         }
 
         #endregion

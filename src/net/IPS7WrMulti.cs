@@ -52,14 +52,6 @@ namespace Simatic
         }
 
         /// <summary>
-        /// Gets a copy of the data to write (in the PC data type).
-        /// </summary>
-        public byte[] GetData()
-        {
-            return (byte[])request.DataBuf.Clone();
-        }
-
-        /// <summary>
         /// Sets up the request to write <paramref name="Cnt" /> values of <paramref name="Buf" /> as PLC type 0 (Bit).
         /// Returns 0, or -20 when the array is shorter than <paramref name="Cnt" />.
         /// </summary>
@@ -265,102 +257,6 @@ namespace Simatic
             return this.errorCode;
         }
 
-        /// <summary>Gets or sets ErrMemSize.</summary>
-        public int ErrMemSize
-        {
-            get
-            {
-                return this.errorCode;
-            }
-            set
-            {
-                this.errorCode = value;
-            }
-        }
-        /// <summary>Gets or sets DataArea.</summary>
-        public int DataArea
-        {
-            get
-            {
-                return this.request.DataArea;
-            }
-            set
-            {
-                this.request.DataArea = value;
-            }
-        }
-        /// <summary>Gets or sets DataType.</summary>
-        public int DataType
-        {
-            get
-            {
-                return this.request.DataType;
-            }
-            set
-            {
-                this.request.DataType = value;
-            }
-        }
-        /// <summary>Gets or sets DBNr.</summary>
-        public int DBNr
-        {
-            get
-            {
-                return this.request.DBNr;
-            }
-            set
-            {
-                this.request.DBNr = value;
-            }
-        }
-        /// <summary>Gets or sets Cnt.</summary>
-        public int Cnt
-        {
-            get
-            {
-                return this.request.Cnt;
-            }
-            set
-            {
-                this.request.Cnt = value;
-            }
-        }
-        /// <summary>Gets or sets Start.</summary>
-        public int Start
-        {
-            get
-            {
-                return this.request.Start;
-            }
-            set
-            {
-                this.request.Start = value;
-            }
-        }
-        /// <summary>Gets or sets StartBit.</summary>
-        public int StartBit
-        {
-            get
-            {
-                return this.request.StartBit;
-            }
-            set
-            {
-                this.request.StartBit = value;
-            }
-        }
-        /// <summary>Gets or sets PcDataType.</summary>
-        public int PcDataType
-        {
-            get
-            {
-                return this.request.PcDataType;
-            }
-            set
-            {
-                this.request.PcDataType = value;
-            }
-        }
         /// <summary>Gets or sets Result.</summary>
         public int Result
         {
@@ -371,30 +267,6 @@ namespace Simatic
             set
             {
                 this.request.Result = value;
-            }
-        }
-        /// <summary>Gets or sets UserData0.</summary>
-        public int UserData0
-        {
-            get
-            {
-                return this.request.UserData_0;
-            }
-            set
-            {
-                this.request.UserData_0 = value;
-            }
-        }
-        /// <summary>Gets or sets UserData1.</summary>
-        public int UserData1
-        {
-            get
-            {
-                return this.request.UserData_1;
-            }
-            set
-            {
-                this.request.UserData_1 = value;
             }
         }
 

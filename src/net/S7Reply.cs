@@ -13,9 +13,6 @@ namespace Simatic
         {
         }
 
-        /// <summary>Gets the kind of the telegram.</summary>
-        public MessageKind Kind { get; private set; }
-
         /// <summary>Gets the reference of the telegram.</summary>
         public ushort Reference { get; private set; }
 
@@ -77,7 +74,6 @@ namespace Simatic
                 }
                 S7Reply reply = new S7Reply
                 {
-                    Kind = header.GetKind(),
                     Reference = header.GetIdentifier(),
                     Parameter = parameter,
                     Data = data,

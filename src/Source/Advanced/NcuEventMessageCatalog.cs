@@ -47,11 +47,6 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>
-        /// Gets the number of texts held.
-        /// </summary>
-        public int Count => this.messages.Count;
-
-        /// <summary>
         /// Gets the default catalog: the texts of <see cref="DefaultFileName"/> beside the
         /// application, if that file exists; otherwise an empty catalog.
         /// </summary>

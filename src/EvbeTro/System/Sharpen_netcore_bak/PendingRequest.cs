@@ -11,9 +11,6 @@ internal class PendingRequest<TRequestBody, TResponseBody>
 	where TResponseBody : IResponse
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private readonly ushort requestId;
-
-	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private readonly TRequestBody request;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -43,7 +40,6 @@ internal class PendingRequest<TRequestBody, TResponseBody>
 	/// <param name="onFailed">Called when the request failed.</param>
 	public PendingRequest(ushort requestId, TRequestBody request, ConfigContext context, int timeout, CancellationToken cancellationToken, Action onCompleted, Action<Exception> onFailed)
 	{
-		this.requestId = requestId;
 		this.request = request;
 		this.context = context;
 		this.onCompleted = onCompleted;
@@ -65,22 +61,6 @@ internal class PendingRequest<TRequestBody, TResponseBody>
 				this.Fail(new TimeoutException());
 			}
 		});
-	}
-
-	/// <summary>
-	/// Gets the id that pairs the reply with the request.
-	/// </summary>
-	public ushort GetRequestId()
-	{
-		return this.requestId;
-	}
-
-	/// <summary>
-	/// Gets the request sent.
-	/// </summary>
-	public TRequestBody GetRequest()
-	{
-		return this.request;
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
+using Simatic.Advanced;
 
 namespace Sinumerik.Advanced
 {
@@ -69,27 +70,6 @@ namespace Sinumerik.Advanced
         public IEnumerable<object> Entries() => this.parameters;
 
         /// <summary>
-        /// Reads the records held in <paramref name="data"/>.
-        /// </summary>
-        /// <param name="data">The bytes read from the alarm address.</param>
-        /// <returns>One record per full <see cref="Size"/> bytes, empty slots included.</returns>
-        public static IEnumerable<ArchiveHeader> ParseAll(byte[] data)
-        {
-            List<ArchiveHeader> result = new List<ArchiveHeader>();
-            if (data == null)
-            {
-                return result;
-            }
-
-            for (int offset = 0; offset + Size <= data.Length; offset += Size)
-            {
-                result.Add(Parse(data, offset));
-            }
-
-            return result;
-        }
-
-        /// <summary>
         /// Reads one record at <paramref name="offset"/> of <paramref name="data"/>.
         /// </summary>
         public static ArchiveHeader Parse(byte[] data, int offset)
@@ -100,9 +80,9 @@ namespace Sinumerik.Advanced
                 throw new ArgumentOutOfRangeException(nameof(offset));
             }
 
-            uint number = ReadUInt32(data, offset);
-            uint instance = ReadUInt32(data, offset + 4);
-            ushort state = (ushort)((data[offset + 8] << 8) | data[offset + 9]);
+            uint number = BigEndianCodec.ReadUInt32(data, offset);
+            uint instance = BigEndianCodec.ReadUInt32(data, offset + 4);
+            ushort state = BigEndianCodec.ReadUInt16(data, offset + 8);
             DateTime timestamp = ReadDateAndTime(data, offset + 12);
 
             object[] parameters = new object[ParameterCount];
@@ -127,11 +107,13 @@ namespace Sinumerik.Advanced
         public byte[] ToBytes()
         {
             byte[] data = new byte[Size];
-            WriteUInt32(data, 0, this.alarmNumber);
-            WriteUInt32(data, 4, this.instance);
-            data[8] = (byte)(this.state >> 8);
-            data[9] = (byte)this.state;
-            WriteDateAndTime(data, 12, this.timestamp);
+            BigEndianCodec.GetBytes(this.alarmNumber).CopyTo(data, 0);
+            BigEndianCodec.GetBytes(this.instance).CopyTo(data, 4);
+            BigEndianCodec.GetBytes(this.state).CopyTo(data, 8);
+            if (this.timestamp != DateTime.MinValue)
+            {
+                PlcDateTime.GetBytes(this.timestamp).CopyTo(data, 12);
+            }
 
             for (int i = 0; i < ParameterCount && i < this.parameters.Length; i++)
             {
@@ -142,64 +124,24 @@ namespace Sinumerik.Advanced
             return data;
         }
 
-        private static uint ReadUInt32(byte[] data, int offset)
-        {
-            return (uint)((data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3]);
-        }
-
-        private static void WriteUInt32(byte[] data, int offset, uint value)
-        {
-            data[offset] = (byte)(value >> 24);
-            data[offset + 1] = (byte)(value >> 16);
-            data[offset + 2] = (byte)(value >> 8);
-            data[offset + 3] = (byte)value;
-        }
-
-        private static int FromBcd(byte value) => ((value >> 4) * 10) + (value & 0x0F);
-
-        private static byte ToBcd(int value) => (byte)(((value / 10) << 4) | (value % 10));
-
         private static DateTime ReadDateAndTime(byte[] data, int offset)
         {
-            int year = FromBcd(data[offset]);
-            int month = FromBcd(data[offset + 1]);
-            int day = FromBcd(data[offset + 2]);
-            int hour = FromBcd(data[offset + 3]);
-            int minute = FromBcd(data[offset + 4]);
-            int second = FromBcd(data[offset + 5]);
-            int millisecond = (FromBcd(data[offset + 6]) * 10) + (data[offset + 7] >> 4);
-
-            if (month < 1 || month > 12 || day < 1 || day > 31 || hour > 23 || minute > 59 || second > 59)
+            int month = BcdConverter.ToInt32(data[offset + 1]);
+            int day = BcdConverter.ToInt32(data[offset + 2]);
+            if (month < 1 || month > 12 || day < 1 || day > 31 || BcdConverter.ToInt32(data[offset + 3]) > 23
+                || BcdConverter.ToInt32(data[offset + 4]) > 59 || BcdConverter.ToInt32(data[offset + 5]) > 59)
             {
                 return DateTime.MinValue;
             }
 
-            year += year < 90 ? 2000 : 1900;
             try
             {
-                return new DateTime(year, month, day, hour, minute, second, millisecond);
+                return BigEndianCodec.ReadDateTime(data, offset);
             }
             catch (ArgumentOutOfRangeException)
             {
                 return DateTime.MinValue;
             }
-        }
-
-        private static void WriteDateAndTime(byte[] data, int offset, DateTime value)
-        {
-            if (value == DateTime.MinValue)
-            {
-                return;
-            }
-
-            data[offset] = ToBcd(value.Year % 100);
-            data[offset + 1] = ToBcd(value.Month);
-            data[offset + 2] = ToBcd(value.Day);
-            data[offset + 3] = ToBcd(value.Hour);
-            data[offset + 4] = ToBcd(value.Minute);
-            data[offset + 5] = ToBcd(value.Second);
-            data[offset + 6] = ToBcd(value.Millisecond / 10);
-            data[offset + 7] = (byte)(((value.Millisecond % 10) << 4) | ((int)value.DayOfWeek + 1));
         }
     }
 }

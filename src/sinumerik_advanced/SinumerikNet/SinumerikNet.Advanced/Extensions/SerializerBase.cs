@@ -155,12 +155,12 @@ internal class SerializerBase<T> : Encoder<T>
 
         public override byte[] Encode(int value)
         {
-            return new[] { (byte)(((value / 10) % 10) << 4 | (value % 10)) };
+            return new[] { Simatic.Advanced.BcdConverter.GetBcd(value) };
         }
 
         public override int ReadValueAt(byte[] data, int offset)
         {
-            return ((data[offset] >> 4) & 0x0F) * 10 + (data[offset] & 0x0F);
+            return Simatic.Advanced.BcdConverter.ToInt32(data[offset]);
         }
     }
 }
