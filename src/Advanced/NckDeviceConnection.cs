@@ -2119,7 +2119,7 @@ namespace Sinumerik.Advanced
             DenyIfIsDisposed();
 
             NckTrace.VerboseCallWithMessage<NckDeviceConnection>(StringTable.GetString(-305632942));
-            NckArrayType type = ResolveArrayType<NckType>(identity, count, NckType.Of<T>) as NckArrayType;
+            NckArrayType type = ResolveArrayType<NckArrayType>(identity, count, (x, y) => NckType.Of<T>(x, y) as NckArrayType);
             if (type == null) throw new ArgumentException(ErrorMessages.GetSecondMessage());
 
             using ConnectionScope version = new ConnectionScope(this, new NckType[] { type });
@@ -3826,7 +3826,7 @@ namespace Sinumerik.Advanced
             DenyIfIsDisposed();
 
             NckTrace.VerboseCallWithMessage<NckDeviceConnection>(StringTable.GetString(-305633465));
-            NckArrayType type = ResolveScalarType<NckType>(identity, NckType.Of<T>) as NckArrayType;
+            NckArrayType type = ResolveArrayType<NckArrayType>(identity, values.Count(), (x, y) => NckType.Of<T>(x, y) as NckArrayType);
             if (type == null) throw new ArgumentException(ErrorMessages.GetSecondMessage());
             using ConnectionScope version = new ConnectionScope(this, new NckType[] { type });
             DenyIfNotReady();

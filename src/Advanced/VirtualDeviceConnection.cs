@@ -156,7 +156,7 @@ namespace Simatic.Advanced
           var reader = GetReader(node.Operand, node.Length);
 
           // Copy internal buffer to the nodes.
-          node.PlcData.AsParallel().ForAll(plcData => {
+          node.PlcData.ToList().ForEach(plcData => {
             foreach (var item in plcData.Data) {
               var value = reader.ReadValue(item.Type);
               if (value != null) {
@@ -213,7 +213,7 @@ namespace Simatic.Advanced
           var writer = GetWriter(node.Operand, node.Length);
 
           // Copy node values to internal buffer.
-          node.Data.AsParallel().AsOrdered().ForAll(data => {
+          node.Data.ToList().ForEach(data => {
             foreach (var item in data.Data) {
               try {
                 writer.WriteValue(item.Type, item.Value);

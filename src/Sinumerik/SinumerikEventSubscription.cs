@@ -160,7 +160,7 @@ namespace Sinumerik.Advanced
                 }
             }
 
-            foreach (TEvent item in raised)
+            foreach (TEvent item in raised.OrderBy(item => item.State != NckEventState.Deleted))
             {
                 this.OnEventReceived(new NckEventReceivedEventArgs(item));
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Reflection;
 
 /// <summary>
@@ -77,16 +76,10 @@ internal sealed class AssemblyMetadata
 		return this.assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
 	}
 
-	/// <summary>Gets the build date: the time the assembly file was written (UTC).</summary>
-	/// <returns>The date, or <see langword="null"/> if the assembly has no file.</returns>
+	/// <summary>Gets the build date: the day stamped on the assembly by its build (<see cref="AssemblyBuildInfoAttribute"/>).</summary>
+	/// <returns>The date, or <see langword="null"/> if the assembly has no build stamp.</returns>
 	public DateTime? GetBuildDate()
 	{
-		string location = this.assembly.Location;
-		if (string.IsNullOrEmpty(location) || !File.Exists(location))
-		{
-			return null;
-		}
-
-		return File.GetLastWriteTimeUtc(location);
+		return this.assembly.GetCustomAttribute<AssemblyBuildInfoAttribute>()?.BuildDate;
 	}
 }

@@ -185,6 +185,7 @@ namespace Sinumerik.Advanced.Tests
         {
             using var client = new SinumerikClient("sinumerik://" + Address);
             client.LoadMessages(this.messageFile);
+            Assert.Equal("The file could not be found.", Assert.Throws<FileNotFoundException>(() => client.LoadMessages("no-such-file.txt")).Message);
             client.Connect();
 
             var events = new EventSink<NcuEvent>();
@@ -209,6 +210,17 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(NcuEventState.Deleted, events.Next(e => e.EventId == 10208).State);
             this.device.ClearPlcAlarm(700001);
             Assert.Equal(NcuEventState.Deleted, events.Next(e => e.EventId == 700001).State);
+
+            this.device.ShowNcMessage(1, "Tool 5 worn");
+            Assert.Equal(NcuEventState.Created, events.Next(e => e is NcuMessage).State);
+            this.device.ShowNcMessage(1, "Tool 6 worn");
+            NcuEvent gone = events.Next(e => e is NcuMessage);
+            Assert.Equal((NcuEventState.Deleted, "Tool 5 worn"), (gone.State, gone.Message));
+            NcuEvent shown = events.Next(e => e is NcuMessage);
+            Assert.Equal((NcuEventState.Created, "Tool 6 worn"), (shown.State, shown.Message));
+            this.device.ClearNcMessage(1);
+            NcuEvent cleared = events.Next(e => e is NcuMessage);
+            Assert.Equal((NcuEventState.Deleted, "Tool 6 worn"), (cleared.State, cleared.Message));
 
             subscription.Unsubscribe();
             this.device.RaiseNcAlarm(3000);

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Sinumerik.Advanced;
 using Xunit;
@@ -101,6 +102,15 @@ namespace Sinumerik.Advanced.Tests
 
             byte[] cut = stream.ToArray().AsSpan(0, 20).ToArray();
             Assert.Throws<EndOfStreamException>(() => LicenseInfo.FromLicenseBytes(new ArraySegment<byte>(cut), out _, out _));
+        }
+
+        [Fact]
+        public void EvaluationEndsSixMonthsAfterTheStampedBuildDate()
+        {
+            DateTime stamped = typeof(SinumerikClient).Assembly.GetCustomAttribute<AssemblyBuildInfoAttribute>().BuildDate;
+            LicenseInfo terms = LicenseInfo.CreateDefault();
+            LicenseRecord.Create<SinumerikClient>(terms);
+            Assert.Equal(stamped.AddMonths(6), terms.GetExpiryDate());
         }
 
         private static IntegerMatcher Evaluation(short minutes)

@@ -65,6 +65,10 @@ namespace Sinumerik.Advanced.Tests
             Assert.True(device.Types.Contains((NckName)"/Nck/State/sysTimeUdword"));
             Assert.IsType<NckUInt32Type>(device.Types[(NckName)"/Nck/State/sysTimeUdword"]);
             Assert.True(device.Values.Contains((NckName)"sysTimeUdword"));
+
+            device.LoadVariables(DefFile.Parse("%_N_UGUD_DEF\nDEF CHAN STRING[32] PROGNAME\nDEF CHAN INT partCount\n"));
+            Assert.True(device.Types.Contains((NckName)"partCount"));
+            Assert.True(device.Values.Contains((NckName)"partCount"));
         }
 
         // Job 12: names, addresses, ranges and tokens are parsed and formatted back.

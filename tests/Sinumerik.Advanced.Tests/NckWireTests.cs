@@ -154,6 +154,18 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(NckStatusCode.NoError, connection.GetStatus(r4).Code);
         }
 
+        [Fact]
+        public void GenericReadsAndWritesOfSeveralValuesTakeTheArrayOfTheirCount()
+        {
+            using NckDeviceConnection connection = Open();
+            connection.WriteValue<double>("/Channel/Parameter/R[u1,64]", 64.25, -64.25);
+            Assert.Equal(new[] { 64.25, -64.25 }, connection.ReadValues<double>("/Channel/Parameter/R[u1,64]", 2));
+            Assert.Equal(new[] { -64.25 }, connection.ReadValue<double>("/Channel/Parameter/R[u1,65]", 1));
+
+            connection.WriteValues<int>(At(20), 7, 8, 9);
+            Assert.Equal(new[] { 7, 8, 9 }, connection.ReadValues<int>(At(20), 3));
+        }
+
         // Job 14.
         [Fact]
         public void EachNcTypeIsWrittenAsScalarAndArrayAndReadBack()

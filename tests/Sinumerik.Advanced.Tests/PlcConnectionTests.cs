@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace Sinumerik.Advanced.Tests
@@ -96,6 +97,23 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(1.5f, real.Value);
             Assert.True(flag.Value);
             Assert.Equal(PlcStatusCode.NoError, number.Status.Code);
+        }
+
+        [Fact]
+        public void ManyBitsWrittenAndReadAtOnceReadBackAsWritten()
+        {
+            using PlcDeviceConnection connection = OpenVirtual();
+            Random random = new Random(8);
+            PlcBoolean[] bits = Enumerable.Range(0, 2000).Select(i => new PlcBoolean($"DB8.DBX{i}.{i % 8}")).ToArray();
+            PlcBoolean[] readBack = Enumerable.Range(0, 2000).Select(i => new PlcBoolean($"DB8.DBX{i}.{i % 8}")).ToArray();
+
+            for (int round = 0; round < 25; round++)
+            {
+                bool[] written = bits.Select(bit => bit.Value = random.Next(2) == 1).ToArray();
+                connection.WriteValues(bits);
+                connection.ReadValues(readBack);
+                Assert.Equal(written, readBack.Select(bit => bit.Value));
+            }
         }
 
         [Fact]

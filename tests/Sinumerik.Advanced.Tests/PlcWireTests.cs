@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Sockets;
 using DeviceStandIn;
 using Xunit;
 
@@ -203,6 +204,30 @@ namespace Sinumerik.Advanced.Tests
 
             Assert.Equal(PlcStatusCode.SocketError, exception.Code);
             Assert.False(connection.IsConnected);
+        }
+    }
+
+    /// <summary>
+    /// A PLC that goes away: the stand-in on 127.0.0.23, stopped while a connection is linked to it.
+    /// </summary>
+    public class PlcLostDeviceTests
+    {
+        private const string Address = "127.0.0.23";
+
+        [Fact]
+        public void ReadingFromADeviceThatWentAwayNamesTheSocketError()
+        {
+            var device = new StandInDevice(IPAddress.Parse(Address));
+            device.Start();
+            using PlcDeviceConnection connection = new SimaticDevice(Address).CreateConnection();
+            connection.Open();
+            connection.Connect();
+            connection.WriteInt16(PlcInt16Type.Of("DB1.DBW0"), (short)7);
+            device.Dispose();
+
+            PlcException exception = Assert.Throws<PlcException>(() => connection.ReadInt16(PlcInt16Type.Of("DB1.DBW0")));
+            Assert.Equal(PlcStatusCode.SocketError, exception.Code);
+            Assert.Equal((int)SocketError.ConnectionReset, exception.SocketCode);
         }
     }
 }

@@ -267,6 +267,7 @@ namespace Simatic.Advanced
         {
             DenyIfIsDisposed();
             DenyIfFaulted();
+            Sinumerik.Advanced.LicenseManager2.Require(this);
             PlcTrace.WriteVerboseMessage<PlcDeviceConnection>(StringTable.GetString(-305632614));
 
             lock (this.stateLock)
@@ -335,6 +336,7 @@ namespace Simatic.Advanced
         {
             DenyIfIsDisposed();
             DenyIfFaulted();
+            Sinumerik.Advanced.LicenseManager2.Require(this);
             PlcTrace.WriteVerboseMessage<PlcDeviceConnection>(StringTable.GetString(-305632543));
 
             lock (this.stateLock)

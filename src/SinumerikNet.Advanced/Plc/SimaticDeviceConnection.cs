@@ -76,6 +76,7 @@ namespace Simatic.Advanced
         {
             foreach (PlcDataNode item in items)
             {
+                if (item.Status.GetEffectiveCode() == PlcStatusCode.SocketError) item.Status.SetSocketCode(this.Status.GetEffectiveSocketCode());
                 this.GetStatus(item.Type).CopyFrom(item.Status);
             }
 

@@ -23,7 +23,7 @@ namespace Sinumerik.Advanced
             string path = Path.GetFullPath(filePath);
             if (!File.Exists(path))
             {
-                throw new FileNotFoundException(null, path);
+                throw new FileNotFoundException(StringTable.GetString(-305640925), path);
             }
 
             return NcuEventMessageCatalog.Parse(File.ReadAllLines(path, Encoding.UTF8), CultureOf(path));

@@ -121,7 +121,7 @@ namespace Sinumerik.Advanced
 
             foreach (var type in file.CreateTypes())
             {
-                if (!this.typesValue.Contains(type.Name))
+                if (!this.typesValue.Contains(type.Name) && !this.valuesValue.Contains(type.Name))
                 {
                     this.typesValue.Add(type);
                     if (!(type is NckMatrixType))
