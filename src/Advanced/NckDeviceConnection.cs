@@ -3826,11 +3826,12 @@ namespace Sinumerik.Advanced
             DenyIfIsDisposed();
 
             NckTrace.VerboseCallWithMessage<NckDeviceConnection>(StringTable.GetString(-305633465));
-            NckArrayType type = ResolveArrayType<NckArrayType>(identity, values.Count(), (x, y) => NckType.Of<T>(x, y) as NckArrayType);
+            T[] array = values.ToArray();
+            NckArrayType type = ResolveArrayType<NckArrayType>(identity, array.Length, (x, y) => NckType.Of<T>(x, y) as NckArrayType);
             if (type == null) throw new ArgumentException(ErrorMessages.GetSecondMessage());
             using ConnectionScope version = new ConnectionScope(this, new NckType[] { type });
             DenyIfNotReady();
-            WriteValuesCore<T>(type, values);
+            WriteValuesCore<T>(type, (IEnumerable<T>)array);
         }
 
         /// <summary>Writes the values of the specific type of address to the device.</summary>
