@@ -128,6 +128,11 @@ internal static class StreamExtensions2
 
     public static void WriteArray<T>(this Stream s, T[] values, Encoder<T>? formatter) where T : new()
     {
+        if (values.Length > byte.MaxValue)
+        {
+            throw new ArgumentOutOfRangeException(nameof(values));
+        }
+
         WriteObject<byte>(s, (byte)values.Length, null);
 
         for (int i = 0; i < values.Length; i++)
