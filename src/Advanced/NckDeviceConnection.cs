@@ -681,6 +681,7 @@ namespace Sinumerik.Advanced
             }
             catch (Exception ex)
             {
+                CloseCore();
                 lock (this.stateLock) SetState(NckDeviceConnectionState.Faulted);
                 NckException.Rethrow(ex);
             }
@@ -761,7 +762,7 @@ namespace Sinumerik.Advanced
         /// <include file="Documents.xml" path="Documents/Method[@name='Dispose'][@arg='(1)']/*" />
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing && this.state != NckDeviceConnectionState.Faulted) Close();
+            if (disposing && !this.isDisposed && this.state != NckDeviceConnectionState.Faulted) Close();
             this.isDisposed = true;
         }
 
@@ -858,8 +859,8 @@ namespace Sinumerik.Advanced
                 this.channel.Connected += OnChannelConnected;
                 this.channel.Disconnected -= OnChannelDisconnected;
                 this.channel.Disconnected += OnChannelDisconnected;
-                this.status.CopyFrom(this.channel.Open());
                 this.isPooled = usePool;
+                this.status.CopyFrom(this.channel.Open());
             }
         }
 
@@ -915,7 +916,7 @@ namespace Sinumerik.Advanced
                 if (!temp.IsAbsolute) throw new ArgumentException(ErrorMessages.GetFirstMessage());
             }
 
-            return CreateNode(type);
+            return CreateNode(temp);
         }
 
         private NckDataNode GetNode(NckType type, object value)

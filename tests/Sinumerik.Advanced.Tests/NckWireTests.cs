@@ -216,6 +216,16 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal("Hello NC", connection.ReadString(At(28)));
             Assert.Equal(29, connection.ReadInt32(At(29)));
             Assert.Equal(21.5, connection.ReadDouble("/Channel/Parameter/R[u1,21]"));
+
+            // A variable of the device's loaded definitions is written and read by its name alone.
+            var device = new SinumerikDevice(Address);
+            device.LoadVariables(DefFile.Parse("%_N_UGUD_DEF\nDEF NCK INT partCount\n"));
+            using NckDeviceConnection defined = device.CreateConnection();
+            defined.Open();
+            defined.Connect();
+            NckInt32Type partCount = NckInt32Type.Of((NckName)"partCount");
+            defined.WriteInt32(partCount, 7);
+            Assert.Equal(7, defined.ReadInt32(partCount));
         }
 
         // Job 15.
