@@ -27,10 +27,10 @@ internal sealed class SafeNativeHandle : SafeHandleZeroOrMinusOneIsInvalid
 	[SecurityCritical]
 	protected override bool ReleaseHandle()
 	{
-		if (base.IsClosed)
+		if (base.IsInvalid)
 		{
 			return true;
 		}
-		return ServiceRegistry.CloseRegistryKey(this);
+		return ServiceRegistry.CloseRegistryKey(handle);
 	}
 }
