@@ -28,7 +28,12 @@ internal static class NativeWindowMethods
 
 	public static bool GetWindowRect(nint hWnd, ref Rectangle rect)
 	{
-		return NativeMethods.GetWindowRect(hWnd, ref rect);
+		bool result = NativeMethods.GetWindowRect(hWnd, ref rect);
+		if (result)
+		{
+			rect = Rectangle.FromLTRB(rect.X, rect.Y, rect.Width, rect.Height);
+		}
+		return result;
 	}
 
 	public static bool MoveWindow(nint hWnd, Rectangle bounds, bool repaint)
