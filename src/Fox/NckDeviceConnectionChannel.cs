@@ -198,7 +198,7 @@ public abstract class NckDeviceConnectionChannel : IDisposable
 
     protected virtual void Dispose(bool disposing)
     {
-        if (disposing)
+        if (disposing && !isDisposed)
         {
             watchDog?.Dispose();
             watchDog = null;
