@@ -204,9 +204,9 @@ namespace Sinumerik.Advanced
         {
             if (this.Owner != null)
             {
-                for (int i = 0; i < this.Count; i++)
+                foreach (var item in new List<NckDataNode>(this.Items))
                 {
-                    this.Items[i].Parent = null;
+                    item.Parent = null;
                 }
             }
             base.ClearItems();
@@ -251,11 +251,12 @@ namespace Sinumerik.Advanced
         /// <param name="item">Nouvelle valeur pour l’élément spécifié par <paramref name="index"/>.</param>
         protected override void SetItem(int index, NckDataNode item)
         {
+            var oldItem = this.Items[index];
+            base.SetItem(index, item);
             if (this.Owner != null)
             {
-                this.Items[index].Parent = null;
+                oldItem.Parent = null;
             }
-            base.SetItem(index, item);
             if (this.Owner != null)
             {
                 item.Parent = this.Owner;
