@@ -314,6 +314,11 @@ namespace Simatic.Advanced
 
         protected virtual void Dispose(bool disposing)
         {
+            if (disposed)
+            {
+                return;
+            }
+
             if (disposing)
             {
                 watchDog?.Dispose();
