@@ -112,7 +112,7 @@ namespace Sinumerik.Advanced
 
         public override int GetHashCode ()
         {
-            return this.ToString ().GetHashCode ();
+            return this.ToString ().ToUpperInvariant ().GetHashCode ();
         }
 
         /// <exception cref="ArgumentNullException">
