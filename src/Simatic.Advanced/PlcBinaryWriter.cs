@@ -11,7 +11,14 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 	public PlcBinaryWriter(Stream stream) : base(stream)
 	{
 		this.bitIndex = -1;
-		this.buffer = (stream as MemoryStream)?.GetBuffer();
+		try
+		{
+			this.buffer = (stream as MemoryStream)?.GetBuffer();
+		}
+		catch (UnauthorizedAccessException)
+		{
+			this.buffer = null;
+		}
 		this.reader = new PlcBinaryReader(stream);
 	}
 
@@ -148,7 +155,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 	public override void Write(bool value)
 	{
 		byte current;
-		if (this.bitIndex == -1 || this.bitIndex % 7 == 0)
+		if (this.bitIndex == -1 || this.bitIndex % 8 == 0)
 		{
 			current = this.reader.ReadByte();
 			this.BaseStream.Seek(-1L, SeekOrigin.Current);
@@ -158,7 +165,8 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 			current = (byte)this.reader.PeekChar();
 		}
 
-		this.bitIndex++;
+		if (this.bitIndex == -1)
+			this.bitIndex = 0;
 		int mask = 1 << (this.bitIndex % 8);
 		if (value)
 			current = (byte)(current | mask);
@@ -166,6 +174,9 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 			current = (byte)(current & ~mask);
 
 		base.Write(current);
+		this.bitIndex++;
+		if (this.bitIndex % 8 != 0)
+			this.BaseStream.Seek(-1L, SeekOrigin.Current);
 	}
 
 	public void WriteBit(int byteOffset, int bitOffset, bool value)
@@ -228,7 +239,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 		if (this.buffer == null)
 			base.Write(value);
 		else
-			this.buffer[(int)this.BaseStream.Position] = value;
+			this.buffer[(int)this.BaseStream.Position++] = value;
 
 		this.bitIndex = -1;
 	}
@@ -263,7 +274,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 		if (this.buffer == null)
 			base.Write((byte)ch);
 		else
-			this.buffer[(int)this.BaseStream.Position] = (byte)ch;
+			this.buffer[(int)this.BaseStream.Position++] = (byte)ch;
 
 		this.bitIndex = -1;
 	}
@@ -442,7 +453,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 		if (this.buffer == null)
 			base.Write((byte)value);
 		else
-			this.buffer[(int)this.BaseStream.Position] = (byte)value;
+			this.buffer[(int)this.BaseStream.Position++] = (byte)value;
 
 		this.bitIndex = -1;
 	}
@@ -579,7 +590,10 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 		if (this.buffer == null)
 			base.Write(bytes);
 		else
+		{
 			Array.Copy(bytes, 0, this.buffer, (int)this.BaseStream.Position, bytes.Length);
+			this.BaseStream.Position += bytes.Length;
+		}
 
 		this.bitIndex = -1;
 	}
@@ -615,6 +629,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 				Array.Copy(bytes, 0, this.buffer, position, bytes.Length);
 				position += bytes.Length;
 			}
+			this.BaseStream.Position = position;
 		}
 
 		this.bitIndex = -1;
