@@ -34,7 +34,7 @@ namespace Simatic.Advanced
 
         public override object DefaultValue
         {
-            get { return 0u; }
+            get { return 0; }
         }
 
         public static new PlcInt32Type Of(PlcIdentity identity)
