@@ -320,19 +320,23 @@ namespace Simatic.Advanced
             yield return PlcOperand.Output;
             yield return PlcOperand.PeripheryOutput;
             yield return PlcOperand.Flag;
+            PlcDataBlockOperand[] dataBlocks;
             lock (_syncRoot)
             {
-                foreach (var operand in PlcOperand._dataBlockCache.Values)
-                {
-                    yield return operand;
-                }
+                dataBlocks = PlcOperand._dataBlockCache.Values.ToArray();
             }
+            foreach (var operand in dataBlocks)
+            {
+                yield return operand;
+            }
+            PlcUserDefinedTypeOperand[] userDefinedTypes;
             lock (_syncRoot)
             {
-                foreach (var operand in PlcOperand._userDefinedTypeCache.Values)
-                {
-                    yield return operand;
-                }
+                userDefinedTypes = PlcOperand._userDefinedTypeCache.Values.ToArray();
+            }
+            foreach (var operand in userDefinedTypes)
+            {
+                yield return operand;
             }
             yield return PlcOperand.Counter;
             yield return PlcOperand.Timer;
