@@ -95,6 +95,9 @@ namespace Simatic.Advanced
         public static PlcRawType GetRawType(string value)
         {
             if (value == null) throw new ArgumentNullException(nameof(value));
+            if (value.Length == 0) throw new ArgumentException();
+            if (string.Equals(value, nameof(PlcRawType.Bit), StringComparison.OrdinalIgnoreCase))
+                return PlcRawType.Bit;
             return GetRawType(value[0]);
         }
 
