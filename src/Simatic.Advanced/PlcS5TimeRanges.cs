@@ -11,7 +11,7 @@ namespace Simatic.Advanced
     public static class PlcS5TimeRanges
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private static readonly Range<TimeSpan> oneHundredMilliseconds = new(new TimeSpan(0, 0, 0, 0, 100), new TimeSpan(0, 0, 1, 39, 990));
+        private static readonly Range<TimeSpan> oneHundredMilliseconds = new(new TimeSpan(0, 0, 0, 0, 100), new TimeSpan(0, 0, 1, 39, 900));
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private static readonly Range<TimeSpan> oneSecond = new(new TimeSpan(0, 0, 0, 1, 0), new TimeSpan(0, 0, 16, 39, 0));
@@ -27,7 +27,7 @@ namespace Simatic.Advanced
         /// Represents the range corresponding to the time origin <see cref="PlcS5TimeOrigin.OneHundredMilliseconds"/>.
         /// </para>
         /// </summary>
-        /// <value>A range of time from 00:00:00.100 to 00:01:39.990.</value>
+        /// <value>A range of time from 00:00:00.100 to 00:01:39.900.</value>
         public static Range<TimeSpan> OneHundredMilliseconds => oneHundredMilliseconds;
 
         /// <summary>
