@@ -262,6 +262,8 @@ namespace Sinumerik.Advanced.Tests
             Assert.IsType<PlcMessage>(PlcAlarmSubscription.CreateEvent(700032, DateTime.Now));
             Assert.IsType<PlcMessage>(PlcAlarmSubscription.CreateEvent(600108, DateTime.Now));
             Assert.IsType<PlcAlarm>(PlcAlarmSubscription.CreateEvent(600100, DateTime.Now));
+            Assert.IsType<PlcAlarm>(PlcAlarmSubscription.CreateEvent(700270, DateTime.Now));
+            Assert.IsType<PlcMessage>(PlcAlarmSubscription.CreateEvent(510308, DateTime.Now));
         }
 
         [Fact]
