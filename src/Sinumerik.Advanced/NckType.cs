@@ -657,7 +657,7 @@ namespace Sinumerik.Advanced
         {
             var that = info;
             var address = Address;
-            NckIdentity id = null;
+            NckIdentity id = that.GetIdentity();
             if (address != null)
             {
                 if (address.Range == range)
@@ -667,8 +667,7 @@ namespace Sinumerik.Advanced
                     var ia = id as NckModuleIdentity;
                     if (ia == null)
                         throw new InvalidOperationException(StringTable.GetString(-305646786));
-                    if (ia.Module != address.Module)
-                        id = ia.Relocate(address.Module);
+                    id = address.Relocate(address.Module, range);
                 }
             }
 

@@ -42,6 +42,7 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(NckModuleType.SystemGlobalUserData, types[0].Address.Module.Type);
             Assert.Equal(3, types[1].Length);
             Assert.Equal(typeof(double[]), types[1].FrameworkType);
+            Assert.Equal(new NckRange(1, 2, 2), types[1][2].Address.Range);
             Assert.IsType<NckStringType>(types[2]);
             Assert.Equal(16, types[2].Length);
             Assert.IsType<NckBooleanType>(types[3]);
