@@ -100,7 +100,7 @@ internal sealed class NckVariableInfo
 	public bool IsEqualTo(NckVariableInfo other)
 	{
 		bool flag = other == null;
-		return !flag && typeCode.Equals(other.typeCode) && endianness.Equals(other.endianness) && type.Equals(other.type) && name.Equals(other.name) && identity.Equals(other.identity) && count.Equals(other.count);
+		return !flag && typeCode.Equals(other.typeCode) && endianness.Equals(other.endianness) && type.Equals(other.type) && name.Equals(other.name) && identity.Equals(other.identity) && count.Equals(other.count) && (dimensions == null ? other.dimensions == null : other.dimensions != null && dimensions.SequenceEqual(other.dimensions));
 	}
 
 	public override int GetHashCode()
