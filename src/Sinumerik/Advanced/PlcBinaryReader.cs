@@ -30,7 +30,14 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
         : base(input)
     {
         bitPosition = -1;
-        buffer = (input as MemoryStream)?.GetBuffer();
+        try
+        {
+            buffer = (input as MemoryStream)?.GetBuffer();
+        }
+        catch(UnauthorizedAccessException)
+        {
+            buffer = null;
+        }
     }
 
     #region Read Compound Methods
@@ -267,17 +274,17 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
     public override Boolean ReadBoolean()
     {
         Byte readValue;
+        Int32 usedPosition = (bitPosition == -1) ? 0 : bitPosition;
+        Int64 bytePosition = BaseStream.Position;
 
-        if(bitPosition == -1 || bitPosition % 7 == 0)
+        readValue = ReadByte();
+        if(usedPosition % 8 != 7)
         {
-            readValue = ReadByte();
-        }
-        else
-        {
-            readValue = (Byte)PeekChar();
+            /* Stay on the current byte until its last bit has been read. */
+            BaseStream.Position = bytePosition;
+            bitPosition = usedPosition + 1;
         }
         Int32 pos = 1;
-        Int32 usedPosition = ++bitPosition;
         return ((readValue & (pos << (usedPosition % 8))) == (pos << (usedPosition % 8)));
     }
 
