@@ -407,6 +407,7 @@ namespace Sinumerik.Advanced
         private NckStatus Execute(Action action)
         {
             NckStatus status = new NckStatus();
+            bool dropped = false;
             lock (this.SyncRoot)
             {
                 try
@@ -426,19 +427,19 @@ namespace Sinumerik.Advanced
                     {
                         status.SetCode(NckStatusCode.SocketError);
                         status.SetSocketCode((int)socketException.SocketErrorCode);
-                        this.Disconnect();
+                        dropped = this.Disconnect();
                     }
                     else if (ex is IOException)
                     {
                         SocketException inner = ex.InnerException as SocketException;
                         status.SetCode(inner != null && inner.SocketErrorCode == SocketError.TimedOut ? NckStatusCode.Timeout : NckStatusCode.SocketError);
                         status.SetSocketCode(inner != null ? (int)inner.SocketErrorCode : 0);
-                        this.Disconnect();
+                        dropped = this.Disconnect();
                     }
                     else if (ex is TimeoutException)
                     {
                         status.SetCode(NckStatusCode.Timeout);
-                        this.Disconnect();
+                        dropped = this.Disconnect();
                     }
                     else if (ex is NckException nckException)
                     {
@@ -458,17 +459,21 @@ namespace Sinumerik.Advanced
                 }
             }
 
-            return status;
-        }
-
-        private void Disconnect()
-        {
-            bool wasConnected = this.session != null;
-            this.Release();
-            if (wasConnected)
+            // Raised outside the channel lock: its handlers take the connection's state lock,
+            // which a closing thread holds while it waits for this lock.
+            if (dropped)
             {
                 this.OnDisconnected(EventArgs.Empty);
             }
+
+            return status;
+        }
+
+        private bool Disconnect()
+        {
+            bool wasConnected = this.session != null;
+            this.Release();
+            return wasConnected;
         }
 
         private IEnumerable<NckDataNode[]> Batch(NckDataNode[] nodes, Func<NckDataNode, int> requestSize, Func<NckDataNode, int> responseSize)
