@@ -135,8 +135,13 @@ namespace Sinumerik.Advanced
                 if (!text.EqualsIgnoreCase(StringTable.GetString(-305497306)) && !text.EqualsIgnoreCase(StringTable.GetString(-305497289)) && !text.EqualsIgnoreCase(StringTable.GetString(-305497338)))
                 {
                     var strArray = text.Split(':');
+                    if (strArray.Length < 2)
+                    {
+                        continue;
+                    }
+
                     var item = string.Concat(strArray[0].Where(c => !char.IsWhiteSpace(c)));
-                    traceFile.Parameter.Add(item, strArray[1].Trim());
+                    traceFile.Parameter[item] = strArray[1].Trim();
                 }
             }
 
