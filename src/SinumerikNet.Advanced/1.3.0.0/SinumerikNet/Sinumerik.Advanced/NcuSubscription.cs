@@ -302,7 +302,7 @@ namespace Sinumerik.Advanced {
 		internal virtual void ActivateChildren() {
 			lock (SyncRoot) {
 				foreach (var subscription in _plcSubscriptions) {
-					subscription.ReleaseResources();
+					subscription.EnsureCreated();
 				}
 				foreach (var subscription in _ncSubscriptions) {
 					subscription.ExecuteCreate();
