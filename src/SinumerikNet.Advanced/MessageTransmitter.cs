@@ -157,7 +157,7 @@ internal abstract class MessageTransmitter : IAsyncDisposable, IDisposable
 	public void Enqueue(byte[] message, Action<Exception> onCompleted)
 	{
 		Task task = this.SendAsync(message, CancellationToken.None);
-		task.ContinueWith(t => onCompleted?.Invoke(t.Exception?.GetBaseException()), TaskScheduler.Default);
+		task.ContinueWith(t => onCompleted?.Invoke(t.IsCanceled ? new OperationCanceledException() : t.Exception?.GetBaseException()), TaskScheduler.Default);
 	}
 
 	/// <summary>
