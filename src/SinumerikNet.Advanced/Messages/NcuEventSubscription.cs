@@ -153,11 +153,23 @@ internal override void ActivateChildren()
 
 internal void RaiseAndClear(Dictionary<NcuEventSource, Dictionary<Int64, NcuEvent>> eventFilters)
 {
-	foreach (var eventFilter in eventFilters.Values)
-	foreach (var ncuEvent    in eventFilter.Values)
+	foreach (var eventFilterPair in eventFilters)
 	{
-		ncuEvent.MarkDeleted();
-		OnEventReceived(new NcuEventReceivedEventArgs(ncuEvent));
+		Object eventFilterLock;
+		lock (_eventFiltersLock)
+		{
+			if (!_eventFiltersLocks.TryGetValue(eventFilterPair.Key, out eventFilterLock))
+				eventFilterLock = new Object();
+		}
+
+		lock (eventFilterLock)
+		{
+			foreach (var ncuEvent in eventFilterPair.Value.Values)
+			{
+				ncuEvent.MarkDeleted();
+				OnEventReceived(new NcuEventReceivedEventArgs(ncuEvent));
+			}
+		}
 	}
 
 	eventFilters.Clear();
