@@ -221,7 +221,7 @@ namespace Sinumerik.Advanced
             {
                 var builder = new StringBuilder();
 
-                string name = Enum.GetName(typeof(NckModuleType), this.Type);
+                string name = Enum.GetName(typeof(NckModuleType), this.Type) ?? string.Empty;
                 for (int i = 0; i < name.Length; i++)
                 {
                     char currentChar = name[i];
