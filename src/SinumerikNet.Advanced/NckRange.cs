@@ -542,7 +542,7 @@ namespace Sinumerik.Advanced
         /// </returns>
         public bool Equals(NckRange other)
         {
-            return Unit == other.Unit && Column == other.Column && Line == other.Line && Count == other.Count;
+            return Unit == other.Unit && Column == other.Column && Line == other.Line && Bit == other.Bit && Count == other.Count;
         }
 
         /// <summary>
@@ -555,6 +555,7 @@ namespace Sinumerik.Advanced
             hash = (hash << 5) + hash ^ Unit;
             hash = (hash << 5) + hash ^ Column;
             hash = (hash << 5) + hash ^ Line;
+            hash = (hash << 5) + hash ^ Bit;
             hash = (hash << 5) + hash ^ Count;
             return hash;
         }
@@ -717,7 +718,7 @@ namespace Sinumerik.Advanced
         {
             int unit = Unit;
 
-            if (unit != other.Unit)
+            if (unit != other.Unit && other.Unit != -1)
             {
                 unit = other.Unit;
             }
