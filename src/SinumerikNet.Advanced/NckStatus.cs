@@ -598,7 +598,7 @@ namespace Sinumerik.Advanced
                 return (NckStatusCode)result.Value;
             }
 
-            return NckStatusCode.NoError;
+            return NckStatus.FromErrorClassAndCode(errorClass, detail);
         }
 
         internal static NckStatusCode FromPlcResult(ErrorClass errorClass, PlcError error, ResultCode? result)
@@ -640,7 +640,7 @@ namespace Sinumerik.Advanced
                 return (NckStatusCode)result.Value;
             }
 
-            return NckStatusCode.NoError;
+            return NckStatus.FromPlcError(errorClass, error);
         }
 
         void System.ComponentModel.ISupportInitialize.BeginInit()
