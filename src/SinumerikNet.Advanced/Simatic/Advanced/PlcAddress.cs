@@ -525,7 +525,7 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
         int resultBit = (this.bitNumber == -1 ? 0 : this.bitNumber) + bitNumber;
 
         for (; resultBit > MaxBitNumber; resultBit -= 8) resultByte++;
-        for (; resultByte > MaxByteNumber; resultByte -= 65536) resultOperand++;
+        for (; operand.Type == PlcOperandType.DataBlock && resultByte > MaxByteNumber; resultByte -= 65536) resultOperand++;
 
         if (operand.Type == PlcOperandType.DataBlock)
             ArgumentGuard.InRange(resultOperand, "operandNumber", MinOperandNumber, MaxOperandNumber);
