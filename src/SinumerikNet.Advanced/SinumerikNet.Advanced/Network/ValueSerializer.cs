@@ -26,8 +26,10 @@ internal static class ValueSerializer
         if (type.IsGenericType && !type.IsGenericTypeDefinition)
         {
             if (type.GetGenericTypeDefinition() == typeof(SerializableValue<>))
+            {
                 _result = type.GetGenericArguments()[0];
-            _result = System.Nullable.GetUnderlyingType(_result) ?? _result;
+                _result = System.Nullable.GetUnderlyingType(_result) ?? _result;
+            }
         }
         return _result;
     }
