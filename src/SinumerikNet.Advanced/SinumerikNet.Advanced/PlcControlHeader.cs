@@ -143,7 +143,7 @@ internal sealed class PlcControlHeader : IStreamSerializable
 		}
 		if (StreamExtensions2.TryReadUInt32(stream, out uint num))
 		{
-			this.Offset((UInt32)num);
+			this.Offset((UInt32)((num >> 24) | ((num & 16711680U) >> 8) | ((num & 65280U) << 8) | (num << 24)));
 		}
 		else
 		{
@@ -167,7 +167,7 @@ internal sealed class PlcControlHeader : IStreamSerializable
 		}
 		if (StreamExtensions2.TryReadInt32(stream, out int i))
 		{
-			this.Duration(i / 1000.0);
+			this.Duration((int)(((uint)i >> 24) | (((uint)i & 16711680U) >> 8) | (((uint)i & 65280U) << 8) | ((uint)i << 24)) / 1000.0);
 		}
 		else
 		{
