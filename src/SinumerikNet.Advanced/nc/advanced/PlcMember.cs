@@ -192,8 +192,9 @@ namespace Simatic.Advanced
         {
             ArgumentGuard.NotNull(instance, nameof(instance), false);
 
-            var oldValue = GetValueCore(instance);
-            if (!object.Equals(oldValue, value))
+            var hasOldValue = CanRead && HasValueCore(instance);
+            var oldValue = hasOldValue ? GetValueCore(instance) : null;
+            if (!hasOldValue || !object.Equals(oldValue, value))
             {
                 SetValueCore(instance, value);
                 OnChanged(new ValueChangedEventArgs(oldValue, value));
