@@ -1098,7 +1098,11 @@ public abstract class PlcType : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcType>
       ArgumentGuard.InRange<int>(index, StringTable.GetString(-305631242), 0, this.info.Length - 1);
       PlcAddress elementAddress = null;
 
-      if (this.rawType == PlcRawType.Bit)
+      if (this.address == null)
+      {
+        return PlcType.Of(this.info.TypeCode, this.info.Identity);
+      }
+      else if (this.rawType == PlcRawType.Bit)
       {
         int byteOffset = GetSize(this.info.TypeCode, false);
         elementAddress = this.address.Offset(0, 0, byteOffset * index);
