@@ -47,9 +47,9 @@ internal abstract class ListBlockBase<T> : IStreamSerializable
    /// <summary>
    /// Gets a value indicating whether the list holds items.
    /// </summary>
-   /// <returns><c>true</c> if the list is not empty, <c>false</c> otherwise.</returns>
+   /// <returns><c>true</c> if the item count is not zero, <c>false</c> otherwise.</returns>
    public virtual bool HasItems()
-      => (this.GetItems()?.Count ?? 0) != 0;
+      => this.GetItemCount() != 0;
 
    /// <inheritdoc />
    public virtual void ReadItems(Stream stream)
