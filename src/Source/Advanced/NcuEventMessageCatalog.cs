@@ -102,8 +102,8 @@ namespace Sinumerik.Advanced
                 string text;
                 if (rest.StartsWith("\"", StringComparison.Ordinal))
                 {
-                    int close = rest.IndexOf('"', 1);
-                    if (close < 0)
+                    int close = rest.LastIndexOf('"');
+                    if (close < 1)
                     {
                         throw new FormatException($"Line {number} of the message file has an open quote.");
                     }
