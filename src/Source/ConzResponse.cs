@@ -50,6 +50,8 @@ internal sealed class BlockEntry : IStreamSerializable {
     stream.WriteByte(this.Level());
     stream.WriteByte(this.Revision());
     var text = (this.Name() ?? string.Empty).PadRight(8).Substring(0, 8);
+    while (Encoding.UTF8.GetByteCount(text) > 8) text = text.Substring(0, text.Length - 1);
+    while (Encoding.UTF8.GetByteCount(text) < 8) text += " ";
     stream.Write(Encoding.UTF8.GetBytes(text));
     stream.WriteByte((byte)this.Kind());
     stream.WriteByte(this.Reserved());
