@@ -540,7 +540,7 @@ namespace Simatic.Advanced
 			{
 				return (PlcStatusCode)returnValue.Value;
 			}
-			return PlcStatusCode.NoError;
+			return ConvertLegacyCode(plcErrorCode, socketError);
 		}
 		/// <summary>
 		/// Raises the <see cref="Changed"/> event.
