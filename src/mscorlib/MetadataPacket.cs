@@ -112,7 +112,10 @@ internal sealed class MetadataPacket : ShortValueSerializer
 		}
 		using (MemoryStream metadataStream = new MemoryStream(array2))
 		{
-			this.GetMetadata().ReadContent(metadataStream);
+			if (num != 0 && !this.GetMetadata().ValidateContent(metadataStream))
+			{
+				return false;
+			}
 			string value;
 			if (StreamExtensions2.TryReadString(stream, out value))
 			{
