@@ -215,7 +215,7 @@ namespace Simatic
                 {
                     fixed (byte* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(byte)));
                     }
                 }
             }
@@ -237,7 +237,7 @@ namespace Simatic
                 {
                     fixed (byte* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length));
                     }
                 }
             }
@@ -260,7 +260,7 @@ namespace Simatic
                 {
                     fixed (sbyte* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(sbyte)));
                     }
                 }
             }
@@ -283,7 +283,7 @@ namespace Simatic
                 {
                     fixed (sbyte* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(sbyte)));
                     }
                 }
             }
@@ -306,7 +306,7 @@ namespace Simatic
                 {
                     fixed (char* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(char)));
                     }
                 }
             }
@@ -329,7 +329,7 @@ namespace Simatic
                 {
                     fixed (char* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(char)));
                     }
                 }
             }
@@ -351,7 +351,7 @@ namespace Simatic
                 {
                     fixed (short* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(short)));
                     }
                 }
             }
@@ -373,7 +373,7 @@ namespace Simatic
                 {
                     fixed (short* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(short)));
                     }
                 }
             }
@@ -395,7 +395,7 @@ namespace Simatic
                 {
                     fixed (ushort* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(ushort)));
                     }
                 }
             }
@@ -417,7 +417,7 @@ namespace Simatic
                 {
                     fixed (ushort* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(ushort)));
                     }
                 }
             }
@@ -439,7 +439,7 @@ namespace Simatic
                 {
                     fixed (int* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(int)));
                     }
                 }
             }
@@ -454,7 +454,7 @@ namespace Simatic
                 {
                     fixed (int* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(int)));
                     }
                 }
             }
@@ -476,7 +476,7 @@ namespace Simatic
                 {
                     fixed (uint* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(uint)));
                     }
                 }
             }
@@ -498,7 +498,7 @@ namespace Simatic
                 {
                     fixed (uint* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(uint)));
                     }
                 }
             }
@@ -513,7 +513,7 @@ namespace Simatic
                 {
                     fixed (ulong* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(ulong)));
                     }
                 }
             }
@@ -528,7 +528,7 @@ namespace Simatic
                 {
                     fixed (ulong* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(ulong)));
                     }
                 }
             }
@@ -543,7 +543,7 @@ namespace Simatic
                 {
                     fixed (long* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(long)));
                     }
                 }
             }
@@ -558,7 +558,7 @@ namespace Simatic
                 {
                     fixed (long* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(long)));
                     }
                 }
             }
@@ -580,7 +580,7 @@ namespace Simatic
                 {
                     fixed (float* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(float)));
                     }
                 }
             }
@@ -602,7 +602,7 @@ namespace Simatic
                 {
                     fixed (float* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(float)));
                     }
                 }
             }
@@ -633,7 +633,7 @@ namespace Simatic
                 {
                     fixed (double* target = &Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, sizeof(double)));
                     }
                 }
             }
@@ -655,7 +655,7 @@ namespace Simatic
                 {
                     fixed (double* target = Buf)
                     {
-                        this.CopyBuffer((void*)source, (void*)target, request.ahw);
+                        this.CopyBuffer((void*)source, (void*)target, Math.Min(request.ahw, Buf.Length * sizeof(double)));
                     }
                 }
             }
