@@ -321,12 +321,13 @@ internal sealed class SizedPayloadRecord : Channel2, IStreamSerializable
 
   public void WriteTo(Stream a)
   {
-    StreamExtensions2.WriteInt16(a, this.PayloadLength());
-    StreamExtensions2.WriteInt16(a, this.Flags());
     using (MemoryStream a1 = new MemoryStream())
     {
       this.WriteBody(a1);
       this.Payload(a1.ToArray());
+      this.PayloadLength((short) this.Payload().Length);
+      StreamExtensions2.WriteInt16(a, this.PayloadLength());
+      StreamExtensions2.WriteInt16(a, this.Flags());
       a.Write(this.Payload());
     }
   }
