@@ -10,7 +10,7 @@ using Xunit;
 namespace Sinumerik.Advanced.Tests
 {
     /// <summary>
-    /// Job 20: <see cref="SinumerikClient" /> from a <c>sinumerik://</c> address, against the stand-in on 127.0.0.51.
+    /// <see cref="SinumerikClient" /> from a <c>sinumerik://</c> address, against the stand-in on 127.0.0.51.
     /// </summary>
     public class ClientTests : IDisposable
     {

@@ -39,7 +39,7 @@ namespace Sinumerik.Advanced.Tests
     }
 
     /// <summary>
-    /// Job 16: NCK alarm and message subscriptions, cyclic and polling, against the stand-in on 127.0.0.41.
+    /// NCK alarm and message subscriptions, cyclic and polling, against the stand-in on 127.0.0.41.
     /// </summary>
     public class NckEventTests : IDisposable
     {
@@ -102,7 +102,7 @@ namespace Sinumerik.Advanced.Tests
     }
 
     /// <summary>
-    /// Job 9: PLC alarm and message subscription against the stand-in on 127.0.0.42.
+    /// PLC alarm and message subscription against the stand-in on 127.0.0.42.
     /// </summary>
     public class PlcEventTests : IDisposable
     {
@@ -151,7 +151,7 @@ namespace Sinumerik.Advanced.Tests
     }
 
     /// <summary>
-    /// Job 17: NCU events (NC and PLC merged) with the texts of a loaded message file, against the stand-in on 127.0.0.43.
+    /// NCU events (NC and PLC merged) with the texts of a loaded message file, against the stand-in on 127.0.0.43.
     /// </summary>
     public class NcuEventTests : IDisposable
     {

@@ -25,7 +25,7 @@ namespace Sinumerik.Advanced.Tests
             "not a link at all\n" +
             "NSKLINK('/Channel/Test/partName', 200, '2 1 6 1 7F#* -20 0 1', 10)\n";
 
-        // Job 11: GUD definitions, NSK links and the device's default set become typed variables.
+        // GUD definitions, NSK links and the device's default set become typed variables.
         [Fact]
         public void DefinitionFilesBecomeTypedVariables()
         {
@@ -72,7 +72,7 @@ namespace Sinumerik.Advanced.Tests
             Assert.True(device.Values.Contains((NckName)"partCount"));
         }
 
-        // Job 12: names, addresses, ranges and tokens are parsed and formatted back.
+        // Names, addresses, ranges and tokens are parsed and formatted back.
         [Fact]
         public void NamesAndAddressesRoundTrip()
         {
@@ -114,7 +114,7 @@ namespace Sinumerik.Advanced.Tests
             Assert.IsType<NckName>((NckIdentity)"counter");
         }
 
-        // Job 15 (value side): value objects hold, defer and report values; types encode and decode in both byte orders.
+        // Value objects hold, defer and report values; types encode and decode in both byte orders.
         [Fact]
         public void ValuesAndTypesEncodeAndDecode()
         {

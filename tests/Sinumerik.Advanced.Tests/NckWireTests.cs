@@ -69,7 +69,6 @@ namespace Sinumerik.Advanced.Tests
             return new NckToken(NckAreas.Nck, 1, column, line, NckModuleType.StateData);
         }
 
-        // Job 10.
         [Fact]
         public void DeviceFromAddressOrEndpointConnectsAndClosesWithStateEventsAlsoPooled()
         {
@@ -126,7 +125,6 @@ namespace Sinumerik.Advanced.Tests
             }
         }
 
-        // Job 13.
         [Fact]
         public void VariablesAreReadByNameAddressAndTypeAsScalarsArraysAndSeveralAtOnce()
         {
@@ -166,7 +164,6 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(new[] { 7, 8, 9 }, connection.ReadValues<int>(At(20), 3));
         }
 
-        // Job 14.
         [Fact]
         public void EachNcTypeIsWrittenAsScalarAndArrayAndReadBack()
         {
@@ -228,7 +225,6 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(7, defined.ReadInt32(partCount));
         }
 
-        // Job 15.
         [Fact]
         public void ValueObjectsAreWrittenAndReadInOneCall()
         {
@@ -259,7 +255,6 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(-42, number.Value);
         }
 
-        // Job 18.
         [Fact]
         public void TraceIsSetUpFromATraceSetupFile()
         {
@@ -282,7 +277,6 @@ namespace Sinumerik.Advanced.Tests
             }
         }
 
-        // Job 19.
         [Fact]
         public void FileIsDownloadedAndUploadedBackUnchanged()
         {
@@ -300,7 +294,7 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(file.Timestamp.AddTicks(-(file.Timestamp.Ticks % TimeSpan.TicksPerSecond)), uploaded.Timestamp);
         }
 
-        // Job 22 (NC): a variable the device does not hold, a name it does not know, a wrong type, a file it does not have.
+        // A variable the device does not hold, a name it does not know, a wrong type, a file it does not have.
         [Fact]
         public void UnknownVariableWrongTypeAndMissingFileEndInStatusAndNckException()
         {
@@ -334,7 +328,7 @@ namespace Sinumerik.Advanced.Tests
     {
         private const string Address = "127.0.0.33";
 
-        // Job 22 (NC) and the watchdog of job 10.
+        // A lost device, and the watchdog that connects again.
         [Fact]
         public void LostDeviceEndsInSocketErrorAndTheWatchDogConnectsAgain()
         {
