@@ -23,7 +23,7 @@ internal sealed partial class CallbackRegistration : IDisposable
 
 	public static CallbackRegistration Create(Device2 source, NativeCallback callback)
 	{
-		ArgumentGuard.a(callback, StringTable.GetString(-305502266), false);
+		ArgumentGuard.NotNull(callback, StringTable.GetString(-305502266), false);
 		return new CallbackRegistration(source, callback);
 	}
 

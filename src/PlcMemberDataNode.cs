@@ -33,8 +33,8 @@ internal sealed class PlcMemberDataNode : Simatic.Advanced.PlcObjectMemberNode, 
 
 	protected override Simatic.Advanced.PlcDataNode CreateNode(Simatic.Advanced.PlcObject plcObject, Simatic.Advanced.PlcMember member)
 	{
-		ArgumentGuard.a(plcObject, StringTable.GetString(-305632514), false);
-		ArgumentGuard.a(member, StringTable.GetString(-305634004), false);
+		ArgumentGuard.NotNull(plcObject, StringTable.GetString(-305632514), false);
+		ArgumentGuard.NotNull(member, StringTable.GetString(-305634004), false);
 		return new PlcMemberDataNode(plcObject, member);
 	}
 }

@@ -54,7 +54,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
     /// </exception>
     public PlcObject(PlcIdentity identity)
     {
-        ArgumentGuard.a(identity, StringTable.GetString(-305632145), false);
+        ArgumentGuard.NotNull(identity, StringTable.GetString(-305632145), false);
         members = new PlcMemberCollection(GetMembers(GetType()));
         objectType = PlcObjectType.Of(identity, PlcTypeLayout.Default, members.Cast<IPlcMemberInfo>());
         name = objectType.Name;
@@ -69,7 +69,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
     /// </exception>
     public PlcObject(PlcObjectType type)
     {
-        ArgumentGuard.a(type, StringTable.GetString(-305632620), false);
+        ArgumentGuard.NotNull(type, StringTable.GetString(-305632620), false);
         members = new PlcMemberCollection(GetMembers(GetType()));
         objectType = type;
         name = objectType.Name;
@@ -110,7 +110,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
     public PlcObject(PlcIdentity identity, PlcName name)
         : this(identity)
     {
-        ArgumentGuard.a(name, StringTable.GetString(-305634116), false);
+        ArgumentGuard.NotNull(name, StringTable.GetString(-305634116), false);
         this.name = name;
     }
 
@@ -126,7 +126,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
     public PlcObject(PlcObjectType type, PlcName name)
         : this(type)
     {
-        ArgumentGuard.a(name, StringTable.GetString(-305634116), false);
+        ArgumentGuard.NotNull(name, StringTable.GetString(-305634116), false);
         this.name = name;
     }
 
@@ -392,7 +392,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
     /// </returns>
     public PlcObject Relocate(PlcAddress address)
     {
-        ArgumentGuard.a(address, StringTable.GetString(-305630954), false);
+        ArgumentGuard.NotNull(address, StringTable.GetString(-305630954), false);
         return RelocateCore(objectType.Relocate(address));
     }
 
@@ -429,7 +429,7 @@ public class PlcObject : IPlcSymbol, IPlcEntity, IPlcRelocatable<PlcObject>, IPl
 
     internal static IEnumerable<PlcMember> GetMembers(Type type)
     {
-        ArgumentGuard.a(type, StringTable.GetString(-305632620), false);
+        ArgumentGuard.NotNull(type, StringTable.GetString(-305632620), false);
         if (!type.IsSubclassOf(typeof(PlcObject)) || type == typeof(PlcObject))
         {
             yield break;

@@ -23,7 +23,7 @@ public class PlcObjectCollection : KeyedCollection<PlcName, PlcObject>
     /// </returns>
     protected override PlcName GetKeyForItem(PlcObject item)
     {
-        ArgumentGuard.a(item, StringTable.GetString(-305632256), false);
+        ArgumentGuard.NotNull(item, StringTable.GetString(-305632256), false);
         return item.Name;
     }
 }

@@ -28,7 +28,7 @@ public class PlcObjectInfo : PlcMemberInfo
     /// </returns>
     public override IPlcMemberInfo MakeAbsoluteMember(PlcIdentity identity)
     {
-        ArgumentGuard.a(identity, StringTable.GetString(-305632145), false);
+        ArgumentGuard.NotNull(identity, StringTable.GetString(-305632145), false);
         if (Type.IsAbsolute)
         {
             return this;

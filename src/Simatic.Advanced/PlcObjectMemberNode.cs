@@ -25,7 +25,7 @@ public class PlcObjectMemberNode : PlcObjectNode
     /// </exception>
     public PlcObjectMemberNode(PlcObject instance, PlcMember member) : base(instance)
     {
-        ArgumentGuard.a(member, StringTable.GetString(-305634004), false);
+        ArgumentGuard.NotNull(member, StringTable.GetString(-305634004), false);
         this.member = member;
         if (member.Type.TypeCode == PlcTypeCode.Object)
         {
@@ -119,8 +119,8 @@ public class PlcObjectMemberNode : PlcObjectNode
     /// </returns>
     protected override PlcDataNode CreateNode(PlcObject instance, PlcMember member)
     {
-        ArgumentGuard.a(instance, StringTable.GetString(-305632514), false);
-        ArgumentGuard.a(member, StringTable.GetString(-305634004), false);
+        ArgumentGuard.NotNull(instance, StringTable.GetString(-305632514), false);
+        ArgumentGuard.NotNull(member, StringTable.GetString(-305634004), false);
         return new PlcObjectMemberNode(instance, member);
     }
 }

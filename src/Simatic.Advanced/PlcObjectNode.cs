@@ -21,7 +21,7 @@ public class PlcObjectNode : PlcDataNode
     /// <exception cref="T:System.ArgumentNullException"><paramref name="instance" /> is <see langword="null" />.</exception>
     public PlcObjectNode(PlcObject instance)
     {
-        ArgumentGuard.a(instance, StringTable.GetString(-305632514), false);
+        ArgumentGuard.NotNull(instance, StringTable.GetString(-305632514), false);
         this.instance = instance;
         CreateMemberNodes(this.instance);
     }
@@ -74,7 +74,7 @@ public class PlcObjectNode : PlcDataNode
     /// </param>
     protected virtual void CreateMemberNodes(PlcObject instance)
     {
-        ArgumentGuard.a(instance, StringTable.GetString(-305632514), false);
+        ArgumentGuard.NotNull(instance, StringTable.GetString(-305632514), false);
         PlcMemberCollection members = instance.Members;
         if (members.Count != 0)
         {
@@ -99,8 +99,8 @@ public class PlcObjectNode : PlcDataNode
     /// </returns>
     protected virtual PlcDataNode CreateNode(PlcObject instance, PlcMember member)
     {
-        ArgumentGuard.a(instance, StringTable.GetString(-305632514), false);
-        ArgumentGuard.a(member, StringTable.GetString(-305634004), false);
+        ArgumentGuard.NotNull(instance, StringTable.GetString(-305632514), false);
+        ArgumentGuard.NotNull(member, StringTable.GetString(-305634004), false);
         return new PlcObjectMemberNode(instance, member);
     }
 }

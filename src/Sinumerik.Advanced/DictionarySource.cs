@@ -7,7 +7,7 @@ internal sealed class DictionarySource : LicenseDescriptor
 {
 	internal DictionarySource(Dictionary<string, string> values)
 	{
-		ArgumentGuard.a(values, StringTable.GetString(-305634438), false);
+		ArgumentGuard.NotNull(values, StringTable.GetString(-305634438), false);
 		this.values = values;
 	}
 

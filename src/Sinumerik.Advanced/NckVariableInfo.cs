@@ -8,9 +8,9 @@ internal sealed class NckVariableInfo
 {
 	public NckVariableInfo(NckTypeCode typeCode, NckTypeEndianness endianness, Type type, NckIdentity identity, NckName name, int count, IEnumerable<int> dimensions)
 	{
-		ArgumentGuard.a(type, StringTable.GetString(-305636870), false);
-		ArgumentGuard.a(identity, StringTable.GetString(-305632145), false);
-		ArgumentGuard.a(name, StringTable.GetString(-305634116), false);
+		ArgumentGuard.NotNull(type, StringTable.GetString(-305636870), false);
+		ArgumentGuard.NotNull(identity, StringTable.GetString(-305632145), false);
+		ArgumentGuard.NotNull(name, StringTable.GetString(-305634116), false);
 		this.typeCode = typeCode;
 		this.endianness = endianness;
 		this.type = type;
@@ -140,7 +140,7 @@ internal sealed class NckVariableInfo
 		}
 		else
 		{
-			ArgumentGuard.a<int>(dimension, StringTable.GetString(-305646679), 0, dimensions.Length - 1);
+			ArgumentGuard.InRange<int>(dimension, StringTable.GetString(-305646679), 0, dimensions.Length - 1);
 			result = 0;
 		}
 		return result;
@@ -161,7 +161,7 @@ internal sealed class NckVariableInfo
 		}
 		else
 		{
-			ArgumentGuard.a<int>(dimension, StringTable.GetString(-305646679), 0, dimensions.Length - 1);
+			ArgumentGuard.InRange<int>(dimension, StringTable.GetString(-305646679), 0, dimensions.Length - 1);
 			result = dimensions[dimension];
 		}
 		return result;
@@ -246,21 +246,21 @@ internal sealed class NckVariableInfo
 			bool flag6 = typeCode == NckTypeCode.String;
 			if (flag6)
 			{
-				ArgumentGuard.a<int>(count, StringTable.GetString(-305633796), 0, 255);
+				ArgumentGuard.InRange<int>(count, StringTable.GetString(-305633796), 0, 255);
 			}
 			else
 			{
 				bool flag7 = dimensions == null;
 				if (flag7)
 				{
-					ArgumentGuard.a<int>(count, StringTable.GetString(-305633796), 0, 32767);
+					ArgumentGuard.InRange<int>(count, StringTable.GetString(-305633796), 0, 32767);
 				}
 			}
 		}
 		bool flag8 = dimensions != null;
 		if (flag8)
 		{
-			ArgumentGuard.a<int>(dimensions.Length, StringTable.GetString(-305646663), 0, 2);
+			ArgumentGuard.InRange<int>(dimensions.Length, StringTable.GetString(-305646663), 0, 2);
 			for (int i = 0; i < dimensions.Length; i++)
 			{
 				int comparable = dimensions[i];
@@ -268,7 +268,7 @@ internal sealed class NckVariableInfo
 				defaultInterpolatedStringHandler.AppendLiteral(StringTable.GetString(-305646712));
 				defaultInterpolatedStringHandler.AppendFormatted<int>(i);
 				defaultInterpolatedStringHandler.AppendLiteral(StringTable.GetString(-305628735));
-				ArgumentGuard.a<int>(comparable, defaultInterpolatedStringHandler.ToStringAndClear(), 0, 32767);
+				ArgumentGuard.InRange<int>(comparable, defaultInterpolatedStringHandler.ToStringAndClear(), 0, 32767);
 			}
 		}
 	}

@@ -30,7 +30,7 @@ namespace Sinumerik.Advanced {
 			NcuSubscriptionMode mode
 			)
 		{
-			Guard.a(client, StringTable.GetString(-305631987), false);
+			Guard.NotNull(client, StringTable.GetString(-305631987), false);
 			_owner = client;
 			_mode = mode;
 			PublishingInterval = 1000;

@@ -22,7 +22,7 @@ namespace Sinumerik.Advanced {
 		/// </summary>
 		/// <param name="identity"></param>
 		public NcuVariable(string identity) {
-			Guard.a(identity, StringTable.GetString(-305632145));
+			Guard.NotNull(identity, StringTable.GetString(-305632145));
 			object? obj = ResolveIdentity(identity, NckTypeCollection.Empty, PlcTypeCollection.Empty);
 			if (obj == null) {
 				throw new ArgumentException(ResourceStrings.GetFourthText());
@@ -49,7 +49,7 @@ namespace Sinumerik.Advanced {
 		/// </summary>
 		/// <param name="type"></param>
 		public NcuVariable(NckType type) {
-			Guard.a(type, StringTable.GetString(-305632620), false);
+			Guard.NotNull(type, StringTable.GetString(-305632620), false);
 			_nck = type.CreateValue();
 		}
 
@@ -68,7 +68,7 @@ namespace Sinumerik.Advanced {
 		/// </summary>
 		/// <param name="type"></param>
 		public NcuVariable(PlcType type) {
-			Guard.a(type, StringTable.GetString(-305632620), false);
+			Guard.NotNull(type, StringTable.GetString(-305632620), false);
 			_plc = type.CreateValue();
 		}
 

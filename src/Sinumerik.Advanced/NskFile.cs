@@ -60,7 +60,7 @@ namespace Sinumerik.Advanced {
 		/// <param name="filePath">Located file path.</param>
 		/// <returns>Loaded result.</returns>
 		public static NskFile Load(string filePath) {
-			Guard.a(filePath, StringTable.GetString(-305639982));
+			Guard.NotNull(filePath, StringTable.GetString(-305639982));
 			filePath = Path.GetFullPath(filePath);
 			if (!File.Exists(filePath)) {
 				throw new FileNotFoundException(StringTable.GetString(-305640925), filePath);
@@ -77,7 +77,7 @@ namespace Sinumerik.Advanced {
 		/// <param name="stream">Stream of data.</param>
 		/// <returns>Loaded result.</returns>
 		public static NskFile Load(Stream stream) {
-			Guard.a(stream, StringTable.GetString(-305640907), false);
+			Guard.NotNull(stream, StringTable.GetString(-305640907), false);
 			using var streamReader = new StreamReader(stream);
 			return Read(streamReader);
 		}
@@ -90,7 +90,7 @@ namespace Sinumerik.Advanced {
 		/// <param name="data">File content.</param>
 		/// <returns>Parsed result.</returns>
 		public static NskFile Parse(string data) {
-			Guard.a(data, StringTable.GetString(-305634438));
+			Guard.NotNull(data, StringTable.GetString(-305634438));
 			using StringReader reader = new StringReader(data);
 			return Read(reader);
 		}

@@ -26,7 +26,7 @@ namespace Sinumerik.Advanced
         /// </exception>
         public NckModule(NckArea area, NckModuleType type)
         {
-            Guard.a((object)area, StringTable.GetString(-305644250), false);
+            Guard.NotNull((object)area, StringTable.GetString(-305644250), false);
             this.area = area;
             this.type = type;
 
@@ -82,7 +82,7 @@ namespace Sinumerik.Advanced
         [DebuggerStepThrough]
         public static bool operator <(NckModule left, NckModule right)
         {
-            Guard.a((object)left, StringTable.GetString(-305631697), false);
+            Guard.NotNull((object)left, StringTable.GetString(-305631697), false);
             return left.CompareTo(right) < 0;
         }
 
@@ -105,7 +105,7 @@ namespace Sinumerik.Advanced
         [DebuggerStepThrough]
         public static bool operator <=(NckModule left, NckModule right)
         {
-            Guard.a((object)left, StringTable.GetString(-305631697), false);
+            Guard.NotNull((object)left, StringTable.GetString(-305631697), false);
             return left.CompareTo(right) <= 0;
         }
 

@@ -18,27 +18,27 @@ namespace Sinumerik.Advanced
         // Public Methods (7) 
         protected NckModuleIdentity(NckModule module)
         {
-            Guard.a((object)module, StringTable.GetString(-305642472), false);
+            Guard.NotNull((object)module, StringTable.GetString(-305642472), false);
             this.module = module;
         }
         [DebuggerStepThrough]
         protected NckModuleIdentity(SerializationInfo info, StreamingContext context)
         {
-            Guard.a((object)info, StringTable.GetString(-305630833), false);
+            Guard.NotNull((object)info, StringTable.GetString(-305630833), false);
             NckArea area = NckAreas.Area(info.GetByte(StringTable.GetString(-305644188)));
             this.module = new NckModule(area, (NckModuleType)info.GetByte(StringTable.GetString(-305644175)));
         }
         [DebuggerStepThrough]
         public static bool operator <(NckModuleIdentity left, NckModuleIdentity right)
         {
-            Guard.a((object)left, StringTable.GetString(-305631697), false);
+            Guard.NotNull((object)left, StringTable.GetString(-305631697), false);
             return left.CompareTo(right) < 0;
         }
 
         [DebuggerStepThrough]
         public static bool operator <=(NckModuleIdentity left, NckModuleIdentity right)
         {
-            Guard.a((object)left, StringTable.GetString(-305631697), false);
+            Guard.NotNull((object)left, StringTable.GetString(-305631697), false);
             return left.CompareTo(right) <= 0;
         }
 
@@ -103,7 +103,7 @@ namespace Sinumerik.Advanced
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            Guard.a((object)info, StringTable.GetString(-305630833), false);
+            Guard.NotNull((object)info, StringTable.GetString(-305630833), false);
             info.AddValue(StringTable.GetString(-305644188), Module.Area.Identifier);
             info.AddValue(StringTable.GetString(-305644175), (byte)Module.Type);
         }

@@ -176,7 +176,7 @@ namespace Sinumerik.Advanced
         /// </summary>
         public SinumerikClient(string serverAddress) : this()
         {
-            Guard.a(serverAddress, "serverAddress");
+            Guard.NotNull(serverAddress, "serverAddress");
             this.serverAddress = new Uri(serverAddress);
 
             NckTrace.VerboseCall<SinumerikClient>(serverAddress);
@@ -187,7 +187,7 @@ namespace Sinumerik.Advanced
         /// </summary>
         public SinumerikClient(Uri serverAddress) : this()
         {
-            Guard.a((object)serverAddress, "serverAddress", false);
+            Guard.NotNull((object)serverAddress, "serverAddress", false);
             this.serverAddress = serverAddress;
 
             NckTrace.VerboseCall<SinumerikClient>(serverAddress);
@@ -380,7 +380,7 @@ namespace Sinumerik.Advanced
             }
             set
             {
-                Guard.a(value, nameof(value), 0, Int32.MaxValue);
+                Guard.InRange(value, nameof(value), 0, Int32.MaxValue);
                 connectTimeout = value;
             }
         }
@@ -396,7 +396,7 @@ namespace Sinumerik.Advanced
             }
             set
             {
-                Guard.a(value, nameof(value), 0, Int32.MaxValue);
+                Guard.InRange(value, nameof(value), 0, Int32.MaxValue);
                 operationTimeout = value;
             }
         }
@@ -412,7 +412,7 @@ namespace Sinumerik.Advanced
             }
             set
             {
-                Guard.a((object)value, nameof(value), false);
+                Guard.NotNull((object)value, nameof(value), false);
                 this.serverAddress = value;
             }
         }
@@ -487,7 +487,7 @@ namespace Sinumerik.Advanced
             }
             set
             {
-                Guard.a(value, nameof(value), 0, Int32.MaxValue);
+                Guard.InRange(value, nameof(value), 0, Int32.MaxValue);
                 this.watchDogInterval = value;
             }
         }
@@ -624,7 +624,7 @@ namespace Sinumerik.Advanced
         /// <param name="filePath">The full path of the XML format event message file to load.</param>
         public void LoadMessages(string filePath)
         {
-            Guard.a(filePath, nameof(filePath));
+            Guard.NotNull(filePath, nameof(filePath));
 
             messageProviders.Add(NcuEventMessageProvider.Load(filePath));
             NckTrace.Information("Messages loaded: " + filePath);
@@ -636,7 +636,7 @@ namespace Sinumerik.Advanced
         /// <param name="file">The <see cref="DefFile"/> to use.</param>
         public void LoadVariables(DefFile file)
         {
-            Guard.a((object)file, nameof(file), false);
+            Guard.NotNull((object)file, nameof(file), false);
 
             this.device.LoadVariables(file);
         }
@@ -647,7 +647,7 @@ namespace Sinumerik.Advanced
         /// <param name="file">The <see cref="NskFile"/> to use.</param>
         public void LoadVariables(NskFile file)
         {
-            Guard.a((object)file, nameof(file), false);
+            Guard.NotNull((object)file, nameof(file), false);
 
             this.device.LoadVariables(file);
         }
@@ -658,7 +658,7 @@ namespace Sinumerik.Advanced
         /// <param name="filePath">The file path to a DEF or NSK file.</param>
         public void LoadVariables(string filePath)
         {
-            Guard.a(filePath, nameof(filePath));
+            Guard.NotNull(filePath, nameof(filePath));
 
             this.device.LoadVariables(filePath);
         }
@@ -1166,7 +1166,7 @@ namespace Sinumerik.Advanced
         /// <returns>The value</returns>
         public object ReadValue(string identity)
         {
-            Guard.a(identity, "identity");
+            Guard.NotNull(identity, "identity");
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1228,7 +1228,7 @@ namespace Sinumerik.Advanced
         /// <returns>The value.</returns>
         public T ReadValue<T>(string identity)
         {
-            Guard.a(identity, "identity");
+            Guard.NotNull(identity, "identity");
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1291,7 +1291,7 @@ namespace Sinumerik.Advanced
         /// <returns>The values.</returns>
         public object[] ReadValue(string identity, Int32 count)
         {
-            Guard.a(identity, "identity");
+            Guard.NotNull(identity, "identity");
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1363,7 +1363,7 @@ namespace Sinumerik.Advanced
         /// <returns>The values.</returns>
         public T[] ReadValue<T>(string identity, Int32 count)
         {
-            Guard.a(identity, "identity");
+            Guard.NotNull(identity, "identity");
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1426,10 +1426,10 @@ namespace Sinumerik.Advanced
         /// <param name="identities">The identities of the values.</param>
         public object[] ReadValues(IEnumerable<string> identities)
         {
-            Guard.a((object)identities, nameof(identities), false);
+            Guard.NotNull((object)identities, nameof(identities), false);
             foreach (var identity in identities)
             {
-                Guard.a(identity, "identity");
+                Guard.NotNull(identity, "identity");
             }
 
             DenyIfIsDisposed();
@@ -1529,10 +1529,10 @@ namespace Sinumerik.Advanced
         /// <param name="identities">The identities of the values.</param>
         public T[] ReadValues<T>(IEnumerable<string> identities)
         {
-            Guard.a((object)identities, nameof(identities), false);
+            Guard.NotNull((object)identities, nameof(identities), false);
             foreach (var identity in identities)
             {
-                Guard.a(identity, "identity");
+                Guard.NotNull(identity, "identity");
             }
 
             DenyIfIsDisposed();
@@ -1655,7 +1655,7 @@ namespace Sinumerik.Advanced
         /// <returns>The value of the variable.</returns>
         public object ReadVariable(NcuVariable variable)
         {
-            Guard.a((object)variable, "variable", false);
+            Guard.NotNull((object)variable, "variable", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1711,7 +1711,7 @@ namespace Sinumerik.Advanced
         /// <param name="variables">The variables to read.</param>
         public object[] ReadVariables(IEnumerable<NcuVariable> variables)
         {
-            Guard.a((object)variables, "variables", true);
+            Guard.NotNull((object)variables, "variables", true);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -1861,7 +1861,7 @@ namespace Sinumerik.Advanced
         /// <returns>The generated <see cref="NcuEventSubscription"/> object to enable event handling.</returns>
         public NcuEventSubscription SubscribeEvents(NcuEventReceivedEventHandler received, NcuSubscriptionMode mode)
         {
-            Guard.a((object)received, "received", false);
+            Guard.NotNull((object)received, "received", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
             this.EnsureEventsEnabled();
@@ -2026,8 +2026,8 @@ namespace Sinumerik.Advanced
         /// <param name="file">The NC file.</param>
         public void Download(string fileName, NcFile file)
         {
-            Guard.a(fileName, "fileName");
-            Guard.a((object)file, "file", false);
+            Guard.NotNull(fileName, "fileName");
+            Guard.NotNull((object)file, "file", false);
 
             DenyIfIsDisposed();
             DenyIfNotConnected();
@@ -2057,7 +2057,7 @@ namespace Sinumerik.Advanced
         /// <param name="fileName">The file name in the file system of the NCU.</param>
         public NcFile Upload(string fileName)
         {
-            Guard.a(fileName, "fileName");
+            Guard.NotNull(fileName, "fileName");
 
             DenyIfIsDisposed();
             DenyIfNotConnected();
@@ -2090,8 +2090,8 @@ namespace Sinumerik.Advanced
         /// <param name="value">The value to write.</param>
         public void WriteValue(string identity, object value)
         {
-            Guard.a(identity, "identity");
-            Guard.a(value, "value", false);
+            Guard.NotNull(identity, "identity");
+            Guard.NotNull(value, "value", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -2161,8 +2161,8 @@ namespace Sinumerik.Advanced
         /// <param name="value">The value to write.</param>
         public void WriteValue<T>(string identity, T value)
         {
-            Guard.a(identity, "identity");
-            Guard.a((object)value, "value", false);
+            Guard.NotNull(identity, "identity");
+            Guard.NotNull((object)value, "value", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -2231,8 +2231,8 @@ namespace Sinumerik.Advanced
         /// <param name="value">The values to write.</param>
         public void WriteValue(string identity, object[] value)
         {
-            Guard.a(identity, "identity");
-            Guard.a((object)value, "value", false);
+            Guard.NotNull(identity, "identity");
+            Guard.NotNull((object)value, "value", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -2305,7 +2305,7 @@ namespace Sinumerik.Advanced
         /// <param name="value">The values to write.</param>
         public void WriteValue<T>(string identity, T[] value)
         {
-            Guard.a(identity, "identity");
+            Guard.NotNull(identity, "identity");
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -2376,11 +2376,11 @@ namespace Sinumerik.Advanced
         /// <param name="identityValues">The identities and values to write.</param>
         public void WriteValues(IEnumerable<KeyValuePair<string, object>> identityValues)
         {
-            Guard.a((object)identityValues, nameof(identityValues), false);
+            Guard.NotNull((object)identityValues, nameof(identityValues), false);
             foreach (var identityValue in identityValues)
             {
-                Guard.a(identityValue.Key, "identity");
-                Guard.a(identityValue.Value, "value", false);
+                Guard.NotNull(identityValue.Key, "identity");
+                Guard.NotNull(identityValue.Value, "value", false);
             }
 
             DenyIfIsDisposed();
@@ -2461,11 +2461,11 @@ namespace Sinumerik.Advanced
         /// <param name="identityValues">The identities and values to write.</param>
         public void WriteValues<T>(IEnumerable<KeyValuePair<string, T>> identityValues)
         {
-            Guard.a((object)identityValues, nameof(identityValues), false);
+            Guard.NotNull((object)identityValues, nameof(identityValues), false);
             foreach (var identityValue in identityValues)
             {
-                Guard.a(identityValue.Key, "identity");
-                Guard.a((object)identityValue.Value, "value", false);
+                Guard.NotNull(identityValue.Key, "identity");
+                Guard.NotNull((object)identityValue.Value, "value", false);
             }
 
             DenyIfIsDisposed();
@@ -2567,7 +2567,7 @@ namespace Sinumerik.Advanced
         /// <param name="variable">The variable to write.</param>
         public void WriteVariable(NcuVariable variable)
         {
-            Guard.a((object)variable, "variable", false);
+            Guard.NotNull((object)variable, "variable", false);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 
@@ -2627,7 +2627,7 @@ namespace Sinumerik.Advanced
         /// <param name="variables">The variables to write.</param>
         public void WriteVariables(IEnumerable<NcuVariable> variables)
         {
-            Guard.a((object)variables, "variables", true);
+            Guard.NotNull((object)variables, "variables", true);
             DenyIfIsDisposed();
             DenyIfNotConnected();
 

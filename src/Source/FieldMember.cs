@@ -6,7 +6,7 @@ internal sealed class FieldMember : PlcMember {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
   private FieldInfo fieldInfo;
   public FieldMember(PlcName name, PlcType type, FieldInfo field) : base(name, type) {
-    ArgumentGuard.a(field, StringTable.GetString(-305634290), false);
+    ArgumentGuard.NotNull(field, StringTable.GetString(-305634290), false);
     this.fieldInfo = field;
     var pmAttr = AttributeExtensions.GetAttribute<PlcMemberAttribute>(field);
     if (pmAttr != null) {
@@ -18,7 +18,7 @@ internal sealed class FieldMember : PlcMember {
     return this.fieldInfo;
   }
   public override IPlcMemberInfo MakeAbsoluteMember(PlcIdentity identity) {
-    ArgumentGuard.a(identity, StringTable.GetString(-305632145), false);
+    ArgumentGuard.NotNull(identity, StringTable.GetString(-305632145), false);
     if (this.Type.IsAbsolute) {
       return this;
     }

@@ -6,8 +6,8 @@ internal static class PropertyAccessors
 {
       public static ValueAccessor<T> GetStaticAccessor<T>(Type type, string propertyName)
       {
-            ArgumentGuard.a((object)type, StringTable.GetString(-305503136), false);
-            ArgumentGuard.a(propertyName, StringTable.GetString(-305502876));
+            ArgumentGuard.NotNull((object)type, StringTable.GetString(-305503136), false);
+            ArgumentGuard.NotNull(propertyName, StringTable.GetString(-305502876));
             BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.GetProperty | BindingFlags.SetProperty | BindingFlags.Public;
             PropertyInfo propertyInfo = type.GetProperty(propertyName, bindingFlags, (Binder)null, typeof(T), Type.EmptyTypes, (ParameterModifier[])null);
             MethodInfo method = propertyInfo != null ? propertyInfo.GetGetMethod(true) : (MethodInfo)null;
@@ -23,8 +23,8 @@ internal static class PropertyAccessors
 
       public static ValueAccessor<T> GetInstanceAccessor<T>(object instance, string propertyName)
       {
-            ArgumentGuard.a(instance, StringTable.GetString(-305632514), false);
-            ArgumentGuard.a(propertyName, StringTable.GetString(-305502876));
+            ArgumentGuard.NotNull(instance, StringTable.GetString(-305632514), false);
+            ArgumentGuard.NotNull(propertyName, StringTable.GetString(-305502876));
             BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty | BindingFlags.SetProperty | BindingFlags.Public;
             PropertyInfo propertyInfo = instance.GetType().GetProperty(propertyName, bindingFlags, (Binder)null, typeof(T), Type.EmptyTypes, (ParameterModifier[])null);
             MethodInfo method = propertyInfo != null ? propertyInfo.GetGetMethod(true) : (MethodInfo)null;
@@ -40,7 +40,7 @@ internal static class PropertyAccessors
 
       public static OwnerAccessor<TOwner, T> GetOwnerAccessor<TOwner, T>(string propertyName)
       {
-            ArgumentGuard.a(propertyName, StringTable.GetString(-305502876));
+            ArgumentGuard.NotNull(propertyName, StringTable.GetString(-305502876));
             BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty | BindingFlags.SetProperty | BindingFlags.Public;
             PropertyInfo propertyInfo = typeof(TOwner).GetProperty(propertyName, bindingFlags, (Binder)null, typeof(T), Type.EmptyTypes, (ParameterModifier[])null);
             MethodInfo method = propertyInfo != null ? propertyInfo.GetGetMethod(true) : (MethodInfo)null;

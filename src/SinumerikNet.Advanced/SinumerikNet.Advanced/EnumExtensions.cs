@@ -4,7 +4,7 @@ internal static class EnumExtensions
 {
 	public static String GetEnumName(this Enum value)
 	{
-		ArgumentGuard.a(value, StringTable.GetString(-305629073), false);
+		ArgumentGuard.NotNull(value, StringTable.GetString(-305629073), false);
 		return Enum.GetName(value.GetType(), value);
 	}
 

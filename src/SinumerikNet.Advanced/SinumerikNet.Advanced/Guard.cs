@@ -66,9 +66,6 @@ internal static class Guard
 	public static void IfNull(object value, string parameterName = null) => NotNull(value, parameterName);
 
 	/// <summary>Throws where <paramref name="value"/> is <c>null</c>; see <see cref="NotNull"/>.</summary>
-	public static void a(object value, string parameterName, bool checkItems = false) => NotNull(value, parameterName, checkItems);
-
-	/// <summary>Throws where <paramref name="value"/> is <c>null</c>; see <see cref="NotNull"/>.</summary>
 	public static void Validate(object value, string parameterName, bool checkItems = false) => NotNull(value, parameterName, checkItems);
 
 	/// <summary>Throws where <paramref name="value"/> is <c>null</c>; see <see cref="NotNull"/>.</summary>
@@ -94,12 +91,6 @@ internal static class Guard
 
 	/// <summary>Throws where <paramref name="value"/> is <c>null</c>, empty or white space; see <see cref="NotNullOrEmpty"/>.</summary>
 	public static void NotNullOrWhiteSpace(string value, string parameterName) => NotNullOrEmpty(value, parameterName, false);
-
-	/// <summary>Throws where <paramref name="value"/> is out of range; see <see cref="InRange"/>.</summary>
-	public static void a<T>(T value, string parameterName, T minimum, T maximum) where T : IComparable<T> => InRange(value, parameterName, minimum, maximum);
-
-	/// <summary>Throws where <paramref name="value"/> is out of range; see <see cref="InRange"/>.</summary>
-	public static void b<T>(T value, string parameterName, T minimum, T maximum) where T : IComparable<T> => InRange(value, parameterName, minimum, maximum);
 
 	/// <summary>Throws where <paramref name="value"/> is out of range; see <see cref="InRange"/>.</summary>
 	public static void Validate<T>(T value, string parameterName, T minimum, T maximum) where T : IComparable<T> => InRange(value, parameterName, minimum, maximum);

@@ -31,7 +31,7 @@ internal sealed class PlcMemberNode : PlcTypeMemberNode, IPlcItemsProvider, IPlc
 
 	protected override PlcDataNode CreateNode(IPlcMemberInfo info)
 	{
-		ArgumentGuard.a(info, StringTable.GetString(-305634004), false);
+		ArgumentGuard.NotNull(info, StringTable.GetString(-305634004), false);
 		return new PlcMemberNode(info);
 	}
 }

@@ -4,7 +4,7 @@ internal static class TypeNameExtensions
 {
 	public static String ToTypeName(this Type type)
 	{
-		ArgumentGuard.a(type, StringTable.GetString(-305632620), false);
+		ArgumentGuard.NotNull(type, StringTable.GetString(-305632620), false);
 		String text = type.Name;
 		if (type.IsGenericType)
 		{

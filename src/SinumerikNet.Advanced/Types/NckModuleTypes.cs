@@ -174,7 +174,7 @@ namespace Sinumerik.Advanced
 
         public static NckModuleType GetType(String value)
         {
-            Guard.a(value, "value");
+            Guard.NotNull(value, "value");
 
             value = value.ToUpperInvariant();
 
@@ -187,7 +187,7 @@ namespace Sinumerik.Advanced
 
         public static Boolean TryGetType(String value, out NckModuleType? type)
         {
-            Guard.a(value, "value");
+            Guard.NotNull(value, "value");
 
             type = null;
 

@@ -14,14 +14,14 @@ namespace Sinumerik.Advanced
         [DebuggerStepThrough()]
         protected NckName(String value)
         {
-            Guard.a(value, "value");
+            Guard.NotNull(value, "value");
             _value = value.Trim();
         }
 
         [DebuggerStepThrough()]
         protected NckName(SerializationInfo info, StreamingContext context)
         {
-            Guard.a(info, nameof(info), false);
+            Guard.NotNull(info, nameof(info), false);
 
             _value = info.GetString(nameof(Value));
         }
@@ -31,7 +31,7 @@ namespace Sinumerik.Advanced
         [DebuggerStepThrough()]
         public static Boolean operator <(NckName left, NckName right)
         {
-            Guard.a(left, nameof(left), false);
+            Guard.NotNull(left, nameof(left), false);
 
             return left.CompareTo(right) < 0;
         }
@@ -39,7 +39,7 @@ namespace Sinumerik.Advanced
         [DebuggerStepThrough()]
         public static Boolean operator <=(NckName left, NckName right)
         {
-            Guard.a(left, nameof(left), false);
+            Guard.NotNull(left, nameof(left), false);
 
             return left.CompareTo(right) <= 0;
         }
@@ -132,7 +132,7 @@ namespace Sinumerik.Advanced
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            Guard.a(info, nameof(info), false);
+            Guard.NotNull(info, nameof(info), false);
 
             info.AddValue(nameof(Value), Value);
         }

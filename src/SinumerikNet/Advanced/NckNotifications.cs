@@ -10,7 +10,7 @@ namespace Sinumerik.Advanced
 
             public NckDeviceConnectionEventArgs(NckDeviceConnection connection)
             {
-                Guard.a((object)connection, StringTable.GetString(-305632593), false);
+                Guard.NotNull((object)connection, StringTable.GetString(-305632593), false);
                 this.connection = connection;
             }
 

@@ -40,8 +40,8 @@ namespace Sinumerik.Advanced
         public NckNull(NckToken token, int length)
             : this()
         {
-            Guard.a((object)token, StringTable.GetString(-305645175), false);
-            Guard.a<int>(length, StringTable.GetString(-305633796), 1, int.MaxValue);
+            Guard.NotNull((object)token, StringTable.GetString(-305645175), false);
+            Guard.InRange<int>(length, StringTable.GetString(-305633796), 1, int.MaxValue);
             name = (NckName)StringTable.GetString(-305633841);
             type = NckType.Of(NckTypeCode.Empty, NckTypeEndianness.LittleEndian, typeof(void), (NckIdentity)token, length);
         }
@@ -112,13 +112,13 @@ namespace Sinumerik.Advanced
 
         object INckValue.GetValue(INckDevice device)
         {
-            Guard.a((object)device, StringTable.GetString(-305632224), false);
+            Guard.NotNull((object)device, StringTable.GetString(-305632224), false);
             return null;
         }
 
         object INckValue.GetValue(NckDeviceConnection connection)
         {
-            Guard.a((object)connection, StringTable.GetString(-305632593), false);
+            Guard.NotNull((object)connection, StringTable.GetString(-305632593), false);
             return null;
         }
 
@@ -146,22 +146,22 @@ namespace Sinumerik.Advanced
 
         void INckValue.SetValue(INckDevice device)
         {
-            Guard.a((object)device, StringTable.GetString(-305632224), false);
+            Guard.NotNull((object)device, StringTable.GetString(-305632224), false);
         }
 
         void INckValue.SetValue(INckDevice device, object value)
         {
-            Guard.a((object)device, StringTable.GetString(-305632224), false);
+            Guard.NotNull((object)device, StringTable.GetString(-305632224), false);
         }
 
         void INckValue.SetValue(NckDeviceConnection connection)
         {
-            Guard.a((object)connection, StringTable.GetString(-305632593), false);
+            Guard.NotNull((object)connection, StringTable.GetString(-305632593), false);
         }
 
         void INckValue.SetValue(NckDeviceConnection connection, object value)
         {
-            Guard.a((object)connection, StringTable.GetString(-305632593), false);
+            Guard.NotNull((object)connection, StringTable.GetString(-305632593), false);
         }
 
         /// <summary>

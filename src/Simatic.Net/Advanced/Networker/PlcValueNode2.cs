@@ -31,8 +31,8 @@ internal sealed class PlcValueNode2 : PlcObjectNode, IPlcItemsProvider, IPlcStat
 
     protected override PlcDataNode CreateNode(PlcObject instance, PlcMember member)
     {
-        ArgumentGuard.a(instance, nameof(instance), false);
-        ArgumentGuard.a(member, nameof(member), false);
+        ArgumentGuard.NotNull(instance, nameof(instance), false);
+        ArgumentGuard.NotNull(member, nameof(member), false);
 
         return new PlcMemberDataNode(instance, member);
     }

@@ -9,7 +9,7 @@ internal static class SocketExtensions
 
     public static void SetKeepAlive(this Socket socket, bool enabled, int? keepAliveTime, int? keepAliveInterval, int? retryCount)
     {
-        ArgumentGuard.a(socket, nameof(socket), false);
+        ArgumentGuard.NotNull(socket, nameof(socket), false);
 
         if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows) && Environment.OSVersion.Version < SocketExtensions.keepAliveOptionsVersion) {
             var values = new byte[12];
@@ -47,7 +47,7 @@ internal static class SocketExtensions
 
     public static void TuneTcpSocket(this Socket socket)
     {
-        ArgumentGuard.a(socket, nameof(socket), false);
+        ArgumentGuard.NotNull(socket, nameof(socket), false);
 
         if (socket.ProtocolType == ProtocolType.Tcp && RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) {
             try {

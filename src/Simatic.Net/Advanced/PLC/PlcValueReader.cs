@@ -11,7 +11,7 @@ internal abstract class PlcValueReader : IPS7RdMulti
 
     protected PlcValueReader(PlcType type)
     {
-        ArgumentGuard.a(type, nameof(type), false);
+        ArgumentGuard.NotNull(type, nameof(type), false);
 
         this.type = type;
         this.Result = 0;
@@ -45,7 +45,7 @@ internal abstract class PlcValueReader : IPS7RdMulti
 
     public static IEnumerable<PlcValueReader> CreateReaders(PlcType type)
     {
-        ArgumentGuard.a(type, nameof(type), false);
+        ArgumentGuard.NotNull(type, nameof(type), false);
 
         switch (type.TypeCode) {
             case PlcTypeCode.Bool:

@@ -19,7 +19,7 @@ internal static class ValueSerializer
     /// </summary>
     public static System.Type GetUnderlyingValueType(System.Type type)
     {
-        ArgumentGuard.a(type, StringTable.GetString(-305497874));
+        ArgumentGuard.NotNull(type, StringTable.GetString(-305497874));
 
         System.Type _result = null;
 

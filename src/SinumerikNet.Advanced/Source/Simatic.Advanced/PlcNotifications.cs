@@ -431,7 +431,7 @@ namespace Simatic.Advanced
             /// <exception cref="ArgumentNullException"/>
             public PlcDeviceConnectionEventArgs(PlcDeviceConnection connection)
             {
-                ArgumentGuard.a(connection, StringTable.GetString(-305632593), false);
+                ArgumentGuard.NotNull(connection, StringTable.GetString(-305632593), false);
                 this.connection = connection;
             }
 

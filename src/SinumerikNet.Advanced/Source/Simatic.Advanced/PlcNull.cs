@@ -55,9 +55,9 @@ namespace Simatic.Advanced
         public PlcNull(PlcAddress address, Int32 length)
             : this()
         {
-            ArgumentGuard.a(address, StringTable.GetString(-305630954), false);
+            ArgumentGuard.NotNull(address, StringTable.GetString(-305630954), false);
 
-            ArgumentGuard.a<Int32>(length, StringTable.GetString(-305633796), 1, Int32.MaxValue);
+            ArgumentGuard.InRange<Int32>(length, StringTable.GetString(-305633796), 1, Int32.MaxValue);
 
             this._Name = (PlcName)StringTable.GetString(-305633841);
 
@@ -140,13 +140,13 @@ namespace Simatic.Advanced
 
         Object IPlcValue.GetValue(IPlcDevice device)
         {
-            ArgumentGuard.a(device, StringTable.GetString(-305632224), false);
+            ArgumentGuard.NotNull(device, StringTable.GetString(-305632224), false);
             return null;
         }
 
         Object IPlcValue.GetValue(PlcDeviceConnection connection)
         {
-            ArgumentGuard.a(connection, StringTable.GetString(-305632593), false);
+            ArgumentGuard.NotNull(connection, StringTable.GetString(-305632593), false);
             return null;
         }
 
@@ -172,22 +172,22 @@ namespace Simatic.Advanced
 
         void IPlcValue.SetValue(IPlcDevice device)
         {
-            ArgumentGuard.a(device, StringTable.GetString(-305632224), false);
+            ArgumentGuard.NotNull(device, StringTable.GetString(-305632224), false);
         }
 
         void IPlcValue.SetValue(IPlcDevice device, Object value)
         {
-            ArgumentGuard.a(device, StringTable.GetString(-305632224), false);
+            ArgumentGuard.NotNull(device, StringTable.GetString(-305632224), false);
         }
 
         void IPlcValue.SetValue(PlcDeviceConnection connection)
         {
-            ArgumentGuard.a(connection, StringTable.GetString(-305632593), false);
+            ArgumentGuard.NotNull(connection, StringTable.GetString(-305632593), false);
         }
 
         void IPlcValue.SetValue(PlcDeviceConnection connection, object value)
         {
-            ArgumentGuard.a(connection, StringTable.GetString(-305632593), false);
+            ArgumentGuard.NotNull(connection, StringTable.GetString(-305632593), false);
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace Simatic.Advanced
         /// <exception cref="ArgumentNullException"/>
         public IPlcValue Relocate(PlcAddress address)
         {
-            ArgumentGuard.a(address, StringTable.GetString(-305630954), false);
+            ArgumentGuard.NotNull(address, StringTable.GetString(-305630954), false);
             return new PlcNull(address, this._Type.Length);
         }
 

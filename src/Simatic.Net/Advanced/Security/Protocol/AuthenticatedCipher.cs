@@ -19,8 +19,8 @@ internal sealed class AuthenticatedCipher
 
     public AuthenticatedCipher(byte[] key, byte[] authenticationKey, bool supportsAssociatedData = true, bool forceSha256 = false)
     {
-        ArgumentGuard.a(key, nameof(key), false);
-        ArgumentGuard.a(authenticationKey, nameof(authenticationKey), false);
+        ArgumentGuard.NotNull(key, nameof(key), false);
+        ArgumentGuard.NotNull(authenticationKey, nameof(authenticationKey), false);
 
         this.key = key;
         this.authenticationKey = authenticationKey;
@@ -51,7 +51,7 @@ internal sealed class AuthenticatedCipher
 
     public byte[] Encrypt(ArraySegment<byte> payload, ArraySegment<byte>? associatedData)
     {
-        ArgumentGuard.a(payload, nameof(payload), false);
+        ArgumentGuard.NotNull(payload, nameof(payload), false);
         if (associatedData.HasValue && !this.supportsAssociatedData) {
             throw new InvalidOperationException(StringTable.GetString(-305503542));
         }

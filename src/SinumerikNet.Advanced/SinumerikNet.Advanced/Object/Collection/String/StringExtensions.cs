@@ -11,7 +11,7 @@ internal static class StringExtensions
     /// </summary>
     public static bool ContainsOrdinal(this string source, string value)
     {
-        ArgumentGuard.a(source, StringTable.GetString(-305633985));
+        ArgumentGuard.NotNull(source, StringTable.GetString(-305633985));
 
         return source.Contains(value, System.StringComparison.Ordinal);
     }
@@ -20,7 +20,7 @@ internal static class StringExtensions
     /// </summary>
     public static bool ContainsOrdinal(this System.Collections.Generic.IEnumerable<string> source, string value)
     {
-        ArgumentGuard.a(source, StringTable.GetString(-305633985));
+        ArgumentGuard.NotNull(source, StringTable.GetString(-305633985));
         foreach (var _source in source)
         {
             if (string.Equals(_source, value, System.StringComparison.Ordinal))
@@ -34,7 +34,7 @@ internal static class StringExtensions
     /// </summary>
     public static bool ContainsIgnoreCase(this string source, string value)
     {
-        ArgumentGuard.a(source, StringTable.GetString(-305633985));
+        ArgumentGuard.NotNull(source, StringTable.GetString(-305633985));
 
         return source.Contains(value, System.StringComparison.OrdinalIgnoreCase);
     }
@@ -43,7 +43,7 @@ internal static class StringExtensions
     /// </summary>
     public static bool ContainsIgnoreCase(this System.Collections.Generic.IEnumerable<string> source, string value)
     {
-        ArgumentGuard.a(source, StringTable.GetString(-305633985));
+        ArgumentGuard.NotNull(source, StringTable.GetString(-305633985));
         foreach (var _source in source)
         {
             if (string.Equals(_source, value, System.StringComparison.OrdinalIgnoreCase))
@@ -103,8 +103,8 @@ internal static class StringExtensions
     /// </summary>
     public static string ChunkAndPad(this string value, int length, char padding)
     {
-        ArgumentGuard.a(value, StringTable.GetString(-305629073));
-        ArgumentGuard.b<int>(length, StringTable.GetString(-305503251), 0, int.MaxValue);
+        ArgumentGuard.NotNull(value, StringTable.GetString(-305629073));
+        ArgumentGuard.InRange<int>(length, StringTable.GetString(-305503251), 0, int.MaxValue);
 
         int _parts = (int)System.Math.Ceiling((double)value.Length / length);
         var _result = new StringBuilder(_parts * (length + 1));
@@ -133,8 +133,8 @@ internal static class StringExtensions
     /// </summary>
     public static byte[] ToBytes(this string value, Encoding encoding)
     {
-        ArgumentGuard.a(value, StringTable.GetString(-305629073));
-        ArgumentGuard.a(encoding, StringTable.GetString(-305503247));
+        ArgumentGuard.NotNull(value, StringTable.GetString(-305629073));
+        ArgumentGuard.NotNull(encoding, StringTable.GetString(-305503247));
 
         return encoding.GetBytes(value);
     }
@@ -151,8 +151,8 @@ internal static class StringExtensions
     /// </summary>
     public static string Md5Hex(this string value, Encoding encoding)
     {
-        ArgumentGuard.a(value, StringTable.GetString(-305629073));
-        ArgumentGuard.a(encoding, StringTable.GetString(-305503247));
+        ArgumentGuard.NotNull(value, StringTable.GetString(-305629073));
+        ArgumentGuard.NotNull(encoding, StringTable.GetString(-305503247));
 
         byte[] _result = null;
 
@@ -175,8 +175,8 @@ internal static class StringExtensions
     /// </summary>
     public static string Sha1Hex(this string value, Encoding encoding)
     {
-        ArgumentGuard.a(value, StringTable.GetString(-305629073));
-        ArgumentGuard.a(encoding, StringTable.GetString(-305503247));
+        ArgumentGuard.NotNull(value, StringTable.GetString(-305629073));
+        ArgumentGuard.NotNull(encoding, StringTable.GetString(-305503247));
 
         byte[] _result = null;
 
@@ -198,8 +198,8 @@ internal static class StringExtensions
     /// </summary>
     public static string Sha256Hex(this string value, Encoding encoding)
     {
-        ArgumentGuard.a(value, StringTable.GetString(-305629073));
-        ArgumentGuard.a(encoding, StringTable.GetString(-305503247));
+        ArgumentGuard.NotNull(value, StringTable.GetString(-305629073));
+        ArgumentGuard.NotNull(encoding, StringTable.GetString(-305503247));
 
         byte[] _result = null;
 
