@@ -33,8 +33,8 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
     {
         ArgumentGuard.NotNull(operand, "operand", false);
 
-        if (operand.Type == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (rawType == PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.d());
+        if (operand.Type == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (rawType == PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.BitNumberRequired());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
 
         this.operand = operand;
@@ -53,9 +53,9 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
 
         PlcOperandType operandType = operand.Type;
 
-        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (operandType == PlcOperandType.Counter || operandType == PlcOperandType.Timer) throw new ArgumentException(ErrorMessages3.c());
-        if (rawType != PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.e());
+        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (operandType == PlcOperandType.Counter || operandType == PlcOperandType.Timer) throw new ArgumentException(PlcAddressMessages.CounterOrTimerHasNoBit());
+        if (rawType != PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.OnlyBitHasBitNumber());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
         ArgumentGuard.InRange(bitNumber, "bitNumber", MinBitNumber, MaxBitNumber);
 
@@ -72,10 +72,10 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
     [DebuggerStepThrough]
     public PlcAddress(PlcOperandType operandType, int operandNumber, PlcRawType rawType, int byteNumber) : this()
     {
-        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (operandType != PlcOperandType.DataBlock) throw new ArgumentException(ErrorMessages3.f());
+        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (operandType != PlcOperandType.DataBlock) throw new ArgumentException(PlcAddressMessages.OnlyDataBlockHasNumber());
         ArgumentGuard.InRange(operandNumber, "operandNumber", MinOperandNumber, MaxOperandNumber);
-        if (rawType == PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.d());
+        if (rawType == PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.BitNumberRequired());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
 
         operand = PlcOperand.DataBlock(operandNumber);
@@ -91,10 +91,10 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
     [DebuggerStepThrough]
     public PlcAddress(PlcOperandType operandType, int operandNumber, PlcRawType rawType, int byteNumber, int bitNumber) : this()
     {
-        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (operandType != PlcOperandType.DataBlock) throw new ArgumentException(ErrorMessages3.f());
+        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (operandType != PlcOperandType.DataBlock) throw new ArgumentException(PlcAddressMessages.OnlyDataBlockHasNumber());
         ArgumentGuard.InRange(operandNumber, "operandNumber", MinOperandNumber, MaxOperandNumber);
-        if (rawType != PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.e());
+        if (rawType != PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.OnlyBitHasBitNumber());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
         ArgumentGuard.InRange(bitNumber, "bitNumber", MinBitNumber, MaxBitNumber);
 
@@ -112,9 +112,9 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
     [DebuggerStepThrough]
     public PlcAddress(PlcOperandType operandType, PlcRawType rawType, int byteNumber) : this()
     {
-        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (operandType == PlcOperandType.DataBlock) throw new ArgumentException(ErrorMessages3.g());
-        if (rawType == PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.d());
+        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (operandType == PlcOperandType.DataBlock) throw new ArgumentException(PlcAddressMessages.DataBlockNumberRequired());
+        if (rawType == PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.BitNumberRequired());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
 
         operand = PlcOperand.Of(operandType);
@@ -131,10 +131,10 @@ public class PlcAddress : PlcIdentity, IEquatable<PlcAddress>, IComparable<PlcAd
     [DebuggerStepThrough]
     public PlcAddress(PlcOperandType operandType, PlcRawType rawType, int byteNumber, int bitNumber) : this()
     {
-        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(ErrorMessages3.h());
-        if (operandType == PlcOperandType.DataBlock) throw new ArgumentException(ErrorMessages3.g());
-        if (operandType == PlcOperandType.Counter || operandType == PlcOperandType.Timer) throw new ArgumentException(ErrorMessages3.c());
-        if (rawType != PlcRawType.Bit) throw new ArgumentException(ErrorMessages3.e());
+        if (operandType == PlcOperandType.UserDefinedType) throw new ArgumentException(PlcAddressMessages.UserDefinedTypeNotAddressable());
+        if (operandType == PlcOperandType.DataBlock) throw new ArgumentException(PlcAddressMessages.DataBlockNumberRequired());
+        if (operandType == PlcOperandType.Counter || operandType == PlcOperandType.Timer) throw new ArgumentException(PlcAddressMessages.CounterOrTimerHasNoBit());
+        if (rawType != PlcRawType.Bit) throw new ArgumentException(PlcAddressMessages.OnlyBitHasBitNumber());
         ArgumentGuard.InRange(byteNumber, "byteNumber", MinByteNumber, MaxByteNumber);
         ArgumentGuard.InRange(bitNumber, "bitNumber", MinBitNumber, MaxBitNumber);
 
