@@ -12,7 +12,7 @@ internal static class EmbeddedResources
     /// </summary>
     /// <param name="name">The name of the resource, either its full manifest name or its file name (<c>Default.nsk</c>).</param>
     /// <returns>A stream of the resource, or null if the library holds no such resource.</returns>
-    public static Stream a(string name)
+    public static Stream Open(string name)
     {
         ArgumentGuard.NotNull(name, nameof(name), false);
         Assembly assembly = typeof(EmbeddedResources).Assembly;

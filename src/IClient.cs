@@ -6,15 +6,15 @@ internal interface IClient
 	/// <summary>
 	/// Gets the header of the telegram.
 	/// </summary>
-	HeaderSection ncAvq9a();
+	HeaderSection GetHeader();
 
 	/// <summary>
 	/// Gets the parameter part of the telegram.
 	/// </summary>
-	BaseRecord ncAvq9b();
+	BaseRecord GetBody();
 
 	/// <summary>
 	/// Gets the data part of the telegram.
 	/// </summary>
-	Channel2 ncAvq9c();
+	DataSection GetFooter();
 }

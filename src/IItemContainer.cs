@@ -6,10 +6,10 @@ internal interface IItemContainer
 	/// <summary>
 	/// Gets the number of items.
 	/// </summary>
-	byte ucAvq9a();
+	byte GetItemCount();
 
 	/// <summary>
 	/// Sets the number of items.
 	/// </summary>
-	void ucAvq9a(byte count);
+	void SetItemCount(byte count);
 }

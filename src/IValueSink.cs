@@ -6,10 +6,10 @@ internal interface IValueSink
 	/// <summary>
 	/// Sets the number of items to read.
 	/// </summary>
-	void a(byte count);
+	void SetItemCount(byte count);
 
 	/// <summary>
 	/// Gets the number of items held.
 	/// </summary>
-	byte b();
+	byte GetItemCount();
 }

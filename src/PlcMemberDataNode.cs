@@ -13,12 +13,12 @@ internal sealed class PlcMemberDataNode : Simatic.Advanced.PlcObjectMemberNode, 
 
 	public void OnProcessReadResponse(IEnumerable<PlcValueReader> items)
 	{
-		PlcItemBinder.a(this, items);
+		PlcItemBinder.Apply(this, items);
 	}
 
 	public void OnProcessReadResponse(IEnumerable<PlcValueBase> items)
 	{
-		PlcItemBinder.a(this, items);
+		PlcItemBinder.Apply(this, items);
 	}
 
 	public IEnumerable<PlcValueReader> CreateReadRequests()

@@ -3,7 +3,7 @@ using System.IO;
 
 internal sealed class RecordSerializer
 {
-	public sealed class EmptyStreamHandler : Channel2, IStreamSerializable
+	public sealed class EmptyStreamHandler : DataSection, IStreamSerializable
 	{
 		public EmptyStreamHandler()
 		{

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSerializable where THeader : DeviceSettings, new() where TBody : BaseRecord, new() where TFooter : Channel2, new()
+internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSerializable where THeader : DeviceSettings, new() where TBody : BaseRecord, new() where TFooter : DataSection, new()
 {
 	private THeader header;
 
@@ -38,7 +38,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		header = value;
 	}
 
-	HeaderSection IClient.ncAvq9a()
+	HeaderSection IClient.GetHeader()
 	{
 		return GetHeader();
 	}
@@ -53,7 +53,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		body = value;
 	}
 
-	BaseRecord IClient.ncAvq9b()
+	BaseRecord IClient.GetBody()
 	{
 		return GetBody();
 	}
@@ -68,7 +68,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		footer = value;
 	}
 
-	Channel2 IClient.ncAvq9c()
+	DataSection IClient.GetFooter()
 	{
 		return GetFooter();
 	}

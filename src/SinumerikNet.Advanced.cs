@@ -288,7 +288,7 @@ internal sealed class ConfigurationRegistry : ProtocolHandlerBase<ConfigurationR
   }
 }
 
-internal sealed class SizedPayloadRecord : Channel2, IStreamSerializable
+internal sealed class SizedPayloadRecord : DataSection, IStreamSerializable
 {
   private short payloadLength;
   private short flags;

@@ -1,7 +1,7 @@
 using System.IO;
 namespace SinumerikNet.Advanced
 {
-    internal sealed class StateSerializer<TBody, TFooter> : PersistableNode<MessageHeader, TBody, TFooter> where TBody : BaseRecord, new() where TFooter : Channel2, new()
+    internal sealed class StateSerializer<TBody, TFooter> : PersistableNode<MessageHeader, TBody, TFooter> where TBody : BaseRecord, new() where TFooter : DataSection, new()
     {
         public StateSerializer()
         {
@@ -17,7 +17,7 @@ namespace SinumerikNet.Advanced
                 IValueSink sink = footer as IValueSink;
                 if (sink != null)
                 {
-                    sink.a(container.ucAvq9a());
+                    sink.SetItemCount(container.GetItemCount());
                     return;
                 }
             }
@@ -39,7 +39,7 @@ namespace SinumerikNet.Advanced
             IValueSink sink = container != null ? footer as IValueSink : null;
             if (sink != null)
             {
-                container.ucAvq9a(sink.b());
+                container.SetItemCount(sink.GetItemCount());
             }
             else
             {
@@ -69,7 +69,7 @@ namespace SinumerikNet.Advanced
                 IValueSink sink = footer as IValueSink;
                 if (sink != null)
                 {
-                    sink.a(container.ucAvq9a());
+                    sink.SetItemCount(container.GetItemCount());
                     return true;
                 }
             }

@@ -19,7 +19,7 @@ internal sealed class TcpHandshakeSession : MessageTransmitter
 	private readonly ReadOnlyMemory<byte>? expectedSecondSegment;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private volatile CipherState cipherState;
+	private volatile SocketOptions socketOptions;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private bool handshakeCompleted;
@@ -39,17 +39,17 @@ internal sealed class TcpHandshakeSession : MessageTransmitter
 		this.SetTimeout(-1);
 	}
 
-	public CipherState Start()
+	public SocketOptions GetSocketOptions()
 	{
-		return this.cipherState;
+		return this.socketOptions;
 	}
 
-	public void SetState(CipherState state)
+	public void SetSocketOptions(SocketOptions options)
 	{
-		this.cipherState = state;
+		this.socketOptions = options;
 	}
 
-	public StreamWrapper Flush()
+	public StreamWrapper GetTransportFactory()
 	{
 		return this.transportFactory;
 	}
@@ -162,9 +162,9 @@ internal sealed class TcpHandshakeSession : MessageTransmitter
 			{
 				try
 				{
-					SocketConfigurator.a(acceptedClient.Client, shared.owner.cipherState);
+					SocketConfigurator.Configure(acceptedClient.Client, shared.owner.socketOptions);
 					rawStream = new NetworkStream(acceptedClient.Client, false);
-					StreamWrapper factory = shared.owner.Flush();
+					StreamWrapper factory = shared.owner.GetTransportFactory();
 					if (factory != null)
 					{
 						Stream wrappedStream = await factory(rawStream, shared.cancellation.Token).ConfigureAwait(false);

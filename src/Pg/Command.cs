@@ -60,7 +60,7 @@ internal sealed class Command : IDisposable
 		}
 		if (request is IClient client)
 		{
-			client.ncAvq9a().SetIdentifier(id);
+			client.GetHeader().SetIdentifier(id);
 		}
 		byte[] bytes;
 		using (MemoryStream stream = new MemoryStream())

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 internal class RequestInvoker<TSettings, TRecord, TChannel, TResponse> : SectionedSerializer<TSettings, TRecord, TChannel>, IOperation, IClient, IStreamSerializable, IExecutor<TResponse>
     where TSettings : DeviceSettings, new()
     where TRecord : BaseRecord, new()
-    where TChannel : Channel2, new()
+    where TChannel : DataSection, new()
     where TResponse : IResponse, new()
 {
     public RequestInvoker()

@@ -28,7 +28,7 @@ namespace Sinumerik.Advanced {
 		public static NskFile? Default {
 			get {
 				if (_default == null) {
-					using var stream = EmbeddedResources.a(StringTable.GetString(-305560055));
+					using var stream = EmbeddedResources.Open(StringTable.GetString(-305560055));
 					if (stream != null) {
 						_default = NskFile.Load(stream);
 						_default._name = StringTable.GetString(-305560036);

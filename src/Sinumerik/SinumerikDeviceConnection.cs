@@ -87,11 +87,11 @@ namespace Sinumerik.Advanced
                     NckStatus nckStatus = null;
                     if (nckDataNodeArray.Length == 1)
                     {
-                        nckStatus = this.ExecuteOnChannel(channel => channel.a(nckDataNodeArray[0]));
+                        nckStatus = this.ExecuteOnChannel(channel => channel.Read(nckDataNodeArray[0]));
                     }
                     else
                     {
-                        nckStatus = this.ExecuteOnChannel(channel => channel.a(nckDataNodeArray));
+                        nckStatus = this.ExecuteOnChannel(channel => channel.Read(nckDataNodeArray));
                     }
 
                     for (int i = 0; i < nckDataNodeArray.Length; i++)
@@ -101,7 +101,7 @@ namespace Sinumerik.Advanced
                 }
                 catch (Exception ex)
                 {
-                    NckException.a(ex);
+                    NckException.Rethrow(ex);
                 }
             }
 
@@ -134,7 +134,7 @@ namespace Sinumerik.Advanced
             }
             catch (Exception ex)
             {
-                NckException.a(ex);
+                NckException.Rethrow(ex);
             }
 
             throw new InvalidOperationException(StringTable.GetString(-305637560));
@@ -147,11 +147,11 @@ namespace Sinumerik.Advanced
             {
                 try
                 {
-                    this.ExecuteOnChannel(channel => channel.a(traceSetup));
+                    this.ExecuteOnChannel(channel => channel.StartTrace(traceSetup));
                 }
                 catch (Exception ex)
                 {
-                    NckException.a(ex);
+                    NckException.Rethrow(ex);
                 }
             }
         }
@@ -164,11 +164,11 @@ namespace Sinumerik.Advanced
                 try
                 {
                     byte[] data = file.ToBytes();
-                    this.ExecuteOnChannel(channel => channel.a(fileName, data));
+                    this.ExecuteOnChannel(channel => channel.DownloadFile(fileName, data));
                 }
                 catch (Exception ex)
                 {
-                    NckException.a(ex);
+                    NckException.Rethrow(ex);
                 }
             }
         }
@@ -181,12 +181,12 @@ namespace Sinumerik.Advanced
                 try
                 {
                     byte[] data = Array.Empty<byte>();
-                    this.ExecuteOnChannel(channel => channel.a(fileName, out data));
+                    this.ExecuteOnChannel(channel => channel.UploadFile(fileName, out data));
                     return NcFile.Parse(data);
                 }
                 catch (Exception ex)
                 {
-                    NckException.a(ex);
+                    NckException.Rethrow(ex);
                 }
             }
 
@@ -204,11 +204,11 @@ namespace Sinumerik.Advanced
                     NckStatus nckStatus = null;
                     if (nckDataNodeArray.Length == 1)
                     {
-                        nckStatus = this.ExecuteOnChannel(channel => channel.b(nckDataNodeArray[0]));
+                        nckStatus = this.ExecuteOnChannel(channel => channel.Write(nckDataNodeArray[0]));
                     }
                     else
                     {
-                        nckStatus = this.ExecuteOnChannel(channel => channel.b(nckDataNodeArray));
+                        nckStatus = this.ExecuteOnChannel(channel => channel.Write(nckDataNodeArray));
                     }
 
                     for (int i = 0; i < nckDataNodeArray.Length; i++)
@@ -218,7 +218,7 @@ namespace Sinumerik.Advanced
                 }
                 catch (Exception ex)
                 {
-                    NckException.a(ex);
+                    NckException.Rethrow(ex);
                 }
             }
         }

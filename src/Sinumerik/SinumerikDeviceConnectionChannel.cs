@@ -93,15 +93,15 @@ namespace Sinumerik.Advanced
         /// <summary>
         /// Reads the value of one node.
         /// </summary>
-        internal NckStatus a(NckDataNode node)
+        internal NckStatus Read(NckDataNode node)
         {
-            return this.a(new NckDataNode[] { node });
+            return this.Read(new NckDataNode[] { node });
         }
 
         /// <summary>
         /// Reads the values of the nodes, in as few requests as the PDU size allows.
         /// </summary>
-        internal NckStatus a(NckDataNode[] nodes)
+        internal NckStatus Read(NckDataNode[] nodes)
         {
             return this.Execute(() =>
             {
@@ -117,15 +117,15 @@ namespace Sinumerik.Advanced
         /// <summary>
         /// Writes the value of one node.
         /// </summary>
-        internal NckStatus b(NckDataNode node)
+        internal NckStatus Write(NckDataNode node)
         {
-            return this.b(new NckDataNode[] { node });
+            return this.Write(new NckDataNode[] { node });
         }
 
         /// <summary>
         /// Writes the values of the nodes, in as few requests as the PDU size allows.
         /// </summary>
-        internal NckStatus b(NckDataNode[] nodes)
+        internal NckStatus Write(NckDataNode[] nodes)
         {
             return this.Execute(() =>
             {
@@ -142,7 +142,7 @@ namespace Sinumerik.Advanced
         /// Starts an NC trace with the setup given: the PI service <see cref="TracePiService"/>
         /// with the trace number, axis, signal, duration, trigger and trigger level as arguments.
         /// </summary>
-        internal NckStatus a(NckTraceSetup traceSetup)
+        internal NckStatus StartTrace(NckTraceSetup traceSetup)
         {
             return this.Execute(() =>
             {
@@ -162,7 +162,7 @@ namespace Sinumerik.Advanced
         /// Downloads a file to the device: request download (0x1A) with the file name and length,
         /// download blocks (0x1B) with the content, download ended (0x1C).
         /// </summary>
-        internal NckStatus a(string fileName, byte[] data)
+        internal NckStatus DownloadFile(string fileName, byte[] data)
         {
             return this.Execute(() =>
             {
@@ -195,7 +195,7 @@ namespace Sinumerik.Advanced
         /// Uploads a file from the device: start upload (0x1D) with the file name, upload (0x1E)
         /// until the device states the last block, end upload (0x1F).
         /// </summary>
-        internal NckStatus a(string fileName, out byte[] data)
+        internal NckStatus UploadFile(string fileName, out byte[] data)
         {
             byte[] result = Array.Empty<byte>();
             NckStatus status = this.Execute(() =>
@@ -216,7 +216,7 @@ namespace Sinumerik.Advanced
                     bool more;
                     do
                     {
-                        byte[] block = this.Exchange(yb.a(upload), Array.Empty<byte>(), Upload, out byte[] parameter);
+                        byte[] block = this.Exchange(TelegramWriter.GetBytes(upload), Array.Empty<byte>(), Upload, out byte[] parameter);
                         more = parameter.Length > 1 && parameter[1] == 0x01;
                         if (block.Length >= 4)
                         {
@@ -226,7 +226,7 @@ namespace Sinumerik.Advanced
                     }
                     while (more);
 
-                    this.Exchange(yb.a(endUpload), Array.Empty<byte>(), EndUpload);
+                    this.Exchange(TelegramWriter.GetBytes(endUpload), Array.Empty<byte>(), EndUpload);
                     result = content.ToArray();
                 }
             });
@@ -567,7 +567,7 @@ namespace Sinumerik.Advanced
                 parameter.Items().Add(this.ItemOf(node.Type));
             }
 
-            byte[] data = this.Exchange(yb.a(parameter), Array.Empty<byte>(), ReadVariable);
+            byte[] data = this.Exchange(TelegramWriter.GetBytes(parameter), Array.Empty<byte>(), ReadVariable);
             int offset = 0;
             for (int i = 0; i < nodes.Length; i++)
             {
@@ -636,7 +636,7 @@ namespace Sinumerik.Advanced
                 }
             }
 
-            byte[] data = this.Exchange(yb.a(parameter), payload.ToArray(), WriteVariable);
+            byte[] data = this.Exchange(TelegramWriter.GetBytes(parameter), payload.ToArray(), WriteVariable);
             for (int i = 0; i < nodes.Length; i++)
             {
                 byte returnCode = i < data.Length ? data[i] : (byte)0x0A;
@@ -755,7 +755,7 @@ namespace Sinumerik.Advanced
             parameter.SetValue((RecordKind)function);
             parameter.SetMode(status);
             parameter.SetLabel(fileName);
-            return yb.a(parameter);
+            return TelegramWriter.GetBytes(parameter);
         }
 
         /// <summary>

@@ -77,8 +77,8 @@ internal class DeviceConfigurator<THeader, TRequest, TResponse> : IStreamSeriali
 	/// <summary>Writes the request telegram.</summary>
 	public void WriteTo(Stream stream)
 	{
-		byte[] parameter = yb.a(this.header);
-		byte[] data = yb.a(this.request);
+		byte[] parameter = TelegramWriter.GetBytes(this.header);
+		byte[] data = TelegramWriter.GetBytes(this.request);
 		this.settings.SetKind(MessageKind.UserData);
 		this.settings.SetParameterLength((ushort)parameter.Length);
 		this.settings.SetDataLength((ushort)data.Length);

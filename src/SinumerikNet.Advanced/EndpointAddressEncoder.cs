@@ -19,7 +19,7 @@ namespace Sinumerik.Advanced
         /// </summary>
         /// <param name="deviceType">The model line of the NCU.</param>
         /// <param name="endpoint">The endpoint of the NCU.</param>
-        public static ReadOnlyMemory<byte> b(SinumerikDeviceType deviceType, NckDeviceEndpoint endpoint)
+        public static ReadOnlyMemory<byte> GetLocalTsap(SinumerikDeviceType deviceType, NckDeviceEndpoint endpoint)
         {
             return new byte[] { 0x01, 0x00 };
         }
@@ -30,7 +30,7 @@ namespace Sinumerik.Advanced
         /// </summary>
         /// <param name="deviceType">The model line of the NCU.</param>
         /// <param name="endpoint">The endpoint of the NCU.</param>
-        public static ReadOnlyMemory<byte> d(SinumerikDeviceType deviceType, NckDeviceEndpoint endpoint)
+        public static ReadOnlyMemory<byte> GetRemoteTsap(SinumerikDeviceType deviceType, NckDeviceEndpoint endpoint)
         {
             return new byte[] { 0x03, (byte)((PlcRack << 5) | PlcSlot) };
         }

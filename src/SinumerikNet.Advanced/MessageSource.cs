@@ -23,7 +23,7 @@ namespace Sinumerik.Advanced
         }
 
         /// <summary>Gets the message text; empty if no message is shown.</summary>
-        public string a() => this.text;
+        public string GetText() => this.text;
 
         /// <summary>
         /// Reads the message text held in <paramref name="data"/>.

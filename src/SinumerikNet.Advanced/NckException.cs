@@ -111,7 +111,7 @@ namespace Sinumerik.Advanced
         /// any other exception is wrapped with the status code it stands for.
         /// </summary>
         /// <param name="exception">The exception to throw.</param>
-        internal static void a(Exception exception)
+        internal static void Rethrow(Exception exception)
         {
             if (exception == null)
             {
@@ -146,16 +146,6 @@ namespace Sinumerik.Advanced
             }
 
             throw new NckException(code, socketCode, exception);
-        }
-
-        /// <summary>
-        /// Throws the exception caught while the state of a connection changed, translated as
-        /// <see cref="a(Exception)"/> does.
-        /// </summary>
-        /// <param name="exception">The exception to throw.</param>
-        internal static void Rethrow(Exception exception)
-        {
-            a(exception);
         }
     }
 }

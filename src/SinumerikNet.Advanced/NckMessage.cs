@@ -50,9 +50,9 @@ namespace Sinumerik.Advanced
 
         internal static NckMessage FromSource(MessageSource from)
         {
-            if (from == null || string.IsNullOrEmpty(from.a()))
+            if (from == null || string.IsNullOrEmpty(from.GetText()))
                 return null;
-            return new NckMessage(1, 1, NckEventState.Created, DateTime.MinValue, from.a(), Array.Empty<object>());
+            return new NckMessage(1, 1, NckEventState.Created, DateTime.MinValue, from.GetText(), Array.Empty<object>());
         }
         #endregion Methods 
     }

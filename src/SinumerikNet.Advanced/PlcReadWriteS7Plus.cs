@@ -205,7 +205,7 @@ internal sealed class ItemListResponse : IStreamSerializable
     #endregion
 }
 
-internal sealed class RecordList : Channel2, IStreamSerializable
+internal sealed class RecordList : DataSection, IStreamSerializable
 {
     #region 【Field】
     private byte Count;

@@ -382,10 +382,10 @@ namespace Sinumerik.Advanced
             public PlcFeatureFlags Features => this.features;
 
             /// <summary>Sets the channel type.</summary>
-            public void a(SimaticChannelType? value) => this.channelType = value;
+            public void SetChannelType(SimaticChannelType? value) => this.channelType = value;
 
             /// <summary>Sets the features enabled.</summary>
-            public void a(PlcFeatureFlags value) => this.features = value;
+            public void SetFeatures(PlcFeatureFlags value) => this.features = value;
         }
     }
 }

@@ -879,8 +879,8 @@ namespace Sinumerik.Advanced
             }
             else
             {
-                ReadOnlySpan<byte> firstPart = EndpointAddressEncoder.b(deviceType, endpoint).Span;
-                ReadOnlySpan<byte> secondPart = EndpointAddressEncoder.d(deviceType, endpoint).Span;
+                ReadOnlySpan<byte> firstPart = EndpointAddressEncoder.GetLocalTsap(deviceType, endpoint).Span;
+                ReadOnlySpan<byte> secondPart = EndpointAddressEncoder.GetRemoteTsap(deviceType, endpoint).Span;
 
                 address += "?" + Uri.EscapeDataString(Convert.ToBase64String(firstPart)) + "&" + Uri.EscapeDataString(Convert.ToBase64String(secondPart));
             }
@@ -888,8 +888,8 @@ namespace Sinumerik.Advanced
             this.plcSession = new PlcSession(address);
 
             var logicController = this.Configuration.LogicController;
-            this.plcSession.GetOptions().a(new SimaticChannelType?((SimaticChannelType)logicController.ChannelType));
-            this.plcSession.GetOptions().a((PlcFeatureFlags)logicController.Features);
+            this.plcSession.GetOptions().SetChannelType(new SimaticChannelType?((SimaticChannelType)logicController.ChannelType));
+            this.plcSession.GetOptions().SetFeatures((PlcFeatureFlags)logicController.Features);
 
             this.plcSession.SetConnectTimeout(this.connectTimeout);
             this.plcSession.SetReceiveTimeout(this.operationTimeout);

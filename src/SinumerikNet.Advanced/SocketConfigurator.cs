@@ -9,10 +9,10 @@ internal static class SocketConfigurator
 	/// Sets the options on the socket: no Nagle delay always (S7 telegrams are small request/reply pairs),
 	/// keep-alive when asked for.
 	/// </summary>
-	public static void a(Socket socket, CipherState options)
+	public static void Configure(Socket socket, SocketOptions options)
 	{
 		socket.NoDelay = true;
-		if ((options & CipherState.KeepAlive) != 0)
+		if ((options & SocketOptions.KeepAlive) != 0)
 		{
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
 		}

@@ -13,7 +13,7 @@ internal sealed class TcpConnector
    private readonly ReadOnlyMemory<byte>? _destination;
    private volatile bool _autoReconnect;
    private volatile int _repeatInterval;
-   private volatile CipherState _socketOptions;
+   private volatile SocketOptions _socketOptions;
    private TcpClient? _client;
    private bool _firstLoop;
    private bool _authInitiallyCalled;
@@ -64,8 +64,8 @@ internal sealed class TcpConnector
          throw new ArgumentOutOfRangeException( nameof(value) );
       this._repeatInterval = value;
    }
-   public CipherState GetSocketOptions() => this._socketOptions;
-   public void SetSocketOptions( CipherState value ) => this._socketOptions = value;
+   public SocketOptions GetSocketOptions() => this._socketOptions;
+   public void SetSocketOptions( SocketOptions value ) => this._socketOptions = value;
    public StreamWrapper? GetMaxPayloadSize() => this._streamWrapper;
    public void SetStreamWrapper( StreamWrapper? value ) => this._streamWrapper = value;
 
@@ -113,7 +113,7 @@ internal sealed class TcpConnector
       FramedStream? framed = null;
       try
       {
-         SocketConfigurator.a( client.Client, this._socketOptions ); // configure socket options
+         SocketConfigurator.Configure( client.Client, this._socketOptions ); // configure socket options
          // get the network stream
          stream =
             new NetworkStream( client.Client, false );

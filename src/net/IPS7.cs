@@ -159,7 +159,7 @@ namespace Simatic
                     ? new TcpConnector(ip, this.port, this.localTsap, this.remoteTsap)
                     : new TcpConnector(this.address, this.port, this.localTsap, this.remoteTsap);
                 tcp.SetRunning(false);
-                tcp.SetSocketOptions(this.keepAlive ? CipherState.NoDelay | CipherState.KeepAlive : CipherState.NoDelay);
+                tcp.SetSocketOptions(this.keepAlive ? SocketOptions.NoDelay | SocketOptions.KeepAlive : SocketOptions.NoDelay);
                 tcp.SetTimeout(this.connectTimeout);
                 try
                 {
@@ -177,7 +177,7 @@ namespace Simatic
                 setup.FirstValue(1);
                 setup.SecondValue(1);
                 setup.ThirdValue(RequestedPduSize);
-                int result = this.Exchange(MessageKind.Request, yb.a(setup), Array.Empty<byte>(), out S7Reply reply);
+                int result = this.Exchange(MessageKind.Request, TelegramWriter.GetBytes(setup), Array.Empty<byte>(), out S7Reply reply);
                 if (result == 0)
                 {
                     result = reply.Status;
@@ -1293,7 +1293,7 @@ namespace Simatic
             body.SetFlags(type);
             body.SetLength((ushort)payload.Length);
             body.SetPayload(payload);
-            int result = this.Exchange(MessageKind.UserData, yb.a(head), yb.a(body), out S7Reply reply);
+            int result = this.Exchange(MessageKind.UserData, TelegramWriter.GetBytes(head), TelegramWriter.GetBytes(body), out S7Reply reply);
             if (result != 0)
             {
                 return result;

@@ -6,7 +6,7 @@ using System.IO;
 /// The data part of an S7 userdata telegram: return code, transport size, length and the bytes
 /// (the bytes may be fewer than the length when the reply comes in several parts).
 /// </summary>
-internal sealed class PacketFrame : Channel2, IStreamSerializable
+internal sealed class PacketFrame : DataSection, IStreamSerializable
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private ResultCode resultCode = ResultCode.Success;

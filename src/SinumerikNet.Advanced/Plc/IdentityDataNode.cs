@@ -23,12 +23,12 @@ internal sealed class IdentityDataNode : PlcTypeNode, IPlcItemsProvider
 
     public void OnProcessReadResponse(IEnumerable<PlcValueReader> readers)
     {
-        PlcItemBinder.a(this, readers);
+        PlcItemBinder.Apply(this, readers);
     }
 
     public void OnProcessReadResponse(IEnumerable<PlcValueBase> writers)
     {
-        PlcItemBinder.a(this, writers);
+        PlcItemBinder.Apply(this, writers);
     }
 
     protected override PlcDataNode CreateNode(IPlcMemberInfo member)

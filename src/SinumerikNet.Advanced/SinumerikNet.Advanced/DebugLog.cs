@@ -108,7 +108,7 @@ internal static class DebugLog
 	{
 		if (DebugLog.IsEnabled() && message != null)
 		{
-			DebugLog.WriteDump((ReadOnlyMemory<Byte>)yb.a(message));
+			DebugLog.WriteDump((ReadOnlyMemory<Byte>)TelegramWriter.GetBytes(message));
 		}
 	}
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-internal sealed class ItemCollectionRecord : Channel2, IStreamSerializable
+internal sealed class ItemCollectionRecord : DataSection, IStreamSerializable
 {
 	public ItemCollectionRecord()
 	{

@@ -11,12 +11,12 @@ internal sealed class PlcMemberNode : PlcTypeMemberNode, IPlcItemsProvider, IPlc
 
 	public void OnProcessReadResponse(IEnumerable<PlcValueReader> source)
 	{
-		PlcItemBinder.a(this, source);
+		PlcItemBinder.Apply(this, source);
 	}
 
 	public void OnProcessReadResponse(IEnumerable<PlcValueBase> source)
 	{
-		PlcItemBinder.a(this, source);
+		PlcItemBinder.Apply(this, source);
 	}
 
 	public IEnumerable<PlcValueReader> CreateReadRequests()

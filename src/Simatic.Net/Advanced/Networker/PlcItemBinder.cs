@@ -13,7 +13,7 @@ internal static class PlcItemBinder
     /// </summary>
     /// <param name="provider">The node that created the items.</param>
     /// <param name="readers">The answered read items.</param>
-    public static void a(IPlcItemsProvider provider, IEnumerable<PlcValueReader> readers)
+    public static void Apply(IPlcItemsProvider provider, IEnumerable<PlcValueReader> readers)
     {
         ArgumentGuard.NotNull(provider, nameof(provider), false);
         ArgumentGuard.NotNull(readers, nameof(readers), false);
@@ -54,7 +54,7 @@ internal static class PlcItemBinder
     /// </summary>
     /// <param name="provider">The node that created the items.</param>
     /// <param name="values">The written items.</param>
-    public static void a(IPlcItemsProvider provider, IEnumerable<PlcValueBase> values)
+    public static void Apply(IPlcItemsProvider provider, IEnumerable<PlcValueBase> values)
     {
         ArgumentGuard.NotNull(provider, nameof(provider), false);
         ArgumentGuard.NotNull(values, nameof(values), false);

@@ -11,12 +11,12 @@ internal sealed class PlcValueNode2 : PlcObjectNode, IPlcItemsProvider, IPlcStat
 
     public void OnProcessReadResponse(IEnumerable<PlcValueReader> readers)
     {
-        PlcItemBinder.a(this, readers);
+        PlcItemBinder.Apply(this, readers);
     }
 
     public void OnProcessReadResponse(IEnumerable<PlcValueBase> values)
     {
-        PlcItemBinder.a(this, values);
+        PlcItemBinder.Apply(this, values);
     }
 
     public IEnumerable<PlcValueReader> CreateReadRequests()

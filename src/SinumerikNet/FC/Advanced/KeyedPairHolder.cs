@@ -1,9 +1,9 @@
 using SinumerikNet.Advanced;
 internal class KeyedPairHolder<TRequest, TChannel, TKeyRecord, TKeyChannel> : RequestInvoker<DeviceSettings, TRequest, TChannel, StateSerializer<TKeyRecord, TKeyChannel>>
     where TRequest : BaseRecord, new()
-    where TChannel : Channel2, new()
+    where TChannel : DataSection, new()
     where TKeyRecord : BaseRecord, new()
-    where TKeyChannel : Channel2, new()
+    where TKeyChannel : DataSection, new()
 {
 
     public KeyedPairHolder()

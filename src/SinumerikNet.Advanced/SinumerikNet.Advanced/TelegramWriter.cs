@@ -3,12 +3,12 @@ using System.IO;
 /// <summary>
 /// Writes telegram parts to byte arrays.
 /// </summary>
-internal static class yb
+internal static class TelegramWriter
 {
 	/// <summary>
 	/// Returns the bytes that the part given writes.
 	/// </summary>
-	public static byte[] a(IStreamSerializable message)
+	public static byte[] GetBytes(IStreamSerializable message)
 	{
 		using (MemoryStream stream = new MemoryStream())
 		{

@@ -4,7 +4,7 @@ using System;
 /// The socket options set on a new connection.
 /// </summary>
 [Flags]
-internal enum CipherState
+internal enum SocketOptions
 {
 	/// <summary>The defaults of the system.</summary>
 	None = 0,

@@ -3,12 +3,12 @@ using System.IO;
 /// <summary>
 /// The data part of an S7 telegram. The base part has no fields.
 /// </summary>
-internal class Channel2 : IStreamSerializable
+internal class DataSection : IStreamSerializable
 {
 	/// <summary>
-	/// Initializes a new instance of the <see cref="Channel2" /> class.
+	/// Initializes a new instance of the <see cref="DataSection" /> class.
 	/// </summary>
-	public Channel2()
+	public DataSection()
 	{
 	}
 
