@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 internal sealed partial class CallbackRegistration : IDisposable
 {
-	private CallbackRegistration(Device2 source, NativeCallback callback)
+	private CallbackRegistration(WindowsHookType source, NativeCallback callback)
 	{
 		this.source = source;
 		this.callback = callback;
@@ -16,12 +16,12 @@ internal sealed partial class CallbackRegistration : IDisposable
 		this.Dispose(false);
 	}
 
-	public Device2 GetSource()
+	public WindowsHookType GetSource()
 	{
 		return this.source;
 	}
 
-	public static CallbackRegistration Create(Device2 source, NativeCallback callback)
+	public static CallbackRegistration Create(WindowsHookType source, NativeCallback callback)
 	{
 		ArgumentGuard.NotNull(callback, StringTable.GetString(-305502266), false);
 		return new CallbackRegistration(source, callback);
@@ -62,5 +62,5 @@ internal sealed partial class CallbackRegistration : IDisposable
 	private nint hookHandle;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private Device2 source;
+	private WindowsHookType source;
 }

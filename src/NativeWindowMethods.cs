@@ -8,7 +8,7 @@ internal static class NativeWindowMethods
 	internal static class NativeMethods
 	{
 		[DllImport("User32.dll", SetLastError = true)]
-		public static extern nint SetWindowsHookEx(Device2 hookType, CallbackAdapter callback, nint module, uint threadId);
+		public static extern nint SetWindowsHookEx(WindowsHookType hookType, CallbackAdapter callback, nint module, uint threadId);
 
 		[DllImport("User32.dll", SetLastError = true)]
 		public static extern nint CallNextHookEx(nint hook, int code, nint wParam, nint lParam);

@@ -182,11 +182,11 @@ internal sealed class PlcTagNode : Simatic.Advanced.PlcValueNode, IPlcItemsProvi
 
     public void OnProcessReadResponse(IEnumerable<PlcValueReader> readers)
     {
-        PlcItemBinder.Apply((IPlcItemsProvider)this, readers);
+        PlcItemBinder.Apply(this, readers);
     }
     public void OnProcessReadResponse(IEnumerable<PlcValueBase> values)
     {
-        PlcItemBinder.Apply((IPlcItemsProvider)this, values);
+        PlcItemBinder.Apply(this, values);
     }
     public IEnumerable<PlcValueReader> CreateReadRequests()
     {

@@ -1,6 +1,6 @@
 /// <summary>
 /// Specifies the type of a Windows hook, as <c>SetWindowsHookEx</c> takes it (Windows only).
 /// </summary>
-internal enum Device2
+internal enum WindowsHookType
 {
 }
