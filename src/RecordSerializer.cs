@@ -43,9 +43,9 @@ internal sealed class RecordSerializer
 		}
 	}
 
-	public static IClient Deserialize(byte[] data)
+	public static ITelegram Deserialize(byte[] data)
 	{
-		IClient client = null;
+		ITelegram telegram = null;
 		MemoryStream memoryStream = new MemoryStream(data);
 		try
 		{
@@ -53,8 +53,8 @@ internal sealed class RecordSerializer
 		}
 		finally
 		{
-			((IDisposable)memoryStream).Dispose();
+			memoryStream.Dispose();
 		}
-		return client;
+		return telegram;
 	}
 }

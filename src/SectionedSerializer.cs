@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSerializable where THeader : DeviceSettings, new() where TBody : BaseRecord, new() where TFooter : DataSection, new()
+internal class SectionedSerializer<THeader, TBody, TFooter> : ITelegram, IStreamSerializable where THeader : DeviceSettings, new() where TBody : BaseRecord, new() where TFooter : DataSection, new()
 {
 	private THeader header;
 
@@ -38,7 +38,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		header = value;
 	}
 
-	HeaderSection IClient.GetHeader()
+	HeaderSection ITelegram.GetHeader()
 	{
 		return GetHeader();
 	}
@@ -53,7 +53,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		body = value;
 	}
 
-	BaseRecord IClient.GetBody()
+	BaseRecord ITelegram.GetBody()
 	{
 		return GetBody();
 	}
@@ -68,7 +68,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 		footer = value;
 	}
 
-	DataSection IClient.GetFooter()
+	DataSection ITelegram.GetFooter()
 	{
 		return GetFooter();
 	}
@@ -77,7 +77,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 	/// Reads an object of type <typeparamref name="T" /> from the specified byte segment.
 	/// </summary>
 	/// <returns><see langword="true" /> if the value was successfully read, or otherwise <see langword="false" />.</returns>
-	public static bool TryDeserializeBytes<T>(ArraySegment<byte> segment, out T result) where T : IClient, new()
+	public static bool TryDeserializeBytes<T>(ArraySegment<byte> segment, out T result) where T : ITelegram, new()
 	{
 		using (MemoryStream stream = new MemoryStream(segment.Array, segment.Offset, segment.Count))
 		{
@@ -89,7 +89,7 @@ internal class SectionedSerializer<THeader, TBody, TFooter> : IClient, IStreamSe
 	/// Reads an object of type <typeparamref name="T" /> from the specified stream.
 	/// </summary>
 	/// <returns><see langword="true" /> if the value was successfully read, or otherwise <see langword="false" />.</returns>
-	public static bool TryDeserializeStream<T>(Stream stream, out T result) where T : IClient, new()
+	public static bool TryDeserializeStream<T>(Stream stream, out T result) where T : ITelegram, new()
 	{
 		result = default(T);
 		T val = new T();

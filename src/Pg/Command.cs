@@ -58,9 +58,9 @@ internal sealed class Command : IDisposable
 			while (this.pending.ContainsKey(this.lastId));
 			id = this.lastId;
 		}
-		if (request is IClient client)
+		if (request is ITelegram telegram)
 		{
-			client.GetHeader().SetIdentifier(id);
+			telegram.GetHeader().SetIdentifier(id);
 		}
 		byte[] bytes;
 		using (MemoryStream stream = new MemoryStream())

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-internal class RequestInvoker<TSettings, TRecord, TChannel, TResponse> : SectionedSerializer<TSettings, TRecord, TChannel>, IOperation, IClient, IStreamSerializable, IExecutor<TResponse>
+internal class RequestInvoker<TSettings, TRecord, TChannel, TResponse> : SectionedSerializer<TSettings, TRecord, TChannel>, IOperation, ITelegram, IStreamSerializable, IExecutor<TResponse>
     where TSettings : DeviceSettings, new()
     where TRecord : BaseRecord, new()
     where TChannel : DataSection, new()

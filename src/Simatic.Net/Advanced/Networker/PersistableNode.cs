@@ -1,6 +1,6 @@
 using System.IO;
 
-internal class PersistableNode<TSettings, TRecord, TChannel> : SectionedSerializer<TSettings, TRecord, TChannel>, IResponse, IClient, IStreamSerializable where TSettings : DeviceSettings, new() where TRecord : BaseRecord, new() where TChannel : DataSection, new()
+internal class PersistableNode<TSettings, TRecord, TChannel> : SectionedSerializer<TSettings, TRecord, TChannel>, IResponse, ITelegram, IStreamSerializable where TSettings : DeviceSettings, new() where TRecord : BaseRecord, new() where TChannel : DataSection, new()
 {
     public PersistableNode()
     {

@@ -1,7 +1,7 @@
 /// <summary>
 /// A telegram made of an S7 header, a parameter part and a data part.
 /// </summary>
-internal interface IClient
+internal interface ITelegram
 {
 	/// <summary>
 	/// Gets the header of the telegram.
