@@ -5,7 +5,7 @@ internal sealed class HeaderRecord : IStreamSerializable
 {
     private byte _version;
     private DataFormat _kind;
-    private AccessMode2 _flags;
+    private HeaderFlags _flags;
     private OptionCode _length;
 
     public HeaderRecord()
@@ -23,7 +23,7 @@ internal sealed class HeaderRecord : IStreamSerializable
         set { _kind = value; }
     }
 
-    public AccessMode2 Flags
+    public HeaderFlags Flags
     {
         get { return _flags; }
         set { _flags = value; }
@@ -42,7 +42,7 @@ internal sealed class HeaderRecord : IStreamSerializable
         {
             this.Kind = (DataFormat)StreamExtensions2.ReadRequiredByte(stream);
             StreamExtensions2.ReadRequiredByte(stream);
-            this.Flags = (AccessMode2)StreamExtensions2.ReadRequiredByte(stream);
+            this.Flags = (HeaderFlags)StreamExtensions2.ReadRequiredByte(stream);
             StreamExtensions2.ReadRequiredByte(stream);
             this.Length = (OptionCode)StreamExtensions2.ReadUInt32(stream);
         }
@@ -90,7 +90,7 @@ internal sealed class HeaderRecord : IStreamSerializable
             }
             if (StreamExtensions2.TryReadByte(stream, out byte value4))
             {
-                this.Flags = (AccessMode2)(value4);
+                this.Flags = (HeaderFlags)(value4);
             }
             else
             {

@@ -1,7 +1,7 @@
 /// <summary>
 /// Specifies the access flags byte of a <see cref="HeaderRecord"/> (kept as read from the stream).
 /// </summary>
-internal enum AccessMode2 : byte
+internal enum HeaderFlags : byte
 {
     /// <summary>No flag set.</summary>
     None = 0,
