@@ -332,7 +332,7 @@ public class NckToken : NckAddress, IEquatable<NckToken>, IComparable<NckToken>
     /// <summary>
     /// This member overrides <see cref="NckAddress.GetHashCode" />.
     /// </summary>
-    public override int GetHashCode() => HashCode.Combine(Area.Identifier, Unit, Column, Line, (byte)Module.Type);
+    public override int GetHashCode() => ToString().ToUpperInvariant().GetHashCode();
 
     /// <summary>
     /// This member overrides <see cref="NckAddress.Relocate(NckModule)" />.

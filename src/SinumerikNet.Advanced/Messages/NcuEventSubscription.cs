@@ -154,22 +154,11 @@ internal override void ActivateChildren()
 internal void RaiseAndClear(Dictionary<NcuEventSource, Dictionary<Int64, NcuEvent>> eventFilters)
 {
 	foreach (var eventFilterPair in eventFilters)
+	lock (_eventFiltersLocks[eventFilterPair.Key])
+	foreach (var ncuEvent    in eventFilterPair.Value.Values)
 	{
-		Object eventFilterLock;
-		lock (_eventFiltersLock)
-		{
-			if (!_eventFiltersLocks.TryGetValue(eventFilterPair.Key, out eventFilterLock))
-				eventFilterLock = new Object();
-		}
-
-		lock (eventFilterLock)
-		{
-			foreach (var ncuEvent in eventFilterPair.Value.Values)
-			{
-				ncuEvent.MarkDeleted();
-				OnEventReceived(new NcuEventReceivedEventArgs(ncuEvent));
-			}
-		}
+		ncuEvent.MarkDeleted();
+		OnEventReceived(new NcuEventReceivedEventArgs(ncuEvent));
 	}
 
 	eventFilters.Clear();
