@@ -11,14 +11,7 @@ internal sealed class PlcBinaryWriter : BinaryWriter
 	public PlcBinaryWriter(Stream stream) : base(stream)
 	{
 		this.bitIndex = -1;
-		try
-		{
-			this.buffer = (stream as MemoryStream)?.GetBuffer();
-		}
-		catch (UnauthorizedAccessException)
-		{
-			this.buffer = null;
-		}
+		this.buffer = stream is MemoryStream memory && memory.TryGetBuffer(out ArraySegment<byte> exposed) ? exposed.Array : null;
 		this.reader = new PlcBinaryReader(stream);
 	}
 

@@ -30,14 +30,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
         : base(input)
     {
         bitPosition = -1;
-        try
-        {
-            buffer = (input as MemoryStream)?.GetBuffer();
-        }
-        catch(UnauthorizedAccessException)
-        {
-            buffer = null;
-        }
+        buffer = input is MemoryStream memory && memory.TryGetBuffer(out ArraySegment<Byte> exposed) ? exposed.Array : null;
     }
 
     #region Read Compound Methods
