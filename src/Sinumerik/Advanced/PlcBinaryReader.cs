@@ -384,6 +384,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = buffer[position];
+            BaseStream.Position++;
         }
         bitPosition = -1;
 
@@ -434,6 +435,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             Int32 position = (Int32)BaseStream.Position;
             result = new Byte[count];
             Array.Copy(buffer, position, result, 0, count);
+            BaseStream.Position += count;
         }
         bitPosition = -1;
 
@@ -489,6 +491,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = (Char)buffer[position];
+            BaseStream.Position++;
         }
         bitPosition = -1;
 
@@ -540,6 +543,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             Byte[] resultBuffer = new Byte[count];
             Array.Copy(buffer, position, resultBuffer, 0, count);
             result = Array.ConvertAll(resultBuffer, item => (Char)item);
+            BaseStream.Position += count;
         }
         bitPosition = -1;
 
@@ -595,6 +599,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadDate(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.Date);
         }
         bitPosition = -1;
 
@@ -652,6 +657,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadDate(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -710,6 +716,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadDateTime(buffer, position);
+            BaseStream.Position += 8;
         }
         bitPosition = -1;
 
@@ -766,6 +773,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadDateTime(buffer, position + i * 8);
             }
+            BaseStream.Position += count * 8;
         }
         bitPosition = -1;
 
@@ -866,6 +874,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadDouble(buffer, position);
+            BaseStream.Position += 8;
         }
         bitPosition = -1;
 
@@ -923,6 +932,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadDouble(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -981,6 +991,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadInt16(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.Int);
         }
         bitPosition = -1;
 
@@ -1038,6 +1049,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadInt16(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1097,6 +1109,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadInt32(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.DInt);
         }
         bitPosition = -1;
 
@@ -1154,6 +1167,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadInt32(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1211,6 +1225,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadInt64(buffer, position);
+            BaseStream.Position += 8;
         }
         bitPosition = -1;
 
@@ -1268,6 +1283,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadInt64(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1327,6 +1343,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadS5Time(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.S5Time);
         }
         bitPosition = -1;
 
@@ -1384,6 +1401,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadS5Time(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1441,6 +1459,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = (SByte)buffer[position];
+            BaseStream.Position++;
         }
         bitPosition = -1;
 
@@ -1492,6 +1511,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             Byte[] resultBuffer = new Byte[count];
             Array.Copy(buffer, position, resultBuffer, 0, count);
             result = Array.ConvertAll(resultBuffer, item => (SByte)item);
+            BaseStream.Position += count;
         }
         bitPosition = -1;
 
@@ -1547,6 +1567,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadSingle(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.Real);
         }
         bitPosition = -1;
 
@@ -1604,6 +1625,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadSingle(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1673,6 +1695,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadString(buffer, position);
+            BaseStream.Position += 2 + result.Length;
         }
         bitPosition = -1;
 
@@ -1791,6 +1814,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadTime(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.Time);
         }
         bitPosition = -1;
 
@@ -1848,6 +1872,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadTime(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -1905,6 +1930,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadTimeOfDay(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.TimeOfDay);
         }
         bitPosition = -1;
 
@@ -1962,6 +1988,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadTimeOfDay(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -2019,6 +2046,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadUInt16(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.Word);
         }
         bitPosition = -1;
 
@@ -2076,6 +2104,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadUInt16(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -2134,6 +2163,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadUInt32(buffer, position);
+            BaseStream.Position += PlcType.GetSize(PlcTypeCode.DWord);
         }
         bitPosition = -1;
 
@@ -2191,6 +2221,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadUInt32(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -2248,6 +2279,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             /* Using the fast DB block buffer. */
             Int32 position = (Int32)BaseStream.Position;
             result = BigEndianCodec.ReadUInt64(buffer, position);
+            BaseStream.Position += 8;
         }
         bitPosition = -1;
 
@@ -2305,6 +2337,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             {
                 result[i] = BigEndianCodec.ReadUInt64(buffer, position + i * size);
             }
+            BaseStream.Position += count * size;
         }
         bitPosition = -1;
 
@@ -2379,6 +2412,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             Int32 position = (Int32)BaseStream.Position;
             Array.Copy(this.buffer, position, buffer, index, count);
             result = count;
+            BaseStream.Position += count;
         }
         bitPosition = -1;
 
@@ -2412,6 +2446,7 @@ internal sealed class PlcBinaryReader : System.IO.BinaryReader
             Array.Copy(this.buffer, position, source, 0, count);
             Array.Copy(Array.ConvertAll(source, item => (Char)item), 0, buffer, index, count);
             result = count;
+            BaseStream.Position += count;
         }
         bitPosition = -1;
 
