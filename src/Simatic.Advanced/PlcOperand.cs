@@ -459,6 +459,7 @@ namespace Simatic.Advanced
                 throw new FormatException("The pseudo address is in incorrect format.");
             }
 
+            result = (PlcOperand)result.MemberwiseClone();
             result.OriginalString = value;
             result.Standard = standard;
             return result;
@@ -499,6 +500,7 @@ namespace Simatic.Advanced
 
                 if (operand != null)
                 {
+                    operand = (PlcOperand)operand.MemberwiseClone();
                     operand.OriginalString = value;
                     operand.Standard = standard;
                 }
