@@ -81,15 +81,22 @@ public class PlcValue : PlcValue<object>
             {
                 var desired = typeof(T);
 
-                if (desired.IsEnum)
+                try
                 {
-                    result = (T)Enum.ToObject(desired, value);
-                    success = true;
+                    if (desired.IsEnum)
+                    {
+                        result = (T)Enum.ToObject(desired, value);
+                        success = true;
+                    }
+                    else if (value is IConvertible convertible)
+                    {
+                        result = (T)convertible.ToType(desired, CultureInfo.InvariantCulture);
+                        success = true;
+                    }
                 }
-                else if (value is IConvertible convertible)
+                catch (Exception e) when (e is ArgumentException || e is InvalidCastException || e is FormatException || e is OverflowException)
                 {
-                    result = (T)convertible.ToType(desired, CultureInfo.InvariantCulture);
-                    success = true;
+                    success = false;
                 }
             }
         }

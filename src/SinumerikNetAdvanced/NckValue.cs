@@ -234,15 +234,22 @@ namespace Sinumerik.Advanced
                 {
                     Type targetType = typeof(T);
 
-                    if (targetType.IsEnum)
+                    try
                     {
-                        result = (T)Enum.ToObject(targetType, value);
-                        converted = true;
+                        if (targetType.IsEnum)
+                        {
+                            result = (T)Enum.ToObject(targetType, value);
+                            converted = true;
+                        }
+                        else if (value is IConvertible convertible)
+                        {
+                            result = (T)convertible.ToType(targetType, CultureInfo.InvariantCulture);
+                            converted = true;
+                        }
                     }
-                    else if (value is IConvertible convertible)
+                    catch (Exception e) when (e is ArgumentException || e is InvalidCastException || e is FormatException || e is OverflowException)
                     {
-                        result = (T)convertible.ToType(targetType, CultureInfo.InvariantCulture);
-                        converted = true;
+                        converted = false;
                     }
                 }
             }

@@ -150,6 +150,8 @@ namespace Sinumerik.Advanced.Tests
 
             NckStringType text = NckStringType.Of(token, 8);
             Assert.Equal("abc", text.GetValue(text.GetData("abc")));
+            Assert.Equal(4, new NckValue(text, (object)"abc").As(4));
+            Assert.Equal(DayOfWeek.Friday, new NckValue(NckDoubleType.Of(token), 2.5).As(DayOfWeek.Friday));
         }
 
         [Fact]
