@@ -65,7 +65,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcDoubleArray(address, Name, Length);
+            return new PlcDoubleArray(address, Name, (double[])Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, double[] value)

@@ -43,7 +43,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcUInt16Array(address, this.Name, this.Length);
+            return new PlcUInt16Array(address, this.Name, (UInt16[])this.Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, UInt16[] value)

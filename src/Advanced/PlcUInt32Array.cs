@@ -43,7 +43,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcUInt32Array(address, this.Name, this.Length);
+            return new PlcUInt32Array(address, this.Name, (UInt32[])this.Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, UInt32[] value)

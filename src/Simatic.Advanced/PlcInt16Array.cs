@@ -45,7 +45,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcInt16Array(address, this.Name, this.Length);
+            return new PlcInt16Array(address, this.Name, (Int16[])this.Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, Int16[] value)

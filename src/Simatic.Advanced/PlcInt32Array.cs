@@ -45,7 +45,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcInt32Array(address, this.Name, this.Length);
+            return new PlcInt32Array(address, this.Name, (Int32[])this.Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, Int32[] value)

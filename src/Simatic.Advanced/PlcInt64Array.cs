@@ -45,7 +45,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcInt64Array(address, this.Name, this.Length);
+            return new PlcInt64Array(address, this.Name, (Int64[])this.Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, Int64[] value)

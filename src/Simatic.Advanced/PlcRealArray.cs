@@ -134,7 +134,7 @@ namespace Simatic.Advanced
         /// <returns>A copy of the property relocated at the address specified.</returns>
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcRealArray(address, Name, Length);
+            return new PlcRealArray(address, Name, (float[])Value.Clone());
         }
 
         /// <summary>

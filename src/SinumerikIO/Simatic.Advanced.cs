@@ -60,7 +60,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcBooleanArray((PlcIdentity)address, Name, Length);
+            return new PlcBooleanArray((PlcIdentity)address, Name, (bool[])Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, bool[] value)
@@ -481,7 +481,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcByteArray((PlcIdentity)address, Name, Length);
+            return new PlcByteArray((PlcIdentity)address, Name, (byte[])Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, byte[] value)
@@ -793,7 +793,7 @@ namespace Simatic.Advanced
 
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcCharArray((PlcIdentity)address, Name, Length);
+            return new PlcCharArray((PlcIdentity)address, Name, (char[])Value.Clone());
         }
 
         protected override void SetValueCore(PlcDeviceConnection connection, char[] value)

@@ -61,6 +61,9 @@ namespace Sinumerik.Advanced.Tests
             Assert.IsType<PlcName>((PlcIdentity)"Motor.Speed");
             Assert.Equal(PlcOperand.DataBlock(7), PlcOperand.Parse("DB7"));
             Assert.Throws<FormatException>(() => PlcOperand.Parse("DB"));
+            PlcOperand parsed = PlcOperand.Parse("DB7");
+            PlcOperand.Parse("db7");
+            Assert.Equal("DB7", parsed.OriginalString);
         }
 
         [Fact]
@@ -107,6 +110,8 @@ namespace Sinumerik.Advanced.Tests
             Assert.Equal(3, array.Length);
             Assert.Equal(-2, array[1]);
             Assert.Equal(PlcAddress.Parse("DB1.DBW64"), array.GetElement(2).Type.Address);
+            Assert.Equal(new short[] { 1, -2, 3 }, array.Relocate(2, 60).Value);
+            Assert.Equal(4, new PlcValue("DB1.DBW0", (object)"abc").As(4));
 
             PlcType bits = PlcType.Of<bool>("DB1.DBX0.0", 12);
             Assert.True(bits.IsArray);

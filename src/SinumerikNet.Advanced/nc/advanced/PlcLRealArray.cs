@@ -180,7 +180,7 @@ namespace Simatic.Advanced
         /// <returns>A new instance of <see cref="PlcLRealArray"/> class with the specified address.</returns>
         protected override IPlcValue RelocateCore(PlcAddress address)
         {
-            return new PlcLRealArray((PlcIdentity)address, Name, Length);
+            return new PlcLRealArray((PlcIdentity)address, Name, (double[])Value.Clone());
         }
 
         /// <summary>
