@@ -78,10 +78,10 @@ namespace Sinumerik.Advanced.Tests
 
             Assert.True(connection.ReadBoolean(PlcBooleanType.Of("DB1.DBX0.3")));
             Assert.False(connection.ReadBoolean(PlcBooleanType.Of("DB1.DBX0.4")));
+            Assert.Equal((byte)0x89, connection.ReadByte(PlcByteType.Of("DB1.DBB0")));
 
             PlcBinaryReader reader = new PlcBinaryReader(new System.IO.MemoryStream(new byte[] { 0, 1, 0, 2 }, 0, 4, false, true));
             Assert.Equal(((short)1, (short)2), (reader.ReadInt16(), reader.ReadInt16()));
-            Assert.Equal((byte)0x89, connection.ReadByte(PlcByteType.Of("DB1.DBB0")));
         }
 
         [Fact]
